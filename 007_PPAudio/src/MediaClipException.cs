@@ -1,0 +1,11 @@
+using System;
+
+namespace PPAudio
+{
+	internal class MediaClipException : Exception
+	{
+		public MediaClipException(string Message) : base(Message)
+		{
+		}
+	}
+}
