@@ -193,5 +193,7 @@ namespace GraphBuilderLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(49)]
 		public virtual extern int GetVolumeLevelPercent();
+		[method: MethodImpl(MethodImplOptions.InternalCall)]
+		public virtual extern event _IAudioStreamCOMEvents_FireStopEventHandler FireStop;
 	}
 }

@@ -116,6 +116,12 @@ namespace GraphBuilderLib
             }
         }
         
+        event _IAudioStreamCOMEvents_FireStopEventHandler _IAudioStreamCOMEvents_Event.FireStop
+        {
+            add { this.add_FireStop(value); }
+            remove { this.remove_FireStop(value); }
+        }
+        
         public _IAudioStreamCOMEvents_EventProvider(object connectionPointContainer)
         {
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(connectionPointContainer));

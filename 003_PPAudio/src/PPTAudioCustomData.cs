@@ -499,9 +499,7 @@ namespace PPAudio
 
                             nCount++;
 
-                            // Shapes are identified by GetHashCode of the interop wrapper. Stored
-                            // ShapeIDs only match while that value stays the same for the shape.
-                            if (clsShape.GetHashCode() == ShapeID)
+                            if (clsShape.Id == ShapeID)
                             {
                                 CustomAnimationSound clsAudio = new CustomAnimationSound();
                                 clsAudio.m_nMouse = nCount;
@@ -519,7 +517,7 @@ namespace PPAudio
                     else
                     {
                         nCount++;
-                        if (clsShape.GetHashCode() == ShapeID)
+                        if (clsShape.Id == ShapeID)
                         {
                             CustomAnimationSound clsAudio = new CustomAnimationSound();
                             clsAudio.m_nMouse = nCount;
@@ -536,6 +534,26 @@ namespace PPAudio
                 return clsSoundList;
             else
                 return null;
+        }
+
+        /// <summary>
+        /// Returns the name of the shape's nPos-th effect (1-based) in the slide's main sequence
+        /// </summary>
+        public static string GetNameForEffect(Microsoft.Office.Interop.PowerPoint.Slide slide, int ShapeID, int nPos)
+        {
+            int nCount = 0;
+
+            foreach (Microsoft.Office.Interop.PowerPoint.Effect clsEffect in slide.TimeLine.MainSequence)
+            {
+                if (clsEffect.Shape.Id == ShapeID)
+                {
+                    nCount++;
+                    if (nCount == nPos)
+                        return clsEffect.DisplayName;
+                }
+            }
+
+            return "Shape" + ShapeID;
         }
 
         public static int GetCountForShape(int SlideID,int ShapeID)
@@ -590,7 +608,7 @@ namespace PPAudio
                 if (clsShape.AnimationSettings.AdvanceMode == Microsoft.Office.Interop.PowerPoint.PpAdvanceMode.ppAdvanceOnClick)
                     nCount++;
 
-                if (clsShape.GetHashCode() == ShapeID && nCount != 0)
+                if (clsShape.Id == ShapeID && nCount != 0)
                     return true;
             }
 
@@ -693,7 +711,7 @@ namespace PPAudio
 
             foreach (Microsoft.Office.Interop.PowerPoint.Shape clsShape in slide.Shapes)
             {
-                if (clsShape.GetHashCode() == ShapeID)
+                if (clsShape.Id == ShapeID)
                 {
                     fFound = true;
                     break;

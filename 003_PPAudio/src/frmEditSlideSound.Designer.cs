@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Office = Microsoft.Office.Core;
-using System.Decennum.PressPlay;
 using PowerPoint = Microsoft.Office.Interop.PowerPoint;
 using PPAudio.Properties;
 
@@ -323,10 +322,10 @@ namespace PPAudio
                     {
                         if (prevShape!= null)
                             if (Animations.Count > 0)
-                                PPTAudioCustomData.SaveAnimationSoundData(m_SelSlide.SlideID, prevShape.GetHashCode(), Animations);
+                                PPTAudioCustomData.SaveAnimationSoundData(m_SelSlide.SlideID, prevShape.Id, Animations);
                             else
-                                PPTAudioCustomData.ClearAnimationSoundData(m_SelSlide.SlideID, prevShape.GetHashCode());
-                        Animations = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, sd.GetHashCode(), "Sound effect not set");
+                                PPTAudioCustomData.ClearAnimationSoundData(m_SelSlide.SlideID, prevShape.Id);
+                        Animations = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, sd.Id, "Sound effect not set");
                         num = 0;
                         prevShape = sd;
                     }
@@ -338,9 +337,9 @@ namespace PPAudio
             }
             if (prevShape != null)
                 if (Animations.Count > 0)
-                    PPTAudioCustomData.SaveAnimationSoundData(m_SelSlide.SlideID, prevShape.GetHashCode(), Animations);
+                    PPTAudioCustomData.SaveAnimationSoundData(m_SelSlide.SlideID, prevShape.Id, Animations);
                 else
-                    PPTAudioCustomData.ClearAnimationSoundData(m_SelSlide.SlideID, prevShape.GetHashCode());
+                    PPTAudioCustomData.ClearAnimationSoundData(m_SelSlide.SlideID, prevShape.Id);
             DialogResult = DialogResult.OK;
             this.Hide();
         }

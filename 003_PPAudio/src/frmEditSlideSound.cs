@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using PPAudio;
-using System.Decennum.PressPlay;
 using GraphBuilderLib;
 using Microsoft.Office.Interop.PowerPoint;
 
@@ -11,6 +10,14 @@ namespace PPAudio
     public partial class frmEditSlideSound : Form
     {
         private AudioStreamCOM aStream;
+
+        public frmEditSlideSound(Slide SelSlide)
+        {
+            InitializeComponent();
+            m_SelSlide = SelSlide;
+            aStream = new AudioStreamCOMClass();
+            aStream.FireStop += new _IAudioStreamCOMEvents_FireStopEventHandler(aStream_FireStop);
+        }
 
         public void aStream_FireStop()
         {
@@ -98,12 +105,12 @@ namespace PPAudio
             foreach (Shape loopShape1 in curSlide.Shapes)
             {
                 // nLevel counts click steps within one shape and restarts at each new shape. The
-                // shape hash plus that level keys the stored sound, and btnOK fills its list by
+                // shape Id plus that level keys the stored sound, and btnOK fills its list by
                 // the same node order, so this order must stay in step with the save.
-                if (loopShape1.GetHashCode() != nObjID)
+                if (loopShape1.Id != nObjID)
                 {
                     nLevel = 0;
-                    nObjID = loopShape1.GetHashCode();
+                    nObjID = loopShape1.Id;
                 }
                 // Only click-triggered shapes get nodes. Other shapes still reset the level count
                 // above.
@@ -205,8 +212,8 @@ namespace PPAudio
         {
             tvSound.Nodes.Clear();
             TreeNode Root = tvSound.Nodes.Add("Sound effects"); Root.ImageIndex = Root.SelectedImageIndex = 4;
-            Root.Tag = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Sound effects";
-            this.FillSoundTree(Root, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Sound effects");
+            Root.Tag = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX";
+            this.FillSoundTree(Root, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
             Root.Expand();
             FillEffectsTree();
         }

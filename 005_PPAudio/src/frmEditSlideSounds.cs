@@ -12,6 +12,12 @@ namespace PPAudio {
             InitializeComponent();
         }
 
+        public frmEditSlideSound(PowerPoint.Slide SelSlide) : this() {
+            m_SelSlide = SelSlide;
+            aStream = new AudioStreamCOMClass();
+            aStream.FireStop += new _IAudioStreamCOMEvents_FireStopEventHandler(aStream_FireStop);
+        }
+
         private AudioStreamCOM aStream = null;
 
         /// <summary>
@@ -162,9 +168,9 @@ namespace PPAudio {
             root.ImageIndex = root.SelectedImageIndex = 4;
             // The root's Tag holds the library folder path. Sound nodes inside it hold
             // PPTAudioInfo.
-            root.Tag = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + @"\Sound effects";
+            root.Tag = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + @"\SoundFX";
 
-            FillSoundTree(root, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + @"\Sound effects");
+            FillSoundTree(root, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + @"\SoundFX");
 
             root.Expand();
 

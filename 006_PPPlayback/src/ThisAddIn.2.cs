@@ -1004,7 +1004,7 @@ namespace PPPlayback
 				string strSoundEffect = (string)CustomProps[strRefName].Value;
 				
 				// Backward compatibility
-				return strSoundEffect.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strAudioAddInMedia + "\\Sound effects");
+				return strSoundEffect.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strAudioAddInMedia + "\\SoundFX");
 			}
 			catch (System.Exception)
 			{
@@ -1062,7 +1062,7 @@ namespace PPPlayback
 				sound.m_strSoundEffectFile = (string)CustomProps[strBaseRefName + "File"].Value;
 
 				// backward compatibility
-				sound.m_strSoundEffectFile = sound.m_strSoundEffectFile.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strAudioAddInMedia + "\\Sound effects");
+				sound.m_strSoundEffectFile = sound.m_strSoundEffectFile.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strAudioAddInMedia + "\\SoundFX");
 				// Mouse and Delay must be stored as integer properties. Any missing or differently
 				// typed value drops the whole sound, and null is returned.
 				sound.m_nMouseClickNum = (int)CustomProps[strBaseRefName + "Mouse"].Value;

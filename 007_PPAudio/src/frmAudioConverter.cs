@@ -17,6 +17,39 @@ namespace PPAudio
         private GraphBuilderLib.AudioStreamCOMClass aStream = null;
 
         /// <summary>
+        /// true converts to music tracks under MediaLocation\Music, false to sound effects under
+        /// MediaLocation\SoundFX. Checking the radio button shows the destination.
+        /// </summary>
+        public frmAudioConverter(bool bAudio)
+        {
+            InitializeComponent();
+
+            m_strAudioLocation = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Music";
+            m_strSoundLocation = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX";
+            aStream = new GraphBuilderLib.AudioStreamCOMClass();
+            aStream.FireStop += new GraphBuilderLib._IAudioStreamCOMEvents_FireStopEventHandler(aStream_FireStop);
+
+            if (bAudio)
+                rbAudio.Checked = true;
+            else
+                rbSound.Checked = true;
+        }
+
+        /// <summary>
+        /// Stays open while a conversion runs (Close is disabled then too); otherwise stops the preview.
+        /// </summary>
+        private void frmAudioConverter_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (m_timer != null)
+            {
+                e.Cancel = true;
+                return;
+            }
+
+            btnPlay.Checked = false;
+        }
+
+        /// <summary>
         /// Marshals the stream's stop notification onto the UI thread. Exceptions, such as Invoke
         /// failing once the handle is gone, are swallowed.
         /// </summary>

@@ -35,6 +35,7 @@ namespace PPAudio
         private System.Windows.Forms.Button btnOpenPLEditor;
         private System.Windows.Forms.Button btnPaste;
         private System.Windows.Forms.Button btnCut;
+        private System.Windows.Forms.Button btnImport;
         private TreeNode DragNode;     //node  for dragging
 
         /// <summary>
@@ -55,6 +56,28 @@ namespace PPAudio
         /// belongs to the tree being discarded.
         /// </summary>
         private TreeNode m_tnCutNode = null;
+
+        public frmManageAudio()
+        {
+            InitializeComponent();
+
+            aStream = new GraphBuilderLib.AudioStreamCOMClass();
+            aStream.FireStop += new GraphBuilderLib._IAudioStreamCOMEvents_FireStopEventHandler(aStream_FireStop);
+        }
+
+        /// <summary>
+        /// Stays open while an import runs (Close is disabled then too); otherwise stops the preview.
+        /// </summary>
+        private void frmManageAudio_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (m_timer != null)
+            {
+                e.Cancel = true;
+                return;
+            }
+
+            btnPlay.Checked = false;
+        }
 
         /// <summary>
         /// Raised by the audio stream when playback ends, possibly off the UI thread, so unchecking
@@ -1116,6 +1139,7 @@ namespace PPAudio
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.btnPaste = new System.Windows.Forms.Button();
             this.btnCut = new System.Windows.Forms.Button();
+            this.btnImport = new System.Windows.Forms.Button();
             this.OFDialog = new System.Windows.Forms.OpenFileDialog();
             this.pnProgress = new System.Windows.Forms.Panel();
             this.label4 = new System.Windows.Forms.Label();
@@ -1262,7 +1286,7 @@ namespace PPAudio
             this.btnPaste.Name = "btnPaste";
             this.btnPaste.Size = new System.Drawing.Size(25, 25);
             this.btnPaste.TabIndex = 60;
-            this.toolTip1.SetToolTip(this.btnPaste, "Create new folder");
+            this.toolTip1.SetToolTip(this.btnPaste, "Paste file into selected folder");
             this.btnPaste.UseVisualStyleBackColor = true;
             this.btnPaste.Click += new System.EventHandler(this.btnPaste_Click);
             // 
@@ -1274,9 +1298,21 @@ namespace PPAudio
             this.btnCut.Name = "btnCut";
             this.btnCut.Size = new System.Drawing.Size(25, 25);
             this.btnCut.TabIndex = 61;
-            this.toolTip1.SetToolTip(this.btnCut, "Create new folder");
+            this.toolTip1.SetToolTip(this.btnCut, "Cut selected file");
             this.btnCut.UseVisualStyleBackColor = true;
             this.btnCut.Click += new System.EventHandler(this.btnCut_Click);
+            // 
+            // btnImport
+            // 
+            this.btnImport.ImageList = this.IL1;
+            this.btnImport.ImageIndex = 6;
+            this.btnImport.Location = new System.Drawing.Point(226, 418);
+            this.btnImport.Name = "btnImport";
+            this.btnImport.Size = new System.Drawing.Size(25, 25);
+            this.btnImport.TabIndex = 62;
+            this.toolTip1.SetToolTip(this.btnImport, "Import files into selected folder");
+            this.btnImport.UseVisualStyleBackColor = true;
+            this.btnImport.Click += new System.EventHandler(this.btnImport_Click);
             // 
             // OFDialog
             // 
@@ -1330,6 +1366,7 @@ namespace PPAudio
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(371, 489);
+            this.Controls.Add(this.btnImport);
             this.Controls.Add(this.btnCut);
             this.Controls.Add(this.btnPaste);
             this.Controls.Add(this.btnNewFolder);

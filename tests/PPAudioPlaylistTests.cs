@@ -1,0 +1,135 @@
+extern alias PPAudio2000;
+
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Stubs.Office;
+using Xunit;
+using A = PPAudio2000::PPAudio;
+
+// Jobs 2-4 of PPAudio: playlist editor, beginners' wizard, slide audio; each driven through its form's controls.
+public class PPAudioPlaylistTests : IDisposable
+{
+    private readonly string m_strMedia;
+    private readonly StubApplication m_App;
+
+    public PPAudioPlaylistTests()
+    {
+        Stubs.DexterLib.MediaDetServer.Register();
+        m_strMedia = Path.Combine(Path.GetTempPath(), "h6pl-" + Guid.NewGuid().ToString("N"));
+        foreach (string strDir in new[] { "Music", "SoundFX", "Playlists" })
+            Directory.CreateDirectory(Path.Combine(m_strMedia, strDir));
+        m_App = new StubApplication("9.0");
+        m_App.NewPresentation(3);
+        A.ThisAddIn addIn = new A.ThisAddIn();
+        addIn.Application = m_App;
+        addIn.m_clsAddInSettings.m_strMediaLocation = m_strMedia;
+        addIn.m_clsEditionControl.m_strInstallationID = "0F6C2A51-8D3E-4B7A-9C21-5E8D7F3A1B90";
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(m_strMedia, true);
+    }
+
+    private static T Find<T>(Form form, string strName) where T : Control
+    {
+        return (T)form.Controls.Find(strName, true).Single();
+    }
+
+    // A 2-second WAV and its info file, made by the add-in's own CreateAudioXML.
+    private A.PPTAudioInfo AddTrack(string strFile, string strName)
+    {
+        byte[] data = new byte[16000];
+        using (BinaryWriter bw = new BinaryWriter(File.Create(Path.Combine(m_strMedia, "Music", strFile + ".wav"))))
+        {
+            bw.Write("RIFF".ToCharArray()); bw.Write(36 + data.Length); bw.Write("WAVEfmt ".ToCharArray());
+            bw.Write(16); bw.Write((short)1); bw.Write((short)1); bw.Write(8000); bw.Write(8000); bw.Write((short)1); bw.Write((short)8);
+            bw.Write("data".ToCharArray()); bw.Write(data.Length); bw.Write(data);
+        }
+        A.PPTAudioInfo ai = new A.PPTAudioInfo(m_strMedia + "\\Music", strFile + ".123Audio", true);
+        ai.m_strAudioFile = strFile + ".wav";
+        ai.m_strName = strName;
+        ai.CreateAudioXML();
+        return ai;
+    }
+
+    private void AddPlaylist(string strName)
+    {
+        A.AudioPlayList pl = new A.AudioPlayList();
+        pl.strName = strName;
+        pl.AudioList.Add(new A.AudioPlayListItem(AddTrack("t1", "Track 1")));
+        Assert.True(pl.SavePlayList(m_strMedia + "\\Playlists\\" + strName + ".123Playlist"));
+    }
+
+    [Fact]
+    public void PlaylistEditorSavesAPlaylistThatReadPlayListAccepts()
+    {
+        AddTrack("t1", "Track 1");
+        AddTrack("t2", "Track 2");
+        using (A.frmPlaylistEditor form = new A.frmPlaylistEditor())
+        {
+            form.Show();
+            TreeView tv = Find<TreeView>(form, "tvMusic");
+            foreach (TreeNode node in tv.Nodes[0].Nodes)
+            {
+                tv.SelectedNode = node;
+                Find<Button>(form, "btnAdd").PerformClick();
+            }
+            Find<NumericUpDown>(form, "nudRepeat").Value = 3;
+            Find<CheckBox>(form, "chkFadeIn").Checked = true;
+            Find<TextBox>(form, "txtName").Text = "Party";
+            Find<CheckBox>(form, "chkLoop").Checked = true;
+            Find<Button>(form, "btnSave").PerformClick();
+        }
+
+        A.AudioPlayList pl = new A.AudioPlayList();
+        pl.ReadPlayList(m_strMedia + "\\Playlists\\Party.123Playlist");
+        Assert.Equal("Party", pl.strName);
+        Assert.True(pl.Loop);
+        Assert.Equal(new[] { "Track 1", "Track 2" }, pl.AudioList.Select(ple => ple.ai.m_strName));
+        Assert.Equal(3, pl.AudioList[1].RepeatCounter);
+        Assert.True(pl.AudioList[1].FadeInEnabled);
+        Assert.Contains("File=\"[AudioPath]\\t2.123Audio\"", File.ReadAllText(m_strMedia + "/Playlists/Party.123Playlist"));
+    }
+
+    [Fact]
+    public void BeginnersWizardAttachesAPlaylistToThePresentation()
+    {
+        AddPlaylist("Party");
+        using (A.frmWizarForBegginers form = new A.frmWizarForBegginers())
+        {
+            form.Show();
+            TreeView tv = Find<TreeView>(form, "tvPlaylists");
+            tv.SelectedNode = tv.Nodes[0].Nodes[0];
+            Find<Button>(form, "btnAttach").PerformClick();
+        }
+
+        Assert.Equal("[PlayListsPath]\\Party.123Playlist", m_App.Active.Properties["PPTAudioData_Playlist"].Value);
+    }
+
+    [Fact]
+    public void EditSlideAudioStoresAndClearsTheSlidePlaylist()
+    {
+        AddPlaylist("Party");
+        int nSlideID = m_App.Active.SlideList[1].SlideID;
+        using (A.frmEditSlideAudio form = new A.frmEditSlideAudio(nSlideID))
+        {
+            form.Show();
+            TreeView tv = Find<TreeView>(form, "tvPlaylists");
+            tv.SelectedNode = tv.Nodes[0].Nodes[0];
+            Find<Button>(form, "btnOK").PerformClick();
+        }
+        Assert.Equal("[PlayListsPath]\\Party.123Playlist", m_App.Active.Properties["PPTAudioData_Slide_" + nSlideID + "_Playlist"].Value);
+
+        using (A.frmEditSlideAudio form = new A.frmEditSlideAudio(nSlideID))
+        {
+            form.Show();
+            Assert.Equal("[PlayListsPath]\\Party.123Playlist", Find<TextBox>(form, "txtPlaylist").Text);
+            Find<Button>(form, "btnClear").PerformClick();
+            Find<Button>(form, "btnOK").PerformClick();
+        }
+        Assert.Equal("", A.PPTAudioCustomData.GetAudioDataForSlide(nSlideID));
+    }
+}
