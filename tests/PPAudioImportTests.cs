@@ -18,7 +18,8 @@ public class PPAudioImportTests : IDisposable
     private readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "h8imp-" + Guid.NewGuid().ToString("N"));
     private readonly string m_strMedia;
     private readonly A.ThisAddIn m_AddIn;
-    private readonly object m_SavedLite;
+    private static readonly string[] LiteValues = { "FileVersion", "AssemblyVersion", "ProductVersion" };
+    private readonly object[] m_SavedLite;
 
     public PPAudioImportTests()
     {
@@ -30,18 +31,20 @@ public class PPAudioImportTests : IDisposable
         m_AddIn = new A.ThisAddIn();
         m_AddIn.m_clsAddInSettings.m_strMediaLocation = m_strMedia;
         m_AddIn.m_clsEditionControl.m_strInstallationID = "0F6C2A51-8D3E-4B7A-9C21-5E8D7F3A1B90";
-        m_SavedLite = Registry.GetValue("HKEY_LOCAL_MACHINE\\" + CheckKey, "AssemblyVersion", null);
+        m_SavedLite = LiteValues.Select(v => Registry.GetValue("HKEY_LOCAL_MACHINE\\" + CheckKey, v, null)).ToArray();
     }
 
     public void Dispose()
     {
+        // UpdateLiteCounters writes all three counters: put back what was there.
         using (RegistryKey rk = Registry.LocalMachine.CreateSubKey(CheckKey))
-        {
-            if (m_SavedLite == null)
-                rk.DeleteValue("AssemblyVersion", false);
-            else
-                rk.SetValue("AssemblyVersion", m_SavedLite);
-        }
+            for (int i = 0; i < LiteValues.Length; i++)
+            {
+                if (m_SavedLite[i] == null)
+                    rk.DeleteValue(LiteValues[i], false);
+                else
+                    rk.SetValue(LiteValues[i], m_SavedLite[i]);
+            }
         Directory.Delete(m_strRoot, true);
     }
 

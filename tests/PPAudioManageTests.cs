@@ -130,7 +130,7 @@ public class PPAudioManageTests : IDisposable
     public void CutPasteMovesAudioAndInfoFile()
     {
         TreeNode good = Node("Good");
-        TreeNode sub = m_tv.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.ImageIndex == 0);
+        TreeNode sub = Node("Sub");
         m_tv.SelectedNode = good;
         Find<Button>(m_Form, "btnCut").PerformClick();
         m_tv.SelectedNode = sub;

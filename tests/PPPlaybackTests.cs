@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Extensibility;
@@ -19,6 +20,7 @@ namespace Tests
         const string strID = "TESTA-12345-67890-ABCDE-FGHIJ-KLMNO";
 
         readonly string m_strRoot;
+        readonly List<Tuple<string, string, object>> m_Saved = new List<Tuple<string, string, object>>();
 
         public PPPlaybackTests()
         {
@@ -28,11 +30,20 @@ namespace Tests
 
         public void Dispose()
         {
+            for (int i = m_Saved.Count - 1; i >= 0; i--)
+            {
+                if (m_Saved[i].Item3 != null)
+                    Registry.SetValue(m_Saved[i].Item1, m_Saved[i].Item2, m_Saved[i].Item3);
+                else
+                    using (RegistryKey key = Registry.LocalMachine.OpenSubKey(m_Saved[i].Item1.Substring(@"HKEY_LOCAL_MACHINE\".Length), true))
+                        key.DeleteValue(m_Saved[i].Item2, false);
+            }
             try { Directory.Delete(m_strRoot, true); }
             catch (IOException) { }
         }
 
         // What setup and the audio add-in leave in the registry; bID: the audio add-in's installation ID exists.
+        // The values found before are put back by Dispose.
         void Settings(bool bID, string strPlayer = null)
         {
             if (strPlayer == null)
@@ -40,11 +51,17 @@ namespace Tests
                 strPlayer = Path.Combine(m_strRoot, "player.exe");
                 File.WriteAllText(strPlayer, "");
             }
-            Registry.SetValue(strRegKey, "AppPath", m_strRoot);
-            Registry.SetValue(strRegKey, "TempFolder", Path.Combine(m_strRoot, "Temp"));
-            Registry.SetValue(strAudioRegKey, "MediaLocation", Path.Combine(m_strRoot, "Media"));
-            Registry.SetValue(strAudioRegKey, "InstallationID", bID ? strID : "");
-            Registry.SetValue(strPlayerRegKey, "Path", strPlayer);
+            Set(strRegKey, "AppPath", m_strRoot);
+            Set(strRegKey, "TempFolder", Path.Combine(m_strRoot, "Temp"));
+            Set(strAudioRegKey, "MediaLocation", Path.Combine(m_strRoot, "Media"));
+            Set(strAudioRegKey, "InstallationID", bID ? strID : "");
+            Set(strPlayerRegKey, "Path", strPlayer);
+        }
+
+        void Set(string strKey, string strName, string strValue)
+        {
+            m_Saved.Add(Tuple.Create(strKey, strName, Registry.GetValue(strKey, strName, null)));
+            Registry.SetValue(strKey, strName, strValue);
         }
 
         // The host's start: a new add-in, OnConnection, OnStartupComplete, then the window activation.

@@ -44,7 +44,7 @@ namespace PPAudio
 
             foreach (string strFolder in folders)
             {
-                string displayName = strFolder.Replace(strPath + "\\", "");
+                string displayName = System.IO.Path.GetFileName(strFolder);
                 TreeNode Node = root.Nodes.Add(displayName);
                 Node.ImageIndex = 4; Node.Tag = strFolder; Node.SelectedImageIndex = 4;
                 FillSoundTree(Node, strFolder);

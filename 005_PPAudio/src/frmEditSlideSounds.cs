@@ -48,7 +48,7 @@ namespace PPAudio {
             string[] strDirs = Directory.GetDirectories(strPath);
 
             foreach (string strDir in strDirs) {
-                string strTitle = strDir.Replace(strPath + @"\", "");
+                string strTitle = Path.GetFileName(strDir);
                 TreeNode newNode = root.Nodes.Add(strTitle);
                 newNode.ImageIndex = 4;
                 newNode.Tag = strDir;

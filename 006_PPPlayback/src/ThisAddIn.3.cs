@@ -63,7 +63,7 @@ namespace PPPlayback
         {
             // Popup on the menu bar with the same four commands as the toolbar.
             m_menu123PPT = (CommandBarPopup)Application.CommandBars.ActiveMenuBar.Controls.Add(MsoControlType.msoControlPopup, Type.Missing, Type.Missing, Type.Missing, true);
-            m_menu123PPT.Caption = Properties.Resources.strAppName;
+            m_menu123PPT.Caption = Properties.Resources.strAppName.Replace("&", "&&");
             m_menu123PPT.Visible = true;
 
             m_menuCommands[0] = CreateButton(m_menu123PPT.Controls, "Play", OnbtnPlay, Properties.Resources.PlayBtn, Properties.Resources.PlayBtnMask);

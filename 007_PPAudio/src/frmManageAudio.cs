@@ -141,7 +141,7 @@ namespace PPAudio
             {
                 // Leaves just the folder name, e.g. "C:\Media\Music\Rock" under "C:\Media\Music"
                 // becomes "Rock".
-                string strNodeText = dir.Replace(strPath + "\\", "");
+                string strNodeText = System.IO.Path.GetFileName(dir);
                 TreeNode newNode = root.Nodes.Add(strNodeText);
                 newNode.ImageIndex = 0;
                 newNode.Tag = dir;

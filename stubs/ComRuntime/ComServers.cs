@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace Stubs.ComRuntime
@@ -31,8 +32,9 @@ namespace Stubs.ComRuntime
 				if (s_pfnFactory == null)
 				{
 					LoadOle32();
-					s_pfnFactory = Create;
-					ComRuntime_SetClassFactory(s_pfnFactory);
+					ClassFactory pfnFactory = Create;
+					SetClassFactory(pfnFactory);
+					s_pfnFactory = pfnFactory;
 				}
 				s_dicServers[clsid] = create;
 			}
@@ -50,6 +52,13 @@ namespace Stubs.ComRuntime
 				if (File.Exists(strPath) && dlopen(strPath, RTLD_NOW | RTLD_GLOBAL) != IntPtr.Zero)
 					return;
 			}
+		}
+
+		// Kept out of Register so that Mono resolves "ole32" only after LoadOle32 has run.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void SetClassFactory(ClassFactory pfnFactory)
+		{
+			ComRuntime_SetClassFactory(pfnFactory);
 		}
 
 		private static int Create(ref Guid rclsid, ref Guid riid, out IntPtr ppv)

@@ -107,14 +107,12 @@ namespace Stubs.IMAPI2
     {
         private string m_strId;
 
-        private string Id
+        /// <summary>Hands out a value of the recorder once InitializeDiscRecorder has chosen it.</summary>
+        private string Initialized(string strValue)
         {
-            get
-            {
-                if (m_strId == null)
-                    throw StandIn.Error("The recorder is not initialized.", Disc.E_RECORDER_REQUIRED);
-                return m_strId;
-            }
+            if (m_strId == null)
+                throw StandIn.Error("The recorder is not initialized.", Disc.E_RECORDER_REQUIRED);
+            return strValue;
         }
 
         public void InitializeDiscRecorder(string recorderUniqueId)
@@ -127,14 +125,14 @@ namespace Stubs.IMAPI2
         public void EjectMedia()
         {
             // The tray of a folder has nothing to move; the recorder only has to be there.
-            string strId = Id;
+            Initialized(null);
         }
 
-        public string ActiveDiscRecorder { get { return Id; } }
-        public string VendorId { get { string strId = Id; return "StandIn"; } }
-        public string ProductId { get { string strId = Id; return "Folder Recorder"; } }
-        public string ProductRevision { get { string strId = Id; return "1.0"; } }
-        public object[] VolumePathNames { get { return new object[] { Id + Path.DirectorySeparatorChar }; } }
+        public string ActiveDiscRecorder { get { return Initialized(m_strId); } }
+        public string VendorId { get { return Initialized("StandIn"); } }
+        public string ProductId { get { return Initialized("Folder Recorder"); } }
+        public string ProductRevision { get { return Initialized("1.0"); } }
+        public object[] VolumePathNames { get { return new object[] { Initialized(m_strId) + Path.DirectorySeparatorChar }; } }
     }
 
     /// <summary>The previous sessions on a disc, handed from the data writer to ImportFileSystem.</summary>

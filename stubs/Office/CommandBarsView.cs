@@ -25,7 +25,7 @@ namespace Stubs.Office
             m_Form = form;
             m_HostMenus = hostMenus;
             MenuStrip = new MenuStrip { Dock = DockStyle.Top };
-            ToolBars = new ToolStripPanel { Dock = DockStyle.Top };
+            ToolBars = new Panel { Dock = DockStyle.Top, Height = 0 };
             form.Controls.Add(ToolBars);
             form.Controls.Add(MenuStrip);
             form.MainMenuStrip = MenuStrip;
@@ -34,7 +34,8 @@ namespace Stubs.Office
         }
 
         public MenuStrip MenuStrip { get; }
-        public ToolStripPanel ToolBars { get; }
+        // The tool bars, one row each (docked controls added later sit above earlier ones).
+        public Panel ToolBars { get; }
 
         private void OnChanged(StubControl control)
         {
@@ -74,12 +75,15 @@ namespace Stubs.Office
                 ToolBars.Controls.Remove(old);
                 old.Dispose();
             }
+            int nHeight = 0;
             foreach (StubCommandBar bar in m_Bars.Bars.Where(b => b != m_Bars.MenuBar && b.Visible).Reverse())
             {
-                ToolStrip strip = new ToolStrip { Text = bar.Name, Name = bar.Name, GripStyle = ToolStripGripStyle.Visible };
+                ToolStrip strip = new ToolStrip { Text = bar.Name, Name = bar.Name, Dock = DockStyle.Top };
                 AddItems(strip.Items, bar.ControlList, false);
-                ToolBars.Join(strip);
+                ToolBars.Controls.Add(strip);
+                nHeight += strip.Height;
             }
+            ToolBars.Height = nHeight;
         }
 
         private void AddItems(ToolStripItemCollection items, StubControls controls, bool bMenu)

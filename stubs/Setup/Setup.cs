@@ -14,6 +14,7 @@ namespace Stubs.Setup
         private const string PlayerKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Lornenor\PPlayer";
         private const string PPPlaybackKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Lornenor\PPPlayback";
         private const string PPVideoKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Lornenor\PPVideo";
+        private const string StandInsKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Lornenor\StandIns";
         private const string WinZipUninstallKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\WinZip";
         private const string WinZipAppPathKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\winzip32.exe";
 
@@ -48,6 +49,7 @@ namespace Stubs.Setup
             Registry.SetValue(PPPlaybackKey, "TempFolder", strTemp);
             Registry.SetValue(PPVideoKey, "VideoLocation", strVideo);
 
+            Registry.SetValue(StandInsKey, "DiscFolder", Path.Combine(strRoot, "Disc"));
             Registry.SetValue(WinZipUninstallKey, "InstallLocation", strBin);
             Registry.SetValue(WinZipAppPathKey, "", Path.Combine(strBin, "winzip32.exe"));
 
