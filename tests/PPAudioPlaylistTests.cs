@@ -1,4 +1,4 @@
-extern alias PPAudio2000;
+extern alias PPAudio2003;
 
 using System;
 using System.IO;
@@ -6,7 +6,8 @@ using System.Linq;
 using System.Windows.Forms;
 using Stubs.Office;
 using Xunit;
-using A = PPAudio2000::PPAudio;
+using A = PPAudio2003::PPAudio;
+using static PPAudioManageTests;
 
 // Jobs 2-4 of PPAudio: playlist editor, beginners' wizard, slide audio; each driven through its form's controls.
 public class PPAudioPlaylistTests : IDisposable
@@ -20,7 +21,7 @@ public class PPAudioPlaylistTests : IDisposable
         m_strMedia = Path.Combine(Path.GetTempPath(), "h6pl-" + Guid.NewGuid().ToString("N"));
         foreach (string strDir in new[] { "Music", "SoundFX", "Playlists" })
             Directory.CreateDirectory(Path.Combine(m_strMedia, strDir));
-        m_App = new StubApplication("9.0");
+        m_App = new StubApplication("11.0");
         m_App.NewPresentation(3);
         A.ThisAddIn addIn = new A.ThisAddIn();
         addIn.Application = m_App;
@@ -33,48 +34,27 @@ public class PPAudioPlaylistTests : IDisposable
         Directory.Delete(m_strMedia, true);
     }
 
-    private static T Find<T>(Form form, string strName) where T : Control
-    {
-        return (T)form.Controls.Find(strName, true).Single();
-    }
-
-    // A 2-second WAV and its info file, made by the add-in's own CreateAudioXML.
-    private A.PPTAudioInfo AddTrack(string strFile, string strName)
-    {
-        byte[] data = new byte[16000];
-        using (BinaryWriter bw = new BinaryWriter(File.Create(Path.Combine(m_strMedia, "Music", strFile + ".wav"))))
-        {
-            bw.Write("RIFF".ToCharArray()); bw.Write(36 + data.Length); bw.Write("WAVEfmt ".ToCharArray());
-            bw.Write(16); bw.Write((short)1); bw.Write((short)1); bw.Write(8000); bw.Write(8000); bw.Write((short)1); bw.Write((short)8);
-            bw.Write("data".ToCharArray()); bw.Write(data.Length); bw.Write(data);
-        }
-        A.PPTAudioInfo ai = new A.PPTAudioInfo(m_strMedia + "\\Music", strFile + ".123Audio", true);
-        ai.m_strAudioFile = strFile + ".wav";
-        ai.m_strName = strName;
-        ai.CreateAudioXML();
-        return ai;
-    }
-
     private void AddPlaylist(string strName)
     {
         A.AudioPlayList pl = new A.AudioPlayList();
         pl.strName = strName;
-        pl.AudioList.Add(new A.AudioPlayListItem(AddTrack("t1", "Track 1")));
+        MakeLibraryFile(m_strMedia + "\\Music", "t1", true);
+        pl.AudioList.Add(new A.AudioPlayListItem { ai = new A.PPTAudioInfo(m_strMedia + "\\Music", "t1.123Audio", true) });
         Assert.True(pl.SavePlayList(m_strMedia + "\\Playlists\\" + strName + ".123Playlist"));
     }
 
     [Fact]
     public void PlaylistEditorSavesAPlaylistThatReadPlayListAccepts()
     {
-        AddTrack("t1", "Track 1");
-        AddTrack("t2", "Track 2");
+        MakeLibraryFile(m_strMedia + "\\Music", "t1", true);
+        MakeLibraryFile(m_strMedia + "\\Music", "t2", true);
         using (A.frmPlaylistEditor form = new A.frmPlaylistEditor())
         {
             form.Show();
             TreeView tv = Find<TreeView>(form, "tvMusic");
-            foreach (TreeNode node in tv.Nodes[0].Nodes)
+            foreach (string strTrack in new[] { "t1", "t2" })
             {
-                tv.SelectedNode = node;
+                tv.SelectedNode = tv.Nodes[0].Nodes.Cast<TreeNode>().Single(node => node.Text == strTrack);
                 Find<Button>(form, "btnAdd").PerformClick();
             }
             Find<NumericUpDown>(form, "nudRepeat").Value = 3;
@@ -88,7 +68,7 @@ public class PPAudioPlaylistTests : IDisposable
         pl.ReadPlayList(m_strMedia + "\\Playlists\\Party.123Playlist");
         Assert.Equal("Party", pl.strName);
         Assert.True(pl.Loop);
-        Assert.Equal(new[] { "Track 1", "Track 2" }, pl.AudioList.Select(ple => ple.ai.m_strName));
+        Assert.Equal(new[] { "t1", "t2" }, pl.AudioList.Select(ple => ple.ai.m_strName));
         Assert.Equal(3, pl.AudioList[1].RepeatCounter);
         Assert.True(pl.AudioList[1].FadeInEnabled);
         Assert.Contains("File=\"[AudioPath]\\t2.123Audio\"", File.ReadAllText(m_strMedia + "/Playlists/Party.123Playlist"));

@@ -1,1 +1,126 @@
+extern alias PPAudio2000;
+extern alias PPAudio2003;
 
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Office.Interop.PowerPoint;
+using Stubs.Office;
+using Xunit;
+using A0 = PPAudio2000::PPAudio;
+using A3 = PPAudio2003::PPAudio;
+
+// PPAudio job 5 (slide sound effects): both frmEditSlideSound versions and the pane control with frmSelectSound,
+// on a slide with two click-animated shapes; stored properties read back by Shape.Id and kept by the before-save check.
+public class PPAudioSoundTests : IDisposable
+{
+    private const string Beep = "[SoundEffectsPath]\\Beep.123Sound";
+    private readonly string m_strRoot = Path.Combine(Path.GetTempPath(), "h7snd-" + Guid.NewGuid().ToString("N"));
+    private readonly StubPresentation m_Pres;
+    private readonly StubSlide m_Slide;
+    private readonly StubShape m_Second;
+
+    public PPAudioSoundTests()
+    {
+        Stubs.DexterLib.MediaDetServer.Register();
+        Stubs.AudioEngine.AudioEngineServer.Register();
+        string strMedia = Path.Combine(m_strRoot, "Media");
+        foreach (string strDir in new[] { "Music", "SoundFX", "Playlists" })
+            Directory.CreateDirectory(Path.Combine(strMedia, strDir));
+        StubApplication app = new StubApplication("11.0");
+        m_Pres = app.NewPresentation(1);
+        m_Slide = m_Pres.SlideList[0];
+        m_Slide.AddEffect(m_Slide.AddShape("Title"), MsoAnimTriggerType.msoAnimTriggerOnPageClick);
+        m_Second = m_Slide.AddShape("Picture");
+        m_Slide.AddEffect(m_Second, MsoAnimTriggerType.msoAnimTriggerOnPageClick);
+
+        A0.ThisAddIn addIn0 = new A0.ThisAddIn { Application = app };
+        A3.ThisAddIn addIn3 = new A3.ThisAddIn { Application = app };
+        addIn0.m_clsAddInSettings.m_strMediaLocation = addIn3.m_clsAddInSettings.m_strMediaLocation = strMedia;
+        addIn0.m_clsEditionControl.m_strInstallationID = addIn3.m_clsEditionControl.m_strInstallationID = "7D0C5E21-4B8A-4F3C-9E6D-2A1B3C4D5E6F";
+        PPAudioManageTests.MakeLibraryFile(Path.Combine(strMedia, "SoundFX"), "Beep", false);
+    }
+
+    public void Dispose()
+    {
+        Directory.Delete(m_strRoot, true);
+    }
+
+    private object Prop(string strName)
+    {
+        return m_Pres.Properties["PPTSoundEffect_Slide_" + m_Slide.SlideID + "_" + strName].Value;
+    }
+
+    private static TreeNode Node(TreeView tv, string strStart)
+    {
+        return tv.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text.StartsWith(strStart));
+    }
+
+    // Picks Beep in the library, adds it to the transition and to click step 2, OK; a new editor shows both again
+    // and the before-save check leaves them.
+    private void SaveReadBackAndCheck(Func<Form> create, Action check)
+    {
+        using (Form form = create())
+        {
+            form.Show();
+            TreeView tvSound = PPAudioManageTests.Find<TreeView>(form, "tvSound");
+            TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
+            foreach (string strStep in new[] { "Transition to slide", "2 Picture" })
+            {
+                tvSound.SelectedNode = Node(tvSound, "Beep");
+                tvEffects.SelectedNode = Node(tvEffects, strStep);
+                PPAudioManageTests.Find<Button>(form, "btnAdd").PerformClick();
+            }
+            PPAudioManageTests.Find<Button>(form, "btnOK").PerformClick();
+        }
+        Assert.Equal(Beep, Prop("TranstionToSlide"));
+        Assert.Equal(1, Prop("Animation_Shape_" + m_Second.Id + "_Count"));
+        Assert.Equal(Beep, Prop("Animation_Shape_" + m_Second.Id + "_1_File"));
+
+        check();
+        using (Form form = create())
+        {
+            form.Show();
+            TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
+            Assert.Equal("Beep", Node(tvEffects, "Transition to slide").Nodes[0].Text);
+            Assert.Equal("Beep", Node(tvEffects, "2 Picture").Nodes[0].Text);
+            Assert.Equal(0, Node(tvEffects, "1 Title").Nodes.Count);
+        }
+    }
+
+    [Fact]
+    public void Editor2003SavesSoundsByShapeId()
+    {
+        SaveReadBackAndCheck(() => new A3.frmEditSlideSound(m_Slide), () => A3.PPTAudioCustomData.CheckPresentationData());
+    }
+
+    [Fact]
+    public void Editor2000SavesSoundsByShapeId()
+    {
+        SaveReadBackAndCheck(() => new A0.frmEditSlideSound(m_Slide), () => A0.PPTAudioCustomData.CheckPresentationData());
+    }
+
+    [Fact]
+    public void PaneControlAddsTransitionSoundThroughSelectSound()
+    {
+        using (Form host = new Form())
+        {
+            A3.ctrlEditSlideSoundEffects ctrl = new A3.ctrlEditSlideSoundEffects();
+            host.Controls.Add(ctrl);
+            host.Show();
+            ctrl.SlideSelectionChanged(m_Slide);
+            ctrl.ShapeSelectionChanged(null);
+            PPAudioManageTests.WhileOpen(f => f is A3.frmSelectSound, f =>
+            {
+                TreeView tv = PPAudioManageTests.Find<TreeView>(f, "tvSound");
+                tv.SelectedNode = Node(tv, "Beep");
+                ((Button)f.AcceptButton).PerformClick();
+            }, () => PPAudioManageTests.Find<Button>(ctrl, "btnAddEffect").PerformClick());
+
+            Assert.Equal(Beep, Prop("TranstionToSlide"));
+            TreeView tvEffects = PPAudioManageTests.Find<TreeView>(ctrl, "tvSoundEffects");
+            Assert.Equal("Beep", tvEffects.Nodes[0].Nodes[0].Text);
+        }
+    }
+}

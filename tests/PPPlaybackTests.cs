@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Extensibility;
 using Microsoft.Office.Core;
@@ -81,6 +82,47 @@ namespace Tests
             typeof(ThisAddIn).GetMethod("ToolbarInvalidateTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, new object[] { null, EventArgs.Empty });
         }
 
+        static ushort Crc(ushort crc, params string[] values)
+        {
+            foreach (string strValue in values)
+                crc = CRC16Small.GetCRC16Small(crc, strValue);
+            return crc;
+        }
+
+        // A media file and its info file as the audio add-in makes them, under MediaLocation\<folder>.
+        void Info(string strFolder, string strName, string strTag, string strType)
+        {
+            string strDir = Path.Combine(m_strRoot, "Media", strFolder);
+            Directory.CreateDirectory(strDir);
+            File.WriteAllBytes(Path.Combine(strDir, strName + ".wav"), new byte[100]);
+            File.WriteAllText(Path.Combine(strDir, strName + (strTag == "AudioTrack" ? ".123Audio" : ".123Sound")),
+                string.Format("<{0} Name=\"{1}\" Type=\"{2}\" Code=\"{3}\"><AddInInfo InstallationID=\"BuildIn\" /><AudioFile Name=\"{1}.wav\" Length=\"100\" Streams=\"1\" StreamLength=\"1000\" /></{0}>",
+                    strTag, strName, strType, Crc(0, strName, strType, "BuildIn", strName + ".wav", "100", "1", "1000")));
+        }
+
+        // A presentation whose playlist (Party: Music\Song) and slide 2 transition sound (SoundFX\Bell) the audio add-in stored.
+        StubPresentation Presentation(StubApplication app, bool bBell = true)
+        {
+            Info("Music", "Song", "AudioTrack", "Audio Track");
+            if (bBell)
+                Info("SoundFX", "Bell", "SoundEffect", "Sound effect");
+            string[] names = { "Index", "File", "Repeat", "Volume", "FadeInEnabled", "FadeInDuration", "FadeInStartLevel", "FadeOutEnabled", "FadeOutDuration", "FadeOutEndLevel",
+                "CrossFade", "PanInEnabled", "PanInDuration", "PanInDirection", "PanOutEnabled", "PanOutDuration", "PanOutDirection", "PanWholeEnabled", "PanWholeDirection" };
+            string[] values = { "1", @"[AudioPath]\Song.123Audio", "1", "100", "False", "0", "0", "False", "0", "0", "False", "False", "0", "Left", "False", "0", "Right", "False", "Center" };
+            string strAttrs = "";
+            for (int i = 0; i < names.Length; i++)
+                strAttrs += " " + names[i] + "=\"" + values[i] + "\"";
+            Directory.CreateDirectory(Path.Combine(m_strRoot, "Media", "Playlists"));
+            File.WriteAllText(Path.Combine(m_strRoot, "Media", "Playlists", "Party.123Playlist"),
+                "<Document Version=\"2.0\" Code=\"" + Crc(Crc(0, "2.0", strID, "Trial", "Party", "1", "False", "False"), values) + "\"><AddInInfo InstallationID=\"" + strID
+                + "\" Edition=\"Trial\" /><AudioPlaylist Name=\"Party\" Files=\"1\" Loop=\"False\" Shuffle=\"False\"><AudioFile" + strAttrs + " /></AudioPlaylist></Document>");
+
+            StubPresentation pres = app.NewPresentation(2);
+            pres.Properties.Add("PPTAudioData_Playlist", false, MsoDocProperties.msoPropertyTypeString, @"[PlayListsPath]\Party.123Playlist");
+            pres.Properties.Add("PPTSoundEffect_Slide_" + pres.SlideList[1].SlideID + "_TranstionToSlide", false, MsoDocProperties.msoPropertyTypeString, @"[SoundEffectsPath]\Bell.123Sound");
+            return pres;
+        }
+
         [Fact]
         public void StartBuildsToolbarAndMenu()
         {
@@ -130,6 +172,31 @@ namespace Tests
             addin.m_clsPlayback.m_strTempData = Path.Combine(m_strRoot, "Temp", "x");
             Tick(addin);
             Assert.False(app.CommandBars.Find("Burn").Enabled);
+        }
+
+        [Fact]
+        public void PlayStartsPlayerAndCleansUp()
+        {
+            string strBin = Path.GetDirectoryName(new Uri(typeof(PPPlaybackTests).Assembly.CodeBase).LocalPath);
+            string strLog = Path.Combine(m_strRoot, "player.log");
+            Environment.SetEnvironmentVariable("PPADDINS_PLAYER_LOG", strLog);
+            Settings(true, Path.Combine(strBin, "Player.exe"));
+            StubApplication app = new StubApplication("11.0");
+            Presentation(app);
+            ThisAddIn addin = Start(app);
+
+            Assert.True(app.CommandBars.ClickButton("Play"));
+            ApplyResults ar = System.Windows.Forms.Application.OpenForms.OfType<ApplyResults>().Single();
+            ((System.Windows.Forms.Button)ar.AcceptButton).PerformClick();
+            for (int i = 0; i < 300 && addin.m_clsPlayback.m_strTempData != null; i++)
+                System.Threading.Thread.Sleep(100);
+
+            string strPlayed = File.ReadAllText(strLog);
+            Assert.Contains(".123Playback /N1", strPlayed);
+            Assert.Contains("OK", strPlayed);
+            Assert.Contains(@"SoundFX\Bell.wav (exists)", strPlayed);
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Temp")));
+            Assert.True(app.CommandBars.Find("Play").Enabled);
         }
     }
 }

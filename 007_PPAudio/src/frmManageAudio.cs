@@ -529,7 +529,7 @@ namespace PPAudio
                 {
                     // Recursive, so everything below the folder goes too.
                     System.IO.Directory.Delete((string)tvAudio.SelectedNode.Tag, true);
-                    tvAudio.Nodes.Remove(tvAudio.SelectedNode);
+                    tvAudio.SelectedNode.Remove();
                 }
                 catch (Exception ex)
                 {
@@ -563,7 +563,7 @@ namespace PPAudio
                     {
                         System.IO.File.Delete((string)aInfo.m_strLocation + "\\" + aInfo.m_strInfoFile);
                     }
-                    tvAudio.Nodes.Remove(tvAudio.SelectedNode);
+                    tvAudio.SelectedNode.Remove();
                 }
                 catch (Exception ex)
                 {
@@ -583,7 +583,7 @@ namespace PPAudio
                 try
                 {
                     System.IO.File.Delete((string) tvAudio.SelectedNode.Tag);
-                    tvAudio.Nodes.Remove(tvAudio.SelectedNode);
+                    tvAudio.SelectedNode.Remove();
                 }
                 catch (Exception ex)
                 {
