@@ -82,6 +82,25 @@ namespace Tests
             typeof(ThisAddIn).GetMethod("ToolbarInvalidateTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, new object[] { null, EventArgs.Empty });
         }
 
+        // Closes the modal windows the add-in opens (its Report, Mono's MessageBoxForm) as a user would, keeping their
+        // titles and texts, so a test reads them and a fault fails the test instead of waiting for a user.
+        static List<string> Dismiss()
+        {
+            List<string> texts = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                    if (f.Modal)
+                    {
+                        texts.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)));
+                        f.Close();
+                    }
+            };
+            timer.Start();
+            return texts;
+        }
+
         static ushort Crc(ushort crc, params string[] values)
         {
             foreach (string strValue in values)
@@ -184,12 +203,14 @@ namespace Tests
             StubApplication app = new StubApplication("11.0");
             Presentation(app);
             ThisAddIn addin = Start(app);
+            List<string> messages = Dismiss();
 
             Assert.True(app.CommandBars.ClickButton("Play"));
             ApplyResults ar = System.Windows.Forms.Application.OpenForms.OfType<ApplyResults>().Single();
             ((System.Windows.Forms.Button)ar.AcceptButton).PerformClick();
             for (int i = 0; i < 300 && addin.m_clsPlayback.m_strTempData != null; i++)
                 System.Threading.Thread.Sleep(100);
+            Assert.Empty(messages);
 
             string strPlayed = File.ReadAllText(strLog);
             Assert.Contains(".123Playback /N1", strPlayed);
@@ -197,6 +218,49 @@ namespace Tests
             Assert.Contains(@"SoundFX\Bell.wav (exists)", strPlayed);
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Temp")));
             Assert.True(app.CommandBars.Find("Play").Enabled);
+        }
+    
+        [Fact]
+        public void PlaybackFileHoldsMediaAndCode()
+        {
+            Settings(true);
+            StubApplication app = new StubApplication("11.0");
+            StubPresentation pres = Presentation(app);
+            Start(app);
+            PresentationCustomData pcd = new PresentationCustomData(pres);
+            pcd.GetPresentationData();
+
+            new Playback123PPTPresentation().CreatePlaybackFile(pcd, m_strRoot + @"\Out", false, false);
+
+            string strDir = Path.Combine(m_strRoot, "Out", pcd.m_strPresentationName);
+            Assert.True(File.Exists(Path.Combine(strDir, pcd.m_strPresentationName + ".ppt")));
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.Load(Path.Combine(strDir, pcd.m_strPresentationName + ".123Playback"));
+            string strMedia = Path.Combine(m_strRoot, "Media");
+            Assert.Equal(Path.Combine(strMedia, "Music") + @"\Song.wav", doc.SelectSingleNode("/Document/Presentation/AudioPlaylist/AudioFile/@File").Value);
+            Assert.Equal(Path.Combine(strMedia, "SoundFX") + @"\Bell.wav", doc.SelectSingleNode("/Document/Presentation/Slide[@Index='2']/TransitionToSlideSound/@File").Value);
+            ushort nCode = 0;
+            foreach (System.Xml.XmlElement e in doc.SelectNodes("//*"))
+                foreach (System.Xml.XmlAttribute a in e.Attributes)
+                    if (e != doc.DocumentElement || a.Name != "Code")
+                        nCode = Crc(nCode, a.Value);
+            Assert.Equal(nCode.ToString(), doc.DocumentElement.GetAttribute("Code"));
+        }
+
+        [Fact]
+        public void MissingSoundEffectStopsPackage()
+        {
+            Settings(true);
+            StubApplication app = new StubApplication("11.0");
+            StubPresentation pres = Presentation(app, false);
+            Start(app);
+            PresentationCustomData pcd = new PresentationCustomData(pres);
+            pcd.GetPresentationData();
+
+            Exception ex = Assert.Throws<Exception>(() => new Playback123PPTPresentation().CreatePlaybackFile(pcd, m_strRoot + @"\Out", false, false));
+
+            Assert.Contains("is missed or corrupted", ex.Message);
+            Assert.False(Directory.Exists(Path.Combine(m_strRoot, "Out", pcd.m_strPresentationName)));
         }
     }
 }
