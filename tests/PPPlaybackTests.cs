@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Extensibility;
 using Microsoft.Office.Core;
 using Microsoft.Win32;
@@ -22,6 +23,7 @@ namespace Tests
 
         readonly string m_strRoot;
         readonly List<Tuple<string, string, object>> m_Saved = new List<Tuple<string, string, object>>();
+        Timer m_Watch;
 
         public PPPlaybackTests()
         {
@@ -31,13 +33,14 @@ namespace Tests
 
         public void Dispose()
         {
+            if (m_Watch != null)
+                m_Watch.Dispose();
             for (int i = m_Saved.Count - 1; i >= 0; i--)
             {
                 if (m_Saved[i].Item3 != null)
                     Registry.SetValue(m_Saved[i].Item1, m_Saved[i].Item2, m_Saved[i].Item3);
                 else
-                    using (RegistryKey key = Registry.LocalMachine.OpenSubKey(m_Saved[i].Item1.Substring(@"HKEY_LOCAL_MACHINE\".Length), true))
-                        key.DeleteValue(m_Saved[i].Item2, false);
+                    Delete(m_Saved[i].Item1, m_Saved[i].Item2);
             }
             try { Directory.Delete(m_strRoot, true); }
             catch (IOException) { }
@@ -62,7 +65,17 @@ namespace Tests
         void Set(string strKey, string strName, string strValue)
         {
             m_Saved.Add(Tuple.Create(strKey, strName, Registry.GetValue(strKey, strName, null)));
-            Registry.SetValue(strKey, strName, strValue);
+            if (strValue != null)
+                Registry.SetValue(strKey, strName, strValue);
+            else
+                Delete(strKey, strName);
+        }
+
+        static void Delete(string strKey, string strName)
+        {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(strKey.Substring(@"HKEY_LOCAL_MACHINE\".Length), true))
+                if (key != null)
+                    key.DeleteValue(strName, false);
         }
 
         // The host's start: a new add-in, OnConnection, OnStartupComplete, then the window activation.
@@ -82,22 +95,28 @@ namespace Tests
             typeof(ThisAddIn).GetMethod("ToolbarInvalidateTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, new object[] { null, EventArgs.Empty });
         }
 
-        // Closes the modal windows the add-in opens (its Report, Mono's MessageBoxForm) as a user would, keeping their
-        // titles and texts, so a test reads them and a fault fails the test instead of waiting for a user.
-        static List<string> Dismiss()
+        // Answers the modal windows the add-in opens as a user would: the folder dialog gets strFolder and OK; the others
+        // (its Report, Mono's MessageBoxForm) are read and closed, so a test reads them and a fault fails the test instead
+        // of waiting for a user. Dispose stops it.
+        List<string> Dismiss(string strFolder = null)
         {
             List<string> texts = new List<string>();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
-            timer.Tick += (s, e) =>
+            m_Watch = new Timer { Interval = 300 };
+            m_Watch.Tick += (s, e) =>
             {
-                foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
-                    if (f.Modal)
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    if (f.GetType().Name == "DialogForm")
                     {
-                        texts.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<System.Windows.Forms.Control>().Select(c => c.Text)));
+                        ((FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).SelectedPath = strFolder;
+                        f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+                    }
+                    else
+                    {
+                        texts.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
                         f.Close();
                     }
             };
-            timer.Start();
+            m_Watch.Start();
             return texts;
         }
 
@@ -206,8 +225,8 @@ namespace Tests
             List<string> messages = Dismiss();
 
             Assert.True(app.CommandBars.ClickButton("Play"));
-            ApplyResults ar = System.Windows.Forms.Application.OpenForms.OfType<ApplyResults>().Single();
-            ((System.Windows.Forms.Button)ar.AcceptButton).PerformClick();
+            ApplyResults ar = Application.OpenForms.OfType<ApplyResults>().Single();
+            ((Button)ar.AcceptButton).PerformClick();
             for (int i = 0; i < 300 && addin.m_clsPlayback.m_strTempData != null; i++)
                 System.Threading.Thread.Sleep(100);
             Assert.Empty(messages);
@@ -261,6 +280,49 @@ namespace Tests
 
             Assert.Contains("is missed or corrupted", ex.Message);
             Assert.False(Directory.Exists(Path.Combine(m_strRoot, "Out", pcd.m_strPresentationName)));
+        }
+    
+        // Pack through the toolbar into <root>\Out, with WinZip at strWinZipFolder (null: not installed); returns the Report.
+        string Pack(string strWinZipFolder)
+        {
+            Settings(true);
+            Set(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\WinZip", "InstallLocation", strWinZipFolder);
+            Set(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\winzip32.exe", "", null);
+            StubApplication app = new StubApplication("11.0");
+            Presentation(app);
+            Start(app);
+            Directory.CreateDirectory(Path.Combine(m_strRoot, "Out"));
+            List<string> texts = Dismiss(Path.Combine(m_strRoot, "Out"));
+
+            Assert.True(app.CommandBars.ClickButton("Pack"));
+            for (int i = 0; i < 600 && texts.Count == 0; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            return Assert.Single(texts);
+        }
+
+        [Fact]
+        public void PackToFolder()
+        {
+            string strReport = Pack(null);
+
+            string strDir = Assert.Single(Directory.GetDirectories(Path.Combine(m_strRoot, "Out")));
+            Assert.Contains("Presentation successfully packed to folder.", strReport);
+            Assert.True(File.Exists(Path.Combine(strDir, "Music", "Song.wav")));
+            Assert.True(File.Exists(Path.Combine(strDir, "Sound effects", "Bell.wav")));
+            Assert.Contains(@"File=""Sound effects\Bell.wav""", File.ReadAllText(Path.Combine(strDir, Path.GetFileName(strDir) + ".123Playback")));
+        }
+
+        [Fact]
+        public void PackToSelfExtractingArchive()
+        {
+            string strReport = Pack(Path.GetDirectoryName(new Uri(typeof(PPPlaybackTests).Assembly.CodeBase).LocalPath));
+
+            Assert.Contains("Presentation successfully packed to self extracting archive.", strReport);
+            string strExe = Assert.Single(Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Out")));
+            Assert.Equal(".exe", Path.GetExtension(strExe));
         }
     }
 }

@@ -684,7 +684,7 @@ namespace PPPlayback
                 Process proc = null;
                 try
                 {
-                    proc = Process.Start(strWin, strParams);
+                    proc = Process.Start(strWin.Trim('"'), strParams);
                 }
                 catch (Exception)
                 {
@@ -746,7 +746,7 @@ namespace PPPlayback
                 {
                     // strPath is passed as the only argument, quoted. The loop below blocks until
                     // the tool exits, and the exit code is not read.
-                    proc = Process.Start(strWin, "\"" + strPath + "\"");
+                    proc = Process.Start(strWin.Trim('"'), "\"" + strPath + "\"");
                 }
                 catch (Exception)
                 {

@@ -26,6 +26,7 @@ namespace Stubs.Office
             m_HostMenus = hostMenus;
             MenuStrip = new MenuStrip { Dock = DockStyle.Top };
             ToolBars = new Panel { Dock = DockStyle.Top, Height = 0 };
+            ToolBars.SizeChanged += (s, e) => LayoutBars();
             form.Controls.Add(ToolBars);
             form.Controls.Add(MenuStrip);
             form.MainMenuStrip = MenuStrip;
@@ -34,7 +35,7 @@ namespace Stubs.Office
         }
 
         public MenuStrip MenuStrip { get; }
-        // The tool bars, one row each (docked controls added later sit above earlier ones).
+        // The tool bars, one row each, in the order the bars were added.
         public Panel ToolBars { get; }
 
         private void OnChanged(StubControl control)
@@ -75,12 +76,24 @@ namespace Stubs.Office
                 ToolBars.Controls.Remove(old);
                 old.Dispose();
             }
-            int nHeight = 0;
-            foreach (StubCommandBar bar in m_Bars.Bars.Where(b => b != m_Bars.MenuBar && b.Visible).Reverse())
+            foreach (StubCommandBar bar in m_Bars.Bars.Where(b => b != m_Bars.MenuBar && b.Visible))
             {
-                ToolStrip strip = new ToolStrip { Text = bar.Name, Name = bar.Name, Dock = DockStyle.Top };
+                // Placed by LayoutBars (Mono overlaps docked strips in a panel) and wrapped (Mono shows no overflow).
+                ToolStrip strip = new ToolStrip { Text = bar.Name, Name = bar.Name, Dock = DockStyle.None, AutoSize = false, LayoutStyle = ToolStripLayoutStyle.Flow };
                 AddItems(strip.Items, bar.ControlList, false);
                 ToolBars.Controls.Add(strip);
+            }
+            LayoutBars();
+        }
+
+        // One row per bar, each as high as its wrapped items need at the panel's width.
+        private void LayoutBars()
+        {
+            int nHeight = 0;
+            int nWidth = ToolBars.ClientSize.Width;
+            foreach (ToolStrip strip in ToolBars.Controls.OfType<ToolStrip>())
+            {
+                strip.SetBounds(0, nHeight, nWidth, strip.GetPreferredSize(new Size(nWidth, 0)).Height);
                 nHeight += strip.Height;
             }
             ToolBars.Height = nHeight;
