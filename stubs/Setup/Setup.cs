@@ -44,6 +44,13 @@ namespace Stubs.Setup
             SetIfMissing(PPAudioKey, "UIAdvancedMode", "False");
 
             Registry.SetValue(PlayerKey, "Path", Path.Combine(strBin, "Player.exe"));
+            // The player's installer, which "Pack with player" puts into a package: here the player stand-in itself.
+            string strPlayerSetup = Path.Combine(strBin, "123PPT Presentations Player");
+            if (File.Exists(Path.Combine(strBin, "Player.exe")))
+            {
+                Directory.CreateDirectory(strPlayerSetup);
+                File.Copy(Path.Combine(strBin, "Player.exe"), Path.Combine(strPlayerSetup, "setup.exe"), true);
+            }
 
             Registry.SetValue(PPPlaybackKey, "AppPath", strBin);
             Registry.SetValue(PPPlaybackKey, "TempFolder", strTemp);
