@@ -35,6 +35,8 @@ namespace Tests
         {
             if (m_Watch != null)
                 m_Watch.Dispose();
+            if ((Environment.GetEnvironmentVariable("PPADDINS_PLAYER_LOG") ?? "").StartsWith(m_strRoot))
+                Environment.SetEnvironmentVariable("PPADDINS_PLAYER_LOG", null);
             for (int i = m_Saved.Count - 1; i >= 0; i--)
             {
                 if (m_Saved[i].Item3 != null)
@@ -95,26 +97,35 @@ namespace Tests
             typeof(ThisAddIn).GetMethod("ToolbarInvalidateTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(addin, new object[] { null, EventArgs.Empty });
         }
 
-        // Answers the modal windows the add-in opens as a user would: the folder dialog gets strFolder and OK; the others
-        // (its Report, Mono's MessageBoxForm) are read and closed, so a test reads them and a fault fails the test instead
-        // of waiting for a user. Dispose stops it.
-        List<string> Dismiss(string strFolder = null)
+        // Answers the modal windows the add-in opens as a user would: the folder dialog gets strFolder and OK; a window with
+        // an enabled button named strPress gets that button pressed; the others (its Report, Mono's MessageBoxForm) are read
+        // and closed, so a test reads them and a fault fails the test instead of waiting for a user. Dispose stops it.
+        List<string> Dismiss(string strFolder = null, string strPress = null)
         {
             List<string> texts = new List<string>();
             m_Watch = new Timer { Interval = 300 };
             m_Watch.Tick += (s, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    Control[] press = strPress == null ? new Control[0] : f.Controls.Find(strPress, true);
                     if (f.GetType().Name == "DialogForm")
                     {
                         ((FolderBrowserDialog)f.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).SelectedPath = strFolder;
                         f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
                     }
+                    else if (press.Length > 0)
+                    {
+                        if (press[0].Enabled && f.OwnedForms.Length == 0)
+                            ((Button)press[0]).PerformClick();
+                    }
                     else
                     {
-                        texts.Add(f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)));
+                        FieldInfo message = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                        texts.Add(f.Text + ": " + (message != null ? message.GetValue(f) : string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text))));
                         f.Close();
                     }
+                }
             };
             m_Watch.Start();
             return texts;
@@ -323,6 +334,49 @@ namespace Tests
             Assert.Contains("Presentation successfully packed to self extracting archive.", strReport);
             string strExe = Assert.Single(Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Out")));
             Assert.Equal(".exe", Path.GetExtension(strExe));
+        }
+    
+        // Burn through the toolbar onto the stand-in recorder's disc folder (null: no recorder); returns the messages shown.
+        List<string> Burn(string strDisc, string strPress)
+        {
+            Settings(true);
+            Set(Stubs.IMAPI2.StandIn.RegKey, Stubs.IMAPI2.StandIn.RegValueDiscFolder, strDisc);
+            Stubs.IMAPI2.StandIn.Register();
+            StubApplication app = new StubApplication("11.0");
+            Presentation(app);
+            ThisAddIn addin = Start(app);
+            List<string> texts = Dismiss(null, strPress);
+
+            Assert.True(app.CommandBars.ClickButton("Burn"));
+            for (int i = 0; i < 600 && (texts.Count == 0 || Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Temp")).Length > 0); i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Temp")));
+            return texts;
+        }
+
+        [Fact]
+        public void BurnWritesPackageToDisc()
+        {
+            string strDisc = Path.Combine(m_strRoot, "Disc");
+            Directory.CreateDirectory(strDisc);
+
+            List<string> texts = Burn(strDisc, "btnBurn");
+
+            Assert.Contains("Burn Process Complete.", string.Join("|", texts));
+            Assert.Single(Directory.GetFiles(strDisc, "*.123Playback"));
+            Assert.True(File.Exists(Path.Combine(strDisc, "Music", "Song.wav")));
+            Assert.True(File.Exists(Path.Combine(strDisc, "Sound effects", "Bell.wav")));
+        }
+
+        [Fact]
+        public void BurnWithoutRecorderSaysSo()
+        {
+            List<string> texts = Burn(null, null);
+
+            Assert.Contains("CD/DVD recorder device is not found.", string.Join("|", texts));
         }
     }
 }

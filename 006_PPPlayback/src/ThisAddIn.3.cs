@@ -66,20 +66,14 @@ namespace PPPlayback
             m_menu123PPT.Caption = Properties.Resources.strAppName.Replace("&", "&&");
             m_menu123PPT.Visible = true;
 
-            m_menuCommands[0] = CreateButton(m_menu123PPT.Controls, "Play", OnbtnPlay, Properties.Resources.PlayBtn, Properties.Resources.PlayBtnMask);
-            m_menuCommands[1] = CreateButton(m_menu123PPT.Controls, "Play from current slide", OnbtnPlayFromCurrent, Properties.Resources.PlayFromBtn, Properties.Resources.PlayFromBtnMask);
-            m_menuCommands[2] = CreateButton(m_menu123PPT.Controls, "Pack", OnbtnPack, Properties.Resources.PackBtn, Properties.Resources.PackBtnMask);
-            m_menuCommands[3] = CreateButton(m_menu123PPT.Controls, "Burn", OnbtnBurn, Properties.Resources.Burn, Properties.Resources.BurnMask);
+            CreateCommands(m_menu123PPT.Controls, m_menuCommands);
         }
 
         void CreateToolBar()
         {
             m_PPCommandBar = Application.CommandBars.Add(Properties.Resources.strAppName, MsoBarPosition.msoBarTop, false, true);
 
-            m_baToolbar[0] = CreateButton(m_PPCommandBar.Controls, "Play", OnbtnPlay, Properties.Resources.PlayBtn, Properties.Resources.PlayBtnMask);
-            m_baToolbar[1] = CreateButton(m_PPCommandBar.Controls, "Play from current slide", OnbtnPlayFromCurrent, Properties.Resources.PlayFromBtn, Properties.Resources.PlayFromBtnMask);
-            m_baToolbar[2] = CreateButton(m_PPCommandBar.Controls, "Pack", OnbtnPack, Properties.Resources.PackBtn, Properties.Resources.PackBtnMask);
-            m_baToolbar[3] = CreateButton(m_PPCommandBar.Controls, "Burn", OnbtnBurn, Properties.Resources.Burn, Properties.Resources.BurnMask);
+            CreateCommands(m_PPCommandBar.Controls, m_baToolbar);
 
             // Item 2 means "on"; both start at item 1 to match the Globals defaults (false).
             m_cmbtoolbarLoop = (CommandBarComboBox)m_PPCommandBar.Controls.Add(MsoControlType.msoControlDropdown, Type.Missing, Type.Missing, Type.Missing, true);
@@ -100,6 +94,15 @@ namespace PPPlayback
             m_cmbtoolbarPackWithPlayer.Change += new _CommandBarComboBoxEvents_ChangeEventHandler(PackWithPlayer_Changed);
 
             m_PPCommandBar.Visible = true;
+        }
+
+        // Play, Play from current slide, Pack and Burn, in the order EnableOfficeUI and the handlers expect.
+        void CreateCommands(CommandBarControls Controls, CommandBarButton[] Buttons)
+        {
+            Buttons[0] = CreateButton(Controls, "Play", OnbtnPlay, Properties.Resources.PlayBtn, Properties.Resources.PlayBtnMask);
+            Buttons[1] = CreateButton(Controls, "Play from current slide", OnbtnPlayFromCurrent, Properties.Resources.PlayFromBtn, Properties.Resources.PlayFromBtnMask);
+            Buttons[2] = CreateButton(Controls, "Pack", OnbtnPack, Properties.Resources.PackBtn, Properties.Resources.PackBtnMask);
+            Buttons[3] = CreateButton(Controls, "Burn", OnbtnBurn, Properties.Resources.Burn, Properties.Resources.BurnMask);
         }
 
         CommandBarButton CreateButton(CommandBarControls Controls, string strCaption, _CommandBarButtonEvents_ClickEventHandler Handler, System.Drawing.Bitmap bmPicture, System.Drawing.Bitmap bmMask)
