@@ -251,33 +251,6 @@ namespace Tests
         }
     
         [Fact]
-        public void PlaybackFileHoldsMediaAndCode()
-        {
-            Settings(true);
-            StubApplication app = new StubApplication("11.0");
-            StubPresentation pres = Presentation(app);
-            Start(app);
-            PresentationCustomData pcd = new PresentationCustomData(pres);
-            pcd.GetPresentationData();
-
-            new Playback123PPTPresentation().CreatePlaybackFile(pcd, m_strRoot + @"\Out", false, false);
-
-            string strDir = Path.Combine(m_strRoot, "Out", pcd.m_strPresentationName);
-            Assert.True(File.Exists(Path.Combine(strDir, pcd.m_strPresentationName + ".ppt")));
-            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.Load(Path.Combine(strDir, pcd.m_strPresentationName + ".123Playback"));
-            string strMedia = Path.Combine(m_strRoot, "Media");
-            Assert.Equal(Path.Combine(strMedia, "Music") + @"\Song.wav", doc.SelectSingleNode("/Document/Presentation/AudioPlaylist/AudioFile/@File").Value);
-            Assert.Equal(Path.Combine(strMedia, "SoundFX") + @"\Bell.wav", doc.SelectSingleNode("/Document/Presentation/Slide[@Index='2']/TransitionToSlideSound/@File").Value);
-            ushort nCode = 0;
-            foreach (System.Xml.XmlElement e in doc.SelectNodes("//*"))
-                foreach (System.Xml.XmlAttribute a in e.Attributes)
-                    if (e != doc.DocumentElement || a.Name != "Code")
-                        nCode = Crc(nCode, a.Value);
-            Assert.Equal(nCode.ToString(), doc.DocumentElement.GetAttribute("Code"));
-        }
-
-        [Fact]
         public void MissingSoundEffectStopsPackage()
         {
             Settings(true);

@@ -1,6 +1,4 @@
 using System;
-using System.ComponentModel;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace PPPlayback
@@ -101,9 +99,6 @@ namespace PPPlayback
             btnPlay.Enabled = false;
             try
             {
-                // Another window may have started the player since this one was shown.
-                if (m_Playback.m_strTempData != null)
-                    throw new Exception("The 123PPT Presentation Player has already started.");
                 m_pcd.GetPresentationData();
                 m_Playback.StartPlayback(m_pcd, m_strPath, m_nStartSlide);
             }

@@ -23,7 +23,7 @@ namespace Stubs.Office
         {
             Version = version;
             CommandBars = new StubCommandBars();
-            Window = new StubWindow(this);
+            Window = new StubWindow();
             m_EventPoint = new StubConnectionPoint(this, typeof(EApplication).GUID);
             Width = 800;
             Height = 600;
@@ -259,26 +259,15 @@ namespace Stubs.Office
 
     public class StubWindow : DocumentWindow
     {
-        internal StubWindow(StubApplication app)
-        {
-            Selection = new StubSelection(app);
-        }
-
-        public StubSelection Selection { get; }
+        public StubSelection Selection { get; } = new StubSelection();
         Microsoft.Office.Interop.PowerPoint.Selection DocumentWindow.Selection => Selection;
     }
 
     // The window's selection: selected slides (of the active presentation) and selected shapes (of one slide).
     public class StubSelection : Microsoft.Office.Interop.PowerPoint.Selection
     {
-        private readonly StubApplication m_App;
         private List<StubSlide> m_Slides = new List<StubSlide>();
         private List<StubShape> m_Shapes = new List<StubShape>();
-
-        internal StubSelection(StubApplication app)
-        {
-            m_App = app;
-        }
 
         public PpSelectionType Type =>
             m_Shapes.Count > 0 ? PpSelectionType.ppSelectionShapes :

@@ -89,7 +89,7 @@ namespace Stubs.Office
             Owner = owner;
             Name = name;
             Position = position;
-            ControlList = new StubControls(owner, null);
+            ControlList = new StubControls(owner);
         }
 
         internal StubCommandBars Owner { get; }
@@ -114,12 +114,10 @@ namespace Stubs.Office
     public class StubControls : CommandBarControls
     {
         private readonly StubCommandBars m_Owner;
-        private readonly StubPopup m_Parent;
 
-        internal StubControls(StubCommandBars owner, StubPopup parent)
+        internal StubControls(StubCommandBars owner)
         {
             m_Owner = owner;
-            m_Parent = parent;
         }
 
         public List<StubControl> List { get; } = new List<StubControl>();
@@ -256,7 +254,7 @@ namespace Stubs.Office
     {
         internal StubPopup(StubCommandBars owner, StubControls parent) : base(owner, parent, MsoControlType.msoControlPopup)
         {
-            ControlList = new StubControls(owner, this);
+            ControlList = new StubControls(owner);
         }
 
         public StubControls ControlList { get; }
