@@ -94,6 +94,7 @@ public class PPAudioManageTests : IDisposable
     public void TreeListsValidAndInvalidTrackAndPreviewStopsAtEnd()
     {
         Assert.Equal("Music", m_tv.Nodes[0].Text);
+        Assert.False(Find<Button>(m_Form, "btnImport").Enabled); // the Trial edition imports no professional media
         Assert.Equal(1, Node("Good").ImageIndex);
         Assert.Equal(4, Node("Bad").ImageIndex);
         Assert.Equal("Music Track information file corrupted.", Node("Bad").ToolTipText);

@@ -71,7 +71,8 @@ public class PPAudioNarrationTests : IDisposable
             Assert.Equal("SoundFX", strRootText);
             Assert.Equal("[SoundEffectsPath]\\Narration", Find<TextBox>(form, "txtAudioLocation").Text);
 
-            Find<TextBox>(form, "txtFileName").Text = "Welcome";
+            // Quotes can't be in the MCI command: the WAV, its info file and the track are named without them.
+            Find<TextBox>(form, "txtFileName").Text = "Say \"hi\"";
             Button btnRecord = Find<Button>(form, "btnRecord");
             btnRecord.PerformClick();
             Assert.Equal("Stop", btnRecord.Text);
@@ -81,11 +82,11 @@ public class PPAudioNarrationTests : IDisposable
         }
 
         string strFolder = Path.Combine(m_strMedia, "SoundFX", "Narration");
-        long nLength = new FileInfo(Path.Combine(strFolder, "Welcome.wav")).Length;
+        long nLength = new FileInfo(Path.Combine(strFolder, "Say hi.wav")).Length;
         Assert.InRange(nLength, 44 + 11025, 44 + 11025 * 3);
-        A.PPTAudioInfo ai = new A.PPTAudioInfo(m_strMedia + "\\SoundFX\\Narration", "Welcome.123Sound", false);
+        A.PPTAudioInfo ai = new A.PPTAudioInfo(m_strMedia + "\\SoundFX\\Narration", "Say hi.123Sound", false);
         Assert.True(ai.ReadAudioXML(), ai.m_strInvalidDescription);
-        Assert.Equal("Welcome", ai.m_strName);
-        Assert.Equal("Welcome.wav", ai.m_strAudioFile);
+        Assert.Equal("Say hi", ai.m_strName);
+        Assert.Equal("Say hi.wav", ai.m_strAudioFile);
     }
 }

@@ -12,7 +12,8 @@ using A0 = PPAudio2000::PPAudio;
 using A3 = PPAudio2003::PPAudio;
 
 // PPAudio job 5 (slide sound effects): both frmEditSlideSound versions and the pane control with frmSelectSound,
-// on a slide with two click-animated shapes; stored properties read back by Shape.Id and kept by the before-save check.
+// on a slide with three click-animated shapes, one of them with a second click step and one with two paragraphs not
+// animated by level; stored properties read back by Shape.Id and kept by the before-save check.
 public class PPAudioSoundTests : IDisposable
 {
     private const string Beep = "[SoundEffectsPath]\\Beep.123Sound";
@@ -20,6 +21,7 @@ public class PPAudioSoundTests : IDisposable
     private readonly StubPresentation m_Pres;
     private readonly StubSlide m_Slide;
     private readonly StubShape m_Second;
+    private readonly StubShape m_Lines;
 
     public PPAudioSoundTests()
     {
@@ -34,6 +36,9 @@ public class PPAudioSoundTests : IDisposable
         m_Slide.AddEffect(m_Slide.AddShape("Title"), MsoAnimTriggerType.msoAnimTriggerOnPageClick);
         m_Second = m_Slide.AddShape("Picture");
         m_Slide.AddEffect(m_Second, MsoAnimTriggerType.msoAnimTriggerOnPageClick);
+        m_Slide.AddEffect(m_Second, MsoAnimTriggerType.msoAnimTriggerOnPageClick, displayName: "Spin");
+        m_Lines = m_Slide.AddShape("Lines", "Line A\rLine B");
+        m_Slide.AddEffect(m_Lines, MsoAnimTriggerType.msoAnimTriggerOnPageClick);
 
         A0.ThisAddIn addIn0 = new A0.ThisAddIn { Application = app };
         A3.ThisAddIn addIn3 = new A3.ThisAddIn { Application = app };
@@ -57,26 +62,26 @@ public class PPAudioSoundTests : IDisposable
         return tv.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text.StartsWith(strStart));
     }
 
-    // Picks Beep in the library, adds it to the transition and to click step 2, OK; a new editor shows both again
-    // and the before-save check leaves them.
-    private void SaveReadBackAndCheck(Func<Form> create, Action check)
+    // Picks Beep in the library, adds it to the transition and to strStep (the shape's nPos-th step, click 3), OK;
+    // a new editor shows both again and the before-save check leaves them.
+    private void SaveReadBackAndCheck(Func<Form> create, Action check, StubShape shape, string strStep, int nPos)
     {
         using (Form form = create())
         {
             form.Show();
             TreeView tvSound = PPAudioManageTests.Find<TreeView>(form, "tvSound");
             TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
-            foreach (string strStep in new[] { "Transition to slide", "2 Picture" })
+            foreach (string strNode in new[] { "Transition to slide", strStep })
             {
                 tvSound.SelectedNode = Node(tvSound, "Beep");
-                tvEffects.SelectedNode = Node(tvEffects, strStep);
+                tvEffects.SelectedNode = Node(tvEffects, strNode);
                 PPAudioManageTests.Find<Button>(form, "btnAdd").PerformClick();
             }
             PPAudioManageTests.Find<Button>(form, "btnOK").PerformClick();
         }
         Assert.Equal(Beep, Prop("TranstionToSlide"));
-        Assert.Equal(1, Prop("Animation_Shape_" + m_Second.Id + "_Count"));
-        Assert.Equal(Beep, Prop("Animation_Shape_" + m_Second.Id + "_1_File"));
+        Assert.Equal(Beep, Prop("Animation_Shape_" + shape.Id + "_" + nPos + "_File"));
+        Assert.Equal(3, Prop("Animation_Shape_" + shape.Id + "_" + nPos + "_Mouse"));
 
         check();
         using (Form form = create())
@@ -84,21 +89,23 @@ public class PPAudioSoundTests : IDisposable
             form.Show();
             TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
             Assert.Equal("Beep", Node(tvEffects, "Transition to slide").Nodes[0].Text);
-            Assert.Equal("Beep", Node(tvEffects, "2 Picture").Nodes[0].Text);
+            Assert.Equal("Beep", Node(tvEffects, strStep).Nodes[0].Text);
             Assert.Equal(0, Node(tvEffects, "1 Title").Nodes.Count);
         }
     }
 
+    // The 2003 editor lists each step of the main sequence: Picture's second step is click 3.
     [Fact]
     public void Editor2003SavesSoundsByShapeId()
     {
-        SaveReadBackAndCheck(() => new A3.frmEditSlideSound(m_Slide), () => A3.PPTAudioCustomData.CheckPresentationData());
+        SaveReadBackAndCheck(() => new A3.frmEditSlideSound(m_Slide), () => A3.PPTAudioCustomData.CheckPresentationData(), m_Second, "3 Spin", 2);
     }
 
+    // The 2000 editor gives a shape one step per click: text not animated by level is one step, click 3.
     [Fact]
     public void Editor2000SavesSoundsByShapeId()
     {
-        SaveReadBackAndCheck(() => new A0.frmEditSlideSound(m_Slide), () => A0.PPTAudioCustomData.CheckPresentationData());
+        SaveReadBackAndCheck(() => new A0.frmEditSlideSound(m_Slide), () => A0.PPTAudioCustomData.CheckPresentationData(), m_Lines, "3 Line A\\rLine B", 1);
     }
 
     [Fact]

@@ -13,7 +13,7 @@ namespace PPAudio
     /// Each call reads ActivePresentation again, so it always acts on whichever presentation is
     /// active at that moment.
     /// </summary>
-    class PPTAudioCustomData
+    partial class PPTAudioCustomData
     {
         /// <summary>
         /// Clear all custom document properties
@@ -466,6 +466,8 @@ namespace PPAudio
             }
         }
 
+#if !PPAUDIO2003
+        // PowerPoint 2000 build; the 2003 build has its own in 005_PPAudio/src/PPTAudioCustomData.2003.cs.
         //returns one sound entry for each mouse click that animates the shape
         public static List<CustomAnimationSound> CreateAnimationListForShape(Microsoft.Office.Interop.PowerPoint.Slide slide, int ShapeID, string strFileName)
         {
@@ -535,9 +537,22 @@ namespace PPAudio
             else
                 return null;
         }
+#endif
 
         /// <summary>
-        /// Returns the name of the shape's nPos-th effect (1-based) in the slide's main sequence
+        /// Whether an effect is a step of the 2003 sound-effects editor: click-triggered or after-previous
+        /// </summary>
+        public static bool IsSoundStep(Microsoft.Office.Interop.PowerPoint.Effect clsEffect)
+        {
+            Microsoft.Office.Interop.PowerPoint.MsoAnimTriggerType nTrigger = clsEffect.Timing.TriggerType;
+
+            return nTrigger == Microsoft.Office.Interop.PowerPoint.MsoAnimTriggerType.msoAnimTriggerOnPageClick
+                || nTrigger == Microsoft.Office.Interop.PowerPoint.MsoAnimTriggerType.msoAnimTriggerOnShapeClick
+                || nTrigger == Microsoft.Office.Interop.PowerPoint.MsoAnimTriggerType.msoAnimTriggerAfterPrevious;
+        }
+
+        /// <summary>
+        /// Returns the name of the shape's nPos-th step (1-based, as IsSoundStep counts) in the slide's main sequence
         /// </summary>
         public static string GetNameForEffect(Microsoft.Office.Interop.PowerPoint.Slide slide, int ShapeID, int nPos)
         {
@@ -545,7 +560,7 @@ namespace PPAudio
 
             foreach (Microsoft.Office.Interop.PowerPoint.Effect clsEffect in slide.TimeLine.MainSequence)
             {
-                if (clsEffect.Shape.Id == ShapeID)
+                if (clsEffect.Shape.Id == ShapeID && IsSoundStep(clsEffect))
                 {
                     nCount++;
                     if (nCount == nPos)

@@ -105,8 +105,9 @@ namespace PPAudio
             foreach (Shape loopShape1 in curSlide.Shapes)
             {
                 // nLevel counts click steps within one shape and restarts at each new shape. The
-                // shape Id plus that level keys the stored sound, and btnOK fills its list by
-                // the same node order, so this order must stay in step with the save.
+                // shape Id plus that level keys the stored sound, and btnOK fills the list of
+                // PPTAudioCustomData.CreateAnimationListForShape by the same node order, so the
+                // steps follow that list: one per paragraph unless the text is not animated by level.
                 if (loopShape1.Id != nObjID)
                 {
                     nLevel = 0;
@@ -121,11 +122,11 @@ namespace PPAudio
                     {
                         strObjectName = loopShape1.AlternativeText;
 
-                        if (loopShape1.AnimationSettings.TextLevelEffect == PpTextLevelEffect.ppAnimateByAllLevels)
+                        if (loopShape1.AnimationSettings.TextLevelEffect == PpTextLevelEffect.ppAnimateByNone)
                         {
                             nLevel++;
                             intShpNum++;
-                            // When all levels animate together, the whole text is one step, so
+                            // When the text is not animated by level, the whole text is one step, so
                             // line breaks are shown as a literal \r to keep the label on one line.
                             strObjectName = strObjectName.Replace("\r","\\r");
                             nd = Root.Nodes.Add(intShpNum.ToString() + " " + strObjectName);

@@ -60,6 +60,7 @@ namespace PPAudio
         public frmManageAudio()
         {
             InitializeComponent();
+            btnImport.Enabled = Globals.ThisAddIn.m_clsEditionControl.m_strEdition != "Trial";
 
             aStream = new GraphBuilderLib.AudioStreamCOMClass();
             aStream.FireStop += new GraphBuilderLib._IAudioStreamCOMEvents_FireStopEventHandler(aStream_FireStop);

@@ -131,13 +131,14 @@ namespace PPAudio
 				return;
 			}
 			str = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
+			string strName = this.txtFileName.Text.Replace("\"", "");
 			this.gbStatus.Visible = false;
 			this.btnRecord.Text = "Record";
-			frmNarration.mciSendString("save recsound \"" + str + "\\" + this.txtFileName.Text.Replace("\"", "") + ".wav\"", "", 0, 0);
+			frmNarration.mciSendString("save recsound \"" + str + "\\" + strName + ".wav\"", "", 0, 0);
 			frmNarration.mciSendString("close recsound ", "", 0, 0);
-			pPTAudioInfo = new PPTAudioInfo(str, this.txtFileName.Text + "." + Properties.Resources.str123PPTSoundExt, false);
-			pPTAudioInfo.m_strAudioFile = this.txtFileName.Text + ".wav";
-			pPTAudioInfo.m_strName = this.txtFileName.Text;
+			pPTAudioInfo = new PPTAudioInfo(str, strName + "." + Properties.Resources.str123PPTSoundExt, false);
+			pPTAudioInfo.m_strAudioFile = strName + ".wav";
+			pPTAudioInfo.m_strName = strName;
 			pPTAudioInfo.CreateAudioXML();
 			if (Globals.ThisAddIn.m_clsEditionControl.m_strEdition == "Lite")
 			{
