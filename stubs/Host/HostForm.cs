@@ -1,6 +1,6 @@
-// Stand-in for PowerPoint's main window: the add-ins' command bars, the slide list of the active presentation and
-// File > Save. Selecting slides raises SlideSelectionChanged, activating the window raises WindowActivate, closing
-// raises PresentationClose and disconnects the add-ins.
+// Stand-in for PowerPoint's main window: the add-ins' command bars, the slide list of the active presentation,
+// File > Save and File > Close. Selecting slides raises SlideSelectionChanged, activating the window raises
+// WindowActivate, closing a presentation raises PresentationClose, closing the window also disconnects the add-ins.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +29,7 @@ namespace Stubs.Host
 
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
             file.DropDownItems.Add(new ToolStripMenuItem("&Save", null, (s, e) => Save()) { ShortcutKeys = Keys.Control | Keys.S });
+            file.DropDownItems.Add(new ToolStripMenuItem("&Close", null, (s, e) => { if (m_App.Active != null && ClosePresentation(m_App.Active)) ShowPresentation(); }));
             file.DropDownItems.Add(new ToolStripMenuItem("E&xit", null, (s, e) => Close()));
             new CommandBarsView(app.CommandBars, this, file);
 
@@ -43,6 +44,7 @@ namespace Stubs.Host
             Move += (s, e) => Bounds_();
             Resize += (s, e) => Bounds_();
             FormClosing += HostForm_FormClosing;
+            System.Windows.Forms.Application.Idle += Application_Idle;
             ShowPresentation();
         }
 
@@ -109,23 +111,40 @@ namespace Stubs.Host
             return bSaved;
         }
 
+        // Asks to save a changed presentation, then closes it; false when the user cancels or the save fails.
+        private bool ClosePresentation(StubPresentation pres)
+        {
+            if (pres.Saved != MsoTriState.msoTrue)
+            {
+                DialogResult res = MessageBox.Show(this, "Do you want to save the changes you made to " + pres.Name + "?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
+                if (res == DialogResult.Cancel || (res == DialogResult.Yes && !m_App.SavePresentation(pres)))
+                    return false;
+            }
+            m_App.ClosePresentation(pres);
+            return true;
+        }
+
         private void HostForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             foreach (StubPresentation pres in m_App.OpenPresentations.ToList())
             {
-                if (pres.Saved != MsoTriState.msoTrue)
+                if (!ClosePresentation(pres))
                 {
-                    DialogResult res = MessageBox.Show(this, "Do you want to save the changes you made to " + pres.Name + "?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning);
-                    if (res == DialogResult.Cancel || (res == DialogResult.Yes && !m_App.SavePresentation(pres)))
-                    {
-                        e.Cancel = true;
-                        return;
-                    }
+                    e.Cancel = true;
+                    return;
                 }
-                m_App.ClosePresentation(pres);
             }
+            System.Windows.Forms.Application.Idle -= Application_Idle;
             foreach (AddIn addIn in AddIns)
                 addIn.Disconnect();
+        }
+
+        // Mono leaves the window disabled when an add-in's modal dialog ends itself with Hide() and no DialogResult;
+        // as on Windows, it is usable again once no modal dialog is open.
+        private void Application_Idle(object sender, EventArgs e)
+        {
+            if (!Enabled && !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Modal && f.Visible))
+                Enabled = true;
         }
     }
 }

@@ -54,6 +54,14 @@ namespace Stubs.Host
                     addIns.Add(addIn);
             }
             form.AddIns = addIns;
+            // As under .NET Framework, an add-in's unhandled exception shows the exception dialog: Continue goes on,
+            // Quit ends the host.
+            System.Windows.Forms.Application.ThreadException += (s, e) =>
+            {
+                using (System.Windows.Forms.ThreadExceptionDialog dlg = new System.Windows.Forms.ThreadExceptionDialog(e.Exception))
+                    if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.Abort)
+                        Environment.Exit(1);
+            };
             System.Windows.Forms.Application.Run(form);
             return 0;
         }
