@@ -62,7 +62,8 @@ public class PPAudioSoundTests : IDisposable
         return tv.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).First(n => n.Text.StartsWith(strStart));
     }
 
-    // Picks Beep in the library, adds it to the transition and to strStep (the shape's nPos-th step, click 3), OK;
+    // Picks Beep in the library, adds it to the transition and to strStep (the shape's nPos-th step, click 3), scrolls
+    // the tree down to that step, OK;
     // a new editor shows both again and the before-save check leaves them.
     private void SaveReadBackAndCheck(Func<Form> create, Action check, StubShape shape, string strStep, int nPos)
     {
@@ -77,6 +78,8 @@ public class PPAudioSoundTests : IDisposable
                 tvEffects.SelectedNode = Node(tvEffects, strNode);
                 PPAudioManageTests.Find<Button>(form, "btnAdd").PerformClick();
             }
+            tvEffects.Height = 40;
+            tvEffects.TopNode = Node(tvEffects, strStep);
             PPAudioManageTests.Find<Button>(form, "btnOK").PerformClick();
         }
         Assert.Equal(Beep, Prop("TranstionToSlide"));

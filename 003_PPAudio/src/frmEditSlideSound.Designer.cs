@@ -306,7 +306,7 @@ namespace PPAudio
             PowerPoint.Shape prevShape=null;
             List<CustomAnimationSound> Animations = null;
 
-            foreach (TreeNode n1 in tvSoundEffects.TopNode.Nodes)
+            foreach (TreeNode n1 in tvSoundEffects.Nodes[0].Nodes)
             {
                 if (n1.ImageIndex == 1)
                 {

@@ -262,7 +262,7 @@ namespace PPAudio {
 
             // Only top-level children are read. Node 1 is the transition, nodes 2 and 3 are
             // animation steps, and each step's first child holds the chosen sound path.
-            foreach (TreeNode oTreeNode in tvSoundEffects.TopNode.Nodes) {
+            foreach (TreeNode oTreeNode in tvSoundEffects.Nodes[0].Nodes) {
                 //Slide Sound and Transition found
                 if (oTreeNode.ImageIndex == 1) {
                     if (oTreeNode.Nodes.Count > 0) {
