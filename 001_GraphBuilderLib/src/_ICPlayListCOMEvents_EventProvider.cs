@@ -183,8 +183,39 @@ namespace GraphBuilderLib
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(connectionPointContainer));
         }
         
+        ~_ICPlayListCOMEvents_EventProvider()
+        {
+            this.Dispose();
+        }
+        
+        /// <summary>
+        /// Unadvises every listed helper and releases the connection point, as the last remove does.
+        /// </summary>
         public void Dispose()
         {
+            System.Threading.Monitor.Enter(this);
+            try
+            {
+                if ((this.m_ConnectionPoint != null))
+                {
+                    foreach (_ICPlayListCOMEvents_SinkHelper helper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            catch (System.Exception)
+            {
+                // The finalizer thread must not throw; a connection point that is already gone
+                // leaves nothing to release.
+            }
+            finally
+            {
+                System.Threading.Monitor.Exit(this);
+            }
             System.GC.SuppressFinalize(this);
         }
     }
