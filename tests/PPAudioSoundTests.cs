@@ -69,15 +69,7 @@ public class PPAudioSoundTests : IDisposable
     {
         using (Form form = create())
         {
-            form.Show();
-            TreeView tvSound = PPAudioManageTests.Find<TreeView>(form, "tvSound");
-            TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
-            foreach (string strNode in new[] { "Transition to slide", strStep })
-            {
-                tvSound.SelectedNode = Node(tvSound, "Beep");
-                tvEffects.SelectedNode = Node(tvEffects, strNode);
-                PPAudioManageTests.Find<Button>(form, "btnAdd").PerformClick();
-            }
+            TreeView tvEffects = AddBeeps(form, "Transition to slide", strStep);
             tvEffects.Height = 40;
             tvEffects.TopNode = Node(tvEffects, strStep);
             PPAudioManageTests.Find<Button>(form, "btnOK").PerformClick();
@@ -89,11 +81,46 @@ public class PPAudioSoundTests : IDisposable
         check();
         using (Form form = create())
         {
-            form.Show();
-            TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
+            TreeView tvEffects = AddBeeps(form);
             Assert.Equal("Beep", Node(tvEffects, "Transition to slide").Nodes[0].Text);
             Assert.Equal("Beep", Node(tvEffects, strStep).Nodes[0].Text);
             Assert.Equal(0, Node(tvEffects, "1 Title").Nodes.Count);
+        }
+    }
+
+    // Shows form and adds Beep from the library to each of strSteps; returns the steps tree.
+    private static TreeView AddBeeps(Form form, params string[] strSteps)
+    {
+        form.Show();
+        TreeView tvSound = PPAudioManageTests.Find<TreeView>(form, "tvSound");
+        TreeView tvEffects = PPAudioManageTests.Find<TreeView>(form, "tvSoundEffects");
+        foreach (string strNode in strSteps)
+        {
+            tvSound.SelectedNode = Node(tvSound, "Beep");
+            tvEffects.SelectedNode = Node(tvEffects, strNode);
+            PPAudioManageTests.Find<Button>(form, "btnAdd").PerformClick();
+        }
+        return tvEffects;
+    }
+
+    // Picture's steps come in two runs (Lines and a with-previous Glow between them): the 2003 editor numbers a shape's
+    // listed steps across the main sequence, so the sound of its third step (click 5) is stored and read back there.
+    [Fact]
+    public void Editor2003NumbersAShapesStepsAcrossRuns()
+    {
+        m_Slide.AddEffect(m_Second, MsoAnimTriggerType.msoAnimTriggerWithPrevious, displayName: "Glow");
+        m_Slide.AddEffect(m_Second, MsoAnimTriggerType.msoAnimTriggerOnPageClick, displayName: "Zoom");
+        using (Form form = new A3.frmEditSlideSound(m_Slide))
+        {
+            AddBeeps(form, "2 Picture", "5 Zoom");
+            PPAudioManageTests.Find<Button>(form, "btnOK").PerformClick();
+        }
+        Assert.Equal(new object[] { Beep, "Sound effect not set", Beep, 5 },
+            new[] { "1_File", "2_File", "3_File", "3_Mouse" }.Select(s => Prop("Animation_Shape_" + m_Second.Id + "_" + s)));
+        using (Form form = new A3.frmEditSlideSound(m_Slide))
+        {
+            TreeView tvEffects = AddBeeps(form);
+            Assert.Equal(new[] { 1, 0, 1 }, new[] { "2 Picture", "3 Spin", "5 Zoom" }.Select(s => Node(tvEffects, s).Nodes.Count));
         }
     }
 

@@ -106,20 +106,19 @@ namespace PPAudio {
             }
 
             int i = 0, iDelay = 0, iDuration = 0, iIterations = 0, shapeId = 0;
+            Dictionary<int, int> oShapeSteps = new Dictionary<int, int>();
 
-            // iIterations is the 1-based position of an effect within a run of consecutive effects
-            // on the same shape, and it counts every effect, including ones not shown. For shapes
-            // A, A, B, A the values are 1, 2, 1, 1.
+            // iIterations is the 1-based position of a listed step among its shape's listed steps
+            // across the whole sequence, as PPTAudioCustomData.CreateAnimationListForShape and
+            // btnOK_Click number them. For listed steps on shapes A, A, B, A the values are 1, 2, 1, 3.
             foreach (PowerPoint.Effect anim in m_SelSlide.TimeLine.MainSequence) {
-                if (anim.Shape.Id != shapeId) {
-                    iIterations = 0;
-                    shapeId = anim.Shape.Id;
-                }
-
-                iIterations++;
+                shapeId = anim.Shape.Id;
+                oShapeSteps.TryGetValue(shapeId, out iIterations);
+                if (PPTAudioCustomData.IsSoundStep(anim))
+                    oShapeSteps[shapeId] = ++iIterations;
 
                 // Only click-triggered steps get a number. After-previous steps are listed
-                // unnumbered, and other trigger types are not listed but still advance
+                // unnumbered, and other trigger types are not listed and don't advance
                 // iIterations.
                 if (anim.Timing.TriggerType == PowerPoint.MsoAnimTriggerType.msoAnimTriggerOnPageClick
                     || anim.Timing.TriggerType == PowerPoint.MsoAnimTriggerType.msoAnimTriggerOnShapeClick) {
@@ -259,6 +258,8 @@ namespace PPAudio {
             int i = 0;
             PowerPoint.Shape oShape = null;
             List<CustomAnimationSound> oAnimSoundList = null;
+            Dictionary<int, List<CustomAnimationSound>> oShapeLists = new Dictionary<int, List<CustomAnimationSound>>();
+            Dictionary<int, int> oShapeSteps = new Dictionary<int, int>();
 
             // Only top-level children are read. Node 1 is the transition, nodes 2 and 3 are
             // animation steps, and each step's first child holds the chosen sound path.
@@ -275,9 +276,9 @@ namespace PPAudio {
                 else if (oTreeNode.ImageIndex > 1 && oTreeNode.ImageIndex < 4) {
                     //we have a sound, check if its another shape then the last settings
                     PowerPoint.Shape thisShape = (PowerPoint.Shape)oTreeNode.Tag;
-                    // Consecutive step nodes for the same shape build one list. A change of shape
-                    // saves the previous shape's list if it has entries, or clears it if it is
-                    // empty.
+                    // All step nodes for the same shape fill one list, also when other shapes' steps
+                    // come between them. A change of shape saves the previous shape's list so far if
+                    // it has entries, or clears it if it is empty.
                     if (thisShape != oShape) {
                         //New shape found, save the last one found (if any)
                         if (oShape != null) {
@@ -289,16 +290,18 @@ namespace PPAudio {
                             }
                         }
                         // The list comes pre-filled with placeholder entries, and i indexes it by
-                        // the step's position within the current shape's run. Steps without a
-                        // sound keep the placeholder.
-                        oAnimSoundList = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, thisShape.Id, "Sound effect not set");
-                        i = 0;
+                        // the step's position among the shape's listed steps across the sequence,
+                        // as FillEffectsTree reads them. A shape met again gets back its list and
+                        // count. Steps without a sound keep the placeholder.
+                        if (!oShapeLists.TryGetValue(thisShape.Id, out oAnimSoundList))
+                            oShapeLists[thisShape.Id] = oAnimSoundList = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, thisShape.Id, "Sound effect not set");
+                        oShapeSteps.TryGetValue(thisShape.Id, out i);
                         oShape = thisShape;
                     }
                     if (oTreeNode.Nodes.Count > 0) {
                         oAnimSoundList[i].m_strFile = (string)oTreeNode.Nodes[0].Tag;
                     }
-                    i++;
+                    oShapeSteps[thisShape.Id] = ++i;
                 }
             }
             // The last shape is never followed by a shape change, so its list is saved here.
