@@ -537,6 +537,7 @@ namespace PPAudio
                 FormImport formImport = new FormImport("Music");
                 formImport.ShowDialog();
                 formImport.Close();
+                formImport.Dispose();
             }
             catch (Exception err)
             {
@@ -578,6 +579,7 @@ namespace PPAudio
                 FormImport formImport = new FormImport("SoundFX");
                 formImport.ShowDialog();
                 formImport.Close();
+                formImport.Dispose();
             }
             catch (Exception err)
             {
@@ -620,6 +622,7 @@ namespace PPAudio
                 FormImport formImport = new FormImport("Playlists");
                 formImport.ShowDialog();
                 formImport.Close();
+                formImport.Dispose();
             }
             catch (Exception err)
             {
@@ -666,6 +669,7 @@ namespace PPAudio
                 frmAudioConverter formConverter = new frmAudioConverter(true);
                 formConverter.ShowDialog();
                 formConverter.Close();
+                formConverter.Dispose();
             }
             catch (Exception err)
             {
@@ -711,6 +715,7 @@ namespace PPAudio
                 frmAudioConverter formConverter = new frmAudioConverter(false);
                 formConverter.ShowDialog();
                 formConverter.Close();
+                formConverter.Dispose();
             }
             catch (Exception err)
             {
