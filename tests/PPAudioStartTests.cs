@@ -133,6 +133,31 @@ public class PPAudioStartTests : IDisposable
         AssertStartedInTrial(app, addIn.m_clsEditionControl.m_strEdition, addIn.m_clsEditionControl.m_strInstallationID, addIn.m_baToolbar, addIn.m_menuCommands);
     }
 
+    // Loaded later from the COM Add-ins dialog: slide selection and close come before a window activation builds the UI.
+    [Fact]
+    public void Start2000_EventsBeforeToolbarIsBuilt()
+    {
+        A.ThisAddIn addIn = new A.ThisAddIn();
+        StubApplication app = new StubApplication("9.0");
+        app.NewPresentation(2);
+        Array custom = new object[0];
+        StringWriter err = new StringWriter();
+        TextWriter old = Console.Error;
+        Console.SetError(err);
+        try
+        {
+            Assert.Equal(0, MessageBoxes(() => addIn.OnConnection(app, Extensibility.ext_ConnectMode.ext_cm_AfterStartup, addIn, ref custom)));
+            app.SelectSlides(1);
+            app.SelectSlides();
+            app.ClosePresentation(app.Active);
+        }
+        finally
+        {
+            Console.SetError(old);
+        }
+        Assert.Equal("", err.ToString());
+    }
+
     [Fact]
     public void Activate_WrongCodeIsRefused()
     {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Office.Core;
 using System.IO;
@@ -26,7 +27,7 @@ namespace PPAudio
             DocumentProperties clsProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 // The prefix is the text before the first underscore, so
                 // "PPTAudioData_Slide_5_Playlist" gives "PPTAudioData". Names with no underscore
@@ -37,7 +38,7 @@ namespace PPAudio
                 strPropName = clsProp.Name.Substring(0, nSep);
                 if (strPropName == strPreFix || strPropName == strPreFix2)
                 {
-                    // This deletes from the collection while the foreach is still enumerating it.
+                    // The foreach walks a copy of the collection, so a delete skips no property.
                     clsProp.Delete();
                 }
             }
@@ -212,7 +213,7 @@ namespace PPAudio
             DocumentProperties clsProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 int nSep = clsProp.Name.IndexOf('_');
                 if (nSep < 0)
@@ -409,7 +410,7 @@ namespace PPAudio
             DocumentProperties clsProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 // The last underscore separates the field suffix, so "..._Shape_7_2_File" gives
                 // "..._Shape_7_2". This matches only position 2 and never position 20, which a
@@ -442,13 +443,13 @@ namespace PPAudio
 
         public static void ClearAnimationSoundData(int SlideID, int ShapeID)
         {
-            // This is a plain prefix test with no trailing underscore. Shape 1 would also match
-            // the properties of shapes 10, 11 and so on.
-            string strPreFix = "PPTSoundEffect_Slide_" + SlideID + "_Animation_Shape_" + ShapeID;
+            // The prefix ends with an underscore, so shape 1 does not match the properties of
+            // shapes 10, 11 and so on.
+            string strPreFix = "PPTSoundEffect_Slide_" + SlideID + "_Animation_Shape_" + ShapeID + "_";
             DocumentProperties clsProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 if (clsProp.Name.Length >= strPreFix.Length)
                 {
@@ -644,7 +645,7 @@ namespace PPAudio
             List<int> ShapeIDList = new List<int>();
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 if (clsProp.Name.Length > strPreFix.Length)
                 {
@@ -845,7 +846,7 @@ namespace PPAudio
             List<int> clsMarkedSlides = new List<int>();
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 if (clsProp.Name.Length > strPreFix.Length)
                 {
@@ -909,7 +910,7 @@ namespace PPAudio
             List<int> clsMarkedSlides = new List<int>();
             string strPropName;
 
-            foreach (DocumentProperty clsProp in clsProps)
+            foreach (DocumentProperty clsProp in clsProps.Cast<DocumentProperty>().ToList())
             {
                 if (clsProp.Name.Length > strPreFix.Length)
                 {

@@ -313,7 +313,7 @@ namespace PPAudio
 				m_bSlideSelected = false;
                 
 				// Buttons
-				if(this.m_baToolbar != null)
+				if(this.m_baToolbar[1] != null)
 				{
                     // Indexes 1 to 3 are the slide-dependent commands. The toolbar and the menu
                     // use the same index layout, so both arrays are updated together.
@@ -323,7 +323,7 @@ namespace PPAudio
 				}
 
 				// Menu
-				if(this.m_menuCommands != null)
+				if(this.m_menuCommands[1] != null)
 				{
 					this.m_menuCommands[1].Enabled = false;
 					this.m_menuCommands[2].Enabled = false;
@@ -351,14 +351,14 @@ namespace PPAudio
 				m_bSlideSelected = false;
 
 				// Buttons
-				if(this.m_baToolbar != null)
+				if(this.m_baToolbar[2] != null)
 				{
                     this.m_baToolbar[2].Enabled = false;
                     this.m_baToolbar[3].Enabled = false;
 				}
 
 				// Menu
-				if(this.m_menuCommands != null)
+				if(this.m_menuCommands[2] != null)
 				{
 					this.m_menuCommands[2].Enabled = false;
 					this.m_menuCommands[3].Enabled = false;
@@ -370,7 +370,7 @@ namespace PPAudio
 			m_bSlideSelected = true;
 
 			// Buttons
-			if(this.m_baToolbar != null)
+			if(this.m_baToolbar[1] != null)
 			{
                 this.m_baToolbar[1].Enabled = true;
                 this.m_baToolbar[2].Enabled = true;
@@ -378,7 +378,7 @@ namespace PPAudio
 			}
 
 			// Menu
-			if(this.m_menuCommands != null)
+			if(this.m_menuCommands[1] != null)
 			{
                 this.m_menuCommands[1].Enabled = true;
                 this.m_menuCommands[2].Enabled = true;
@@ -578,6 +578,7 @@ namespace PPAudio
                     FormImport fmImport = new FormImport("Music");
                     fmImport.ShowDialog();
                     fmImport.Close();
+                    fmImport.Dispose();
                 }
 				catch(System.Exception e)
 				{
@@ -615,6 +616,7 @@ namespace PPAudio
                     FormImport fmImport = new FormImport("SoundFX");
                     fmImport.ShowDialog();
                     fmImport.Close();
+                    fmImport.Dispose();
 				}
 				catch(System.Exception e)
 				{
@@ -652,6 +654,7 @@ namespace PPAudio
                     FormImport fmImport = new FormImport("Playlists");
                     fmImport.ShowDialog();
                     fmImport.Close();
+                    fmImport.Dispose();
 				}
 				catch(System.Exception e)
 				{
@@ -693,6 +696,7 @@ namespace PPAudio
                     frmAudioConverter fmAudioConverter = new frmAudioConverter(true);
                     fmAudioConverter.ShowDialog();
                     fmAudioConverter.Close();
+                    fmAudioConverter.Dispose();
                 }
 				catch(System.Exception e)
 				{
@@ -732,6 +736,7 @@ namespace PPAudio
                     frmAudioConverter fmAudioConverter = new frmAudioConverter(false);
                     fmAudioConverter.ShowDialog();
                     fmAudioConverter.Close();
+                    fmAudioConverter.Dispose();
 				}
 				catch(System.Exception e)
 				{
@@ -945,10 +950,10 @@ namespace PPAudio
         {
             try
             {
-                // Reads the UAC flag (EnableLUA), with "0" as the default when the value is
+                // Reads the UAC flag (EnableLUA), with 0 as the default when the value is
                 // missing. The return value is 2 when the read or the int cast fails, for example
                 // when the key itself is absent and GetValue returns null.
-                return (int)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System", "EnableLUA", "0");
+                return (int)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System", "EnableLUA", 0);
             }
             catch (System.Exception)
             {
