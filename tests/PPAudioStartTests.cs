@@ -135,21 +135,23 @@ public class PPAudioStartTests : IDisposable
 
     // Loaded later from the COM Add-ins dialog: slide selection and close come before a window activation builds the UI.
     [Fact]
-    public void Start2000_EventsBeforeToolbarIsBuilt()
+    public void Start_EventsBeforeToolbarIsBuilt()
     {
-        A.ThisAddIn addIn = new A.ThisAddIn();
-        StubApplication app = new StubApplication("9.0");
-        app.NewPresentation(2);
-        Array custom = new object[0];
         StringWriter err = new StringWriter();
         TextWriter old = Console.Error;
         Console.SetError(err);
         try
         {
-            Assert.Equal(0, MessageBoxes(() => addIn.OnConnection(app, Extensibility.ext_ConnectMode.ext_cm_AfterStartup, addIn, ref custom)));
-            app.SelectSlides(1);
-            app.SelectSlides();
-            app.ClosePresentation(app.Active);
+            foreach (var start in new[] { Tuple.Create<Extensibility.IDTExtensibility2, string>(new A.ThisAddIn(), "9.0"), Tuple.Create<Extensibility.IDTExtensibility2, string>(new B.ThisAddIn(), "11.0") })
+            {
+                StubApplication app = new StubApplication(start.Item2);
+                app.NewPresentation(2);
+                Array custom = new object[0];
+                Assert.Equal(0, MessageBoxes(() => start.Item1.OnConnection(app, Extensibility.ext_ConnectMode.ext_cm_AfterStartup, start.Item1, ref custom)));
+                app.SelectSlides(1);
+                app.SelectSlides();
+                app.ClosePresentation(app.Active);
+            }
         }
         finally
         {

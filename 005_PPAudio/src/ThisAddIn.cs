@@ -237,14 +237,14 @@ namespace PPAudio
             if (Application.Presentations.Count == 1)
             {
                 m_bSlideSelected = false;
-                if (m_baToolbar != null)
+                if (m_baToolbar[1] != null)
                 {
                     m_baToolbar[1].Enabled = false;
                     m_baToolbar[2].Enabled = false;
                     m_baToolbar[3].Enabled = false;
                 }
 
-                if (m_menuCommands != null)
+                if (m_menuCommands[1] != null)
                 {
                     m_menuCommands[1].Enabled = false;
                     m_menuCommands[2].Enabled = false;
@@ -276,12 +276,12 @@ namespace PPAudio
             if (SldRange == null || SldRange.Count == 0)
             {
                 m_bSlideSelected = false;
-                if (m_baToolbar != null)
+                if (m_baToolbar[2] != null)
                 {
                     m_baToolbar[2].Enabled = false;
                     m_baToolbar[3].Enabled = false;
                 }
-                if (m_menuCommands != null)
+                if (m_menuCommands[2] != null)
                 {
                     m_menuCommands[2].Enabled = false;
                     m_menuCommands[3].Enabled = false;
@@ -292,14 +292,14 @@ namespace PPAudio
                 // Any non-empty selection enables buttons 1 to 3, including button 1 again after
                 // the last presentation closed and a new one was opened.
                 m_bSlideSelected = true;
-                if (m_baToolbar != null)
+                if (m_baToolbar[1] != null)
                 {
                     m_baToolbar[1].Enabled = true;
                     m_baToolbar[2].Enabled = true;
                     m_baToolbar[3].Enabled = true;
 
                 }
-                if (m_menuCommands != null)
+                if (m_menuCommands[1] != null)
                 {
                     m_menuCommands[1].Enabled = true;
                     m_menuCommands[2].Enabled = true;
@@ -916,9 +916,9 @@ namespace PPAudio
             int nUAC = 0;
             try
             {
-                // A missing value returns the string default "0", and a missing key returns null.
-                // Either one makes the int cast throw, so both cases end as 2, not as 0.
-                nUAC = (int)(Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Policies\\System", "EnableLUA", "0"));
+                // A missing value returns the default 0, and a missing key returns null, which
+                // makes the int cast throw, so that case ends as 2.
+                nUAC = (int)(Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Policies\\System", "EnableLUA", 0));
             }
             catch (Exception)
             {
