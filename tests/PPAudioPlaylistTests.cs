@@ -9,7 +9,8 @@ using Xunit;
 using A = PPAudio2003::PPAudio;
 using static PPAudioManageTests;
 
-// Jobs 2-4 of PPAudio: playlist editor, beginners' wizard, slide audio; each driven through its form's controls.
+// Jobs 2-4 of PPAudio: playlist editor, beginners' wizard (its presentation playlist replaces the slides' ones), slide
+// audio; each driven through its form's controls.
 public class PPAudioPlaylistTests : IDisposable
 {
     private readonly string m_strMedia;
@@ -78,6 +79,8 @@ public class PPAudioPlaylistTests : IDisposable
     public void BeginnersWizardAttachesAPlaylistToThePresentation()
     {
         AddPlaylist("Party");
+        foreach (StubSlide slide in m_App.Active.SlideList)
+            A.PPTAudioCustomData.SaveAudioDataForSlide(slide.SlideID, m_strMedia + "\\Playlists\\Party.123Playlist");
         using (A.frmWizarForBegginers form = new A.frmWizarForBegginers())
         {
             form.Show();
@@ -87,6 +90,7 @@ public class PPAudioPlaylistTests : IDisposable
         }
 
         Assert.Equal("[PlayListsPath]\\Party.123Playlist", m_App.Active.Properties["PPTAudioData_Playlist"].Value);
+        Assert.Equal(1, m_App.Active.Properties.Count);
     }
 
     [Fact]

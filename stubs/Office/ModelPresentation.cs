@@ -408,10 +408,12 @@ namespace Stubs.Office
             return prop;
         }
 
-        // Enumerates a snapshot, so a property can be deleted inside the foreach.
+        // Enumerates by index over the live list, as Office does: a property deleted inside the foreach moves the next
+        // one onto its index, and that one is skipped.
         public IEnumerator GetEnumerator()
         {
-            return List.ToList().GetEnumerator();
+            for (int i = 0; i < List.Count; i++)
+                yield return List[i];
         }
     }
 
