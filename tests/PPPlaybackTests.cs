@@ -223,6 +223,7 @@ namespace Tests
             Assert.False(app.CommandBars.Find("Burn").Enabled);
         }
 
+        // The presentation's own data is played, also when another presentation became active while the Play window waited.
         [Fact]
         public void PlayStartsPlayerAndCleansUp()
         {
@@ -231,12 +232,18 @@ namespace Tests
             Environment.SetEnvironmentVariable("PPADDINS_PLAYER_LOG", strLog);
             Settings(true, Path.Combine(strBin, "Player.exe"));
             StubApplication app = new StubApplication("11.0");
-            Presentation(app);
+            StubPresentation pres = Presentation(app);
+            string strSound = "PPTSoundEffect_Slide_" + pres.SlideList[0].SlideID + "_Animation_Shape_" + pres.SlideList[0].AddShape("Title").Id + "_";
+            pres.Properties.Add(strSound + "Count", false, MsoDocProperties.msoPropertyTypeNumber, 1);
+            pres.Properties.Add(strSound + "1_File", false, MsoDocProperties.msoPropertyTypeString, @"[SoundEffectsPath]\Bell.123Sound");
+            pres.Properties.Add(strSound + "1_Mouse", false, MsoDocProperties.msoPropertyTypeNumber, 1);
+            pres.Properties.Add(strSound + "1_Delay", false, MsoDocProperties.msoPropertyTypeNumber, 0);
             ThisAddIn addin = Start(app);
             List<string> messages = Dismiss();
 
             Assert.True(app.CommandBars.ClickButton("Play"));
             ApplyResults ar = Application.OpenForms.OfType<ApplyResults>().Single();
+            app.NewPresentation(1);
             ((Button)ar.AcceptButton).PerformClick();
             for (int i = 0; i < 300 && addin.m_clsPlayback.m_strTempData != null; i++)
                 System.Threading.Thread.Sleep(100);
@@ -246,6 +253,8 @@ namespace Tests
             Assert.Contains(".123Playback /N1", strPlayed);
             Assert.Contains("OK", strPlayed);
             Assert.Contains(@"SoundFX\Bell.wav (exists)", strPlayed);
+            Assert.Contains("Playlist Party", strPlayed);
+            Assert.Contains("Click sound at click 1", strPlayed);
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(m_strRoot, "Temp")));
             Assert.True(app.CommandBars.Find("Play").Enabled);
         }
@@ -264,6 +273,15 @@ namespace Tests
 
             Assert.Contains("is missed or corrupted", ex.Message);
             Assert.False(Directory.Exists(Path.Combine(m_strRoot, "Out", pcd.m_strPresentationName)));
+
+            // A folder of that name that was there before holds the user's files and stays.
+            string strMine = Path.Combine(m_strRoot, "Out", pcd.m_strPresentationName, "mine.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(strMine));
+            File.WriteAllText(strMine, "");
+            PackLog log = new PackLog(false);
+            Prepare123PPTPresentation.PrepareToSend(pcd, m_strRoot + @"\Out", log, false);
+            Assert.Contains("is missed or corrupted", Assert.Single(log.saErrors));
+            Assert.True(File.Exists(strMine));
         }
     
         // Pack through the toolbar into <root>\Out, with WinZip at strWinZipFolder (null: not installed); returns the Report.
@@ -285,6 +303,36 @@ namespace Tests
                 System.Threading.Thread.Sleep(50);
             }
             return Assert.Single(texts);
+        }
+
+        // A Pack or Burn that fails before its worker starts (the presentation was closed just before the click) leaves the
+        // next job free to run.
+        [Fact]
+        public void FailedStartBlocksNoLaterJob()
+        {
+            Settings(true);
+            StubApplication app = new StubApplication("11.0");
+            Presentation(app);
+            ThisAddIn addin = Start(app);
+            Directory.CreateDirectory(Path.Combine(m_strRoot, "Out"));
+            List<string> texts = Dismiss(Path.Combine(m_strRoot, "Out"));
+
+            foreach (string strJob in new[] { "Pack", "Burn" })
+            {
+                app.ClosePresentation(app.Active);
+                Assert.True(app.CommandBars.ClickButton(strJob));
+                Presentation(app);
+                Tick(addin);
+            }
+            Assert.True(app.CommandBars.ClickButton("Pack"));
+            for (int i = 0; i < 600 && texts.Count < 3; i++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(50);
+            }
+
+            Assert.Equal(2, texts.Count(t => t.Contains("There is no active presentation.")));
+            Assert.Contains("Presentation successfully packed", texts.Last());
         }
 
         [Fact]

@@ -102,10 +102,11 @@ namespace PPPlayback
         /// Writes &lt;strPath&gt;\&lt;name&gt;\&lt;name&gt;.&lt;ext&gt; and a copy of the
         /// presentation. With bCopyFiles, media are copied under Music, Video and Sound effects,
         /// and paths become relative to the folder. Any exception deletes the whole
-        /// &lt;strPath&gt;\&lt;name&gt; folder and is rethrown.
+        /// &lt;strPath&gt;\&lt;name&gt; folder, unless it was there before, and is rethrown.
         /// </summary>
         public void CreatePlaybackFile(PresentationCustomData pcd, string strPath, bool bCopyFiles, bool bZipWithPlayer)
         {
+            bool bNewFolder = !Directory.Exists(strPath + "\\" + pcd.m_strPresentationName);
             try
             {
                 bool bAddInData = false;
@@ -437,9 +438,10 @@ namespace PPPlayback
             }
             catch (Exception ex)
             {
-                // Deletes the folder and everything in it, including files that were there before
-                // this call.
-                Directory.Delete(strPath + "\\" + pcd.m_strPresentationName, true);
+                // Deletes the folder and everything in it, only if this call created it; a folder
+                // that was there before may hold the user's own files.
+                if (bNewFolder)
+                    Directory.Delete(strPath + "\\" + pcd.m_strPresentationName, true);
                 throw ex;
             }
         }
@@ -600,7 +602,8 @@ namespace PPPlayback
         public static void PrepareToSend(PresentationCustomData pcd, string strPackTo, PackLog PLog, bool bZipFiles)
         {
             // Errors are recorded in PLog, not thrown, so a worker thread ends normally. The
-            // package folder is deleted on failure.
+            // package folder is deleted on failure, unless it was there before.
+            bool bNewFolder = !Directory.Exists(strPackTo + "\\" + pcd.m_strPresentationName);
             try
             {
                 Playback123PPTPresentation playpres = new Playback123PPTPresentation();
@@ -620,7 +623,7 @@ namespace PPPlayback
             catch (Exception ex)
             {
                 //remove package folder
-                try { Directory.Delete(strPackTo + "\\" + pcd.m_strPresentationName, true); }
+                try { if (bNewFolder) Directory.Delete(strPackTo + "\\" + pcd.m_strPresentationName, true); }
                 catch (Exception) { }
                 PLog.AddErrorString("Error preparing presentaion.\r\n" + ex.ToString());
             }

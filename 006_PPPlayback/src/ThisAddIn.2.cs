@@ -942,7 +942,7 @@ namespace PPPlayback
 		{
 			string strRefName = "PPTAudioData_Playlist";
 			// get Presentaion custom properties
-			DocumentProperties CustomProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
+			DocumentProperties CustomProps = (DocumentProperties)m_Presentation.CustomDocumentProperties;
 			try
 			{
 				// A missing property throws on lookup, and that is how "no data" is detected. The
@@ -1045,13 +1045,13 @@ namespace PPPlayback
 
 		}
 
-		public static SlideCustiomAnimSound GetAnimationSoundData(int SlideID, int ShapeID, int nPos)
+		public SlideCustiomAnimSound GetAnimationSoundData(int SlideID, int ShapeID, int nPos)
 		{
 			// base reference name
 			string strBaseRefName = "PPTSoundEffect_Slide_" + SlideID + "_Animation_Shape_" + ShapeID + "_" + nPos + "_";
 
 			// get Presentation custom properties
-			DocumentProperties CustomProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
+			DocumentProperties CustomProps = (DocumentProperties)m_Presentation.CustomDocumentProperties;
 
 			// create return object
 			SlideCustiomAnimSound sound = new SlideCustiomAnimSound();
@@ -1086,7 +1086,7 @@ namespace PPPlayback
 			string strSoundCountRefName = "PPTSoundEffect_Slide_" + SlideID + "_Animation_Shape_" + ShapeID + "_Count";
 
 			// get Presentation custom properties
-			DocumentProperties CustomProps = (DocumentProperties)Globals.ThisAddIn.Application.ActivePresentation.CustomDocumentProperties;
+			DocumentProperties CustomProps = (DocumentProperties)m_Presentation.CustomDocumentProperties;
 
 			int nSoundCount = 0;
             try

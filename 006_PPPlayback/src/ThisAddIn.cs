@@ -212,12 +212,12 @@ namespace PPPlayback
                 m_ToolbarUserMsg = new UserMessage();
                 m_ToolbarUserMsg.m_strTitle = "Please wait";
                 m_ToolbarUserMsg.m_strUserMessage = "Packing presentation.";
-                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 ThreadUserData = new ThPackData(Globals.ThisAddIn.Application.ActivePresentation, folderBrowserDialog.SelectedPath);
                 // Presentation data is read here before the worker starts, and the name is copied
                 // into the log that the report shows.
                 ThreadUserData.m_pcdData.GetPresentationData();
                 ThreadUserData.m_PackLog.PresentationName = ThreadUserData.m_pcdData.m_strPresentationName;
+                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 m_Thread.Start(ThreadUserData);
                 // Modeless wait message; the timer tick closes and disposes it when the thread
                 // stops.
@@ -242,12 +242,12 @@ namespace PPPlayback
                 m_ToolbarUserMsg = new UserMessage();
                 m_ToolbarUserMsg.m_strTitle = "Please wait";
                 m_ToolbarUserMsg.m_strUserMessage = "Preparing presentation.";
-                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 // Burn packs into the add-in temp folder, not a user-chosen one; the tick deletes
                 // that packed folder after the CD recording dialog closes.
                 ThreadUserData = new ThPackData(Globals.ThisAddIn.Application.ActivePresentation, Globals.ThisAddIn.m_clsAddInSettings.m_strTempFolder, true);
                 ThreadUserData.m_pcdData.GetPresentationData();
                 ThreadUserData.m_PackLog.PresentationName = ThreadUserData.m_pcdData.m_strPresentationName;
+                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 m_Thread.Start(ThreadUserData);
                 m_ToolbarUserMsg.Show();
             }
