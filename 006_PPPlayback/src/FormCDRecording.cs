@@ -374,9 +374,15 @@ namespace PPPlayback
             foreach (System.IO.FileInfo fileInfo in files)
             {
                 System.Runtime.InteropServices.ComTypes.IStream inputStream = null;
-                SHCreateStreamOnFile(fileInfo.FullName, 0x00000020, out inputStream); //STGM_SHARE_DENY_WRITE
-                rootItem.AddFile(fileInfo.Name, inputStream);
-                Marshal.ReleaseComObject(inputStream);
+                Marshal.ThrowExceptionForHR(SHCreateStreamOnFile(fileInfo.FullName, 0x00000020, out inputStream)); //STGM_SHARE_DENY_WRITE
+                try
+                {
+                    rootItem.AddFile(fileInfo.Name, inputStream);
+                }
+                finally
+                {
+                    Marshal.ReleaseComObject(inputStream);
+                }
             }
 
             System.IO.DirectoryInfo[] directories = d.GetDirectories();
@@ -506,11 +512,12 @@ namespace PPPlayback
         }
         private void bwFormat_DoWork(object sender, DoWorkEventArgs e)
         {
+            MsftDiscFormat2Erase dataWriter = null;
             try
             {
                 BurnWorkerParams bwp = (BurnWorkerParams)e.Argument;
 
-                MsftDiscFormat2Erase dataWriter = new MsftDiscFormat2EraseClass();
+                dataWriter = new MsftDiscFormat2EraseClass();
 
                 dataWriter.Recorder = bwp.Recorder;
                 dataWriter.ClientName = "Drarirex";
@@ -525,6 +532,10 @@ namespace PPPlayback
             catch (Exception ex)
             {
                 e.Result = "Format error." + "\r\nDetails:" + ex.Message;
+            }
+            finally
+            {
+                if (dataWriter != null) Marshal.ReleaseComObject(dataWriter);
             }
         }
         private void bwFormat_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -545,7 +556,7 @@ namespace PPPlayback
                 this.Hide();
                 return;
             }
-            btnDetectMedia.Enabled = false;
+            btnDetectMedia.Enabled = true;
             // DetectMediaType below recomputes Burn from the free space of the erased media.
             btnBurn.Enabled = true;
             this.ControlBox = true;
@@ -822,6 +833,7 @@ namespace PPPlayback
             // 
             // timer1
             // 
+            this.timer1.Enabled = true;
             this.timer1.Interval = 1000;
             this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
             // 

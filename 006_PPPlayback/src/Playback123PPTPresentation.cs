@@ -706,6 +706,7 @@ namespace PPPlayback
                 {
                     Thread.Sleep(1000);
                 }
+                proc.Dispose();
 
                 // The source folder is deleted once WinZip exits. Its exit code is not read, so
                 // bZipSuccess only means WinZip ran to the end.
@@ -767,6 +768,7 @@ namespace PPPlayback
                 {
                     Thread.Sleep(1000);
                 }
+                proc.Dispose();
 
                 pLog.bSelfSuccess = true;
 

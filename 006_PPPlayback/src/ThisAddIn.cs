@@ -287,12 +287,15 @@ namespace PPPlayback
 
         void DeleteOfficeUI()
         {
-            // Expects CreateOfficeUI to have run, since the timer is used without a null check. It
-            // is stopped first so no tick touches controls being deleted.
-            m_ToolbarInvalidateTimer.Stop();
-            // Removing a new delegate works because delegates compare equal by target and method.
-            m_ToolbarInvalidateTimer.Tick -= new EventHandler(ToolbarInvalidateTimer_Tick);
-            m_ToolbarInvalidateTimer = null;
+            // The timer is null when CreateOfficeUI never ran. It is stopped first so no tick
+            // touches controls being deleted.
+            if (m_ToolbarInvalidateTimer != null)
+            {
+                m_ToolbarInvalidateTimer.Stop();
+                // Removing a new delegate works because delegates compare equal by target and method.
+                m_ToolbarInvalidateTimer.Tick -= new EventHandler(ToolbarInvalidateTimer_Tick);
+                m_ToolbarInvalidateTimer = null;
+            }
             DeleteMenu();
             DeleteToolBar();
         }
@@ -399,6 +402,7 @@ namespace PPPlayback
                             FormCDRecording fcr = new FormCDRecording(ThreadUserData.m_strPackTo + @"\" + ThreadUserData.m_pcdData.m_strPresentationName, ThreadUserData.m_pcdData.m_strPresentationName);
                             fcr.ShowDialog();
                             fcr.Close();
+                            fcr.Dispose();
                             // The staged folder is deleted once the CD dialog closes, whatever the
                             // dialog's outcome.
                             if( Directory.Exists(ThreadUserData.m_strPackTo + @"\" + ThreadUserData.m_pcdData.m_strPresentationName) )
@@ -447,6 +451,7 @@ namespace PPPlayback
                         fReport.strPath = ThreadUserData.m_strPackTo;
                         fReport.strPresentationName = ThreadUserData.m_pcdData.m_strPresentationName;
                         fReport.ShowDialog();
+                        fReport.Dispose();
                         fReport = null;
                     }
                     ThreadUserData = null;
