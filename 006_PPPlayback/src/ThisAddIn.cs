@@ -212,12 +212,12 @@ namespace PPPlayback
                 m_ToolbarUserMsg = new UserMessage();
                 m_ToolbarUserMsg.m_strTitle = "Please wait";
                 m_ToolbarUserMsg.m_strUserMessage = "Packing presentation.";
-                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 ThreadUserData = new ThPackData(Globals.ThisAddIn.Application.ActivePresentation, folderBrowserDialog.SelectedPath);
                 // Presentation data is read here before the worker starts, and the name is copied
                 // into the log that the report shows.
                 ThreadUserData.m_pcdData.GetPresentationData();
                 ThreadUserData.m_PackLog.PresentationName = ThreadUserData.m_pcdData.m_strPresentationName;
+                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 m_Thread.Start(ThreadUserData);
                 // Modeless wait message; the timer tick closes and disposes it when the thread
                 // stops.
@@ -242,12 +242,12 @@ namespace PPPlayback
                 m_ToolbarUserMsg = new UserMessage();
                 m_ToolbarUserMsg.m_strTitle = "Please wait";
                 m_ToolbarUserMsg.m_strUserMessage = "Preparing presentation.";
-                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 // Burn packs into the add-in temp folder, not a user-chosen one; the tick deletes
                 // that packed folder after the CD recording dialog closes.
                 ThreadUserData = new ThPackData(Globals.ThisAddIn.Application.ActivePresentation, Globals.ThisAddIn.m_clsAddInSettings.m_strTempFolder, true);
                 ThreadUserData.m_pcdData.GetPresentationData();
                 ThreadUserData.m_PackLog.PresentationName = ThreadUserData.m_pcdData.m_strPresentationName;
+                m_Thread = new Thread(new ParameterizedThreadStart(Prepare123PPTPresentation.PrepareToSendInThread));
                 m_Thread.Start(ThreadUserData);
                 m_ToolbarUserMsg.Show();
             }
@@ -287,12 +287,15 @@ namespace PPPlayback
 
         void DeleteOfficeUI()
         {
-            // Expects CreateOfficeUI to have run, since the timer is used without a null check. It
-            // is stopped first so no tick touches controls being deleted.
-            m_ToolbarInvalidateTimer.Stop();
-            // Removing a new delegate works because delegates compare equal by target and method.
-            m_ToolbarInvalidateTimer.Tick -= new EventHandler(ToolbarInvalidateTimer_Tick);
-            m_ToolbarInvalidateTimer = null;
+            // The timer is null when CreateOfficeUI never ran. It is stopped first so no tick
+            // touches controls being deleted.
+            if (m_ToolbarInvalidateTimer != null)
+            {
+                m_ToolbarInvalidateTimer.Stop();
+                // Removing a new delegate works because delegates compare equal by target and method.
+                m_ToolbarInvalidateTimer.Tick -= new EventHandler(ToolbarInvalidateTimer_Tick);
+                m_ToolbarInvalidateTimer = null;
+            }
             DeleteMenu();
             DeleteToolBar();
         }
@@ -399,6 +402,7 @@ namespace PPPlayback
                             FormCDRecording fcr = new FormCDRecording(ThreadUserData.m_strPackTo + @"\" + ThreadUserData.m_pcdData.m_strPresentationName, ThreadUserData.m_pcdData.m_strPresentationName);
                             fcr.ShowDialog();
                             fcr.Close();
+                            fcr.Dispose();
                             // The staged folder is deleted once the CD dialog closes, whatever the
                             // dialog's outcome.
                             if( Directory.Exists(ThreadUserData.m_strPackTo + @"\" + ThreadUserData.m_pcdData.m_strPresentationName) )
@@ -447,6 +451,7 @@ namespace PPPlayback
                         fReport.strPath = ThreadUserData.m_strPackTo;
                         fReport.strPresentationName = ThreadUserData.m_pcdData.m_strPresentationName;
                         fReport.ShowDialog();
+                        fReport.Dispose();
                         fReport = null;
                     }
                     ThreadUserData = null;
