@@ -371,7 +371,7 @@ namespace PPPlayback
             {
                 // Reads EnableLUA under the system policies key; returns 2 when it can't be read
                 // as an int.
-                nEnabled = (int)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System", "EnableLUA", "0");
+                nEnabled = (int)Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System", "EnableLUA", 0);
             }
             catch (Exception)
             {
