@@ -1,8 +1,10 @@
 extern alias PPAudio2003;
 
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -134,6 +136,10 @@ public class PPAudioManageTests : IDisposable
         TreeNode sub = Node("Sub");
         m_tv.SelectedNode = good;
         Find<Button>(m_Form, "btnCut").PerformClick();
+        // Pasted into the folder it sits in, it stays.
+        m_tv.SelectedNode = m_tv.Nodes[0];
+        WhileOpen(f => f.GetType().Name == "MessageBoxForm", f => f.Close(), () => Find<Button>(m_Form, "btnPaste").PerformClick());
+        Assert.True(File.Exists(Path.Combine(m_strMusic, "Good.wav")));
         m_tv.SelectedNode = sub;
         Find<Button>(m_Form, "btnPaste").PerformClick();
 
@@ -148,11 +154,126 @@ public class PPAudioManageTests : IDisposable
     public void DeleteRemovesTrackFilesAfterQuestion()
     {
         m_tv.SelectedNode = Node("Good");
+        // Scrolled so that the track, not the root, is the first node in view.
+        m_tv.Height = 40;
+        m_tv.TopNode = Node("Good");
         WhileOpen(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Yes,
             () => Find<Button>(m_Form, "btnDelete").PerformClick());
 
         Assert.False(File.Exists(Path.Combine(m_strMusic, "Good.wav")));
         Assert.False(File.Exists(Path.Combine(m_strMusic, "Good.123Audio")));
         Assert.DoesNotContain(m_tv.Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == "Good");
+    }
+
+    private static void Pump(Func<bool> done)
+    {
+        DateTime end = DateTime.Now.AddSeconds(5);
+        while (!done() && DateTime.Now < end)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+    }
+
+    // A form of the Deluxe edition, whose Import is open, on tab nTab.
+    private static A.frmManageAudio DeluxeForm(int nTab)
+    {
+        A.Globals.ThisAddIn.m_clsEditionControl.m_strEdition = "Deluxe";
+        A.frmManageAudio form = new A.frmManageAudio();
+        form.Show();
+        Find<TabControl>(form, "tabManage").SelectedIndex = nTab;
+        return form;
+    }
+
+    // Clicks Import: types strFile into the file dialog and opens it, answers each message box Yes (or OK); returns their count.
+    private static int Import(A.frmManageAudio form, string strFile)
+    {
+        OpenFileDialog ofd = (OpenFileDialog)typeof(A.frmManageAudio).GetField("OFDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        int nBoxes = 0;
+        using (Timer timer = new Timer { Interval = 100 })
+        {
+            timer.Tick += (s, e) =>
+            {
+                ComboBox cbName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ofd);
+                if (cbName != null && cbName.Visible && cbName.Text != strFile)
+                {
+                    cbName.Text = strFile;
+                    typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ofd, new object[] { null, EventArgs.Empty });
+                }
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                {
+                    nBoxes++;
+                    box.DialogResult = box.Controls.OfType<Button>().Any(b => b.Text.Replace("&", "") == "Yes") ? DialogResult.Yes : DialogResult.OK;
+                }
+            };
+            timer.Start();
+            Find<Button>(form, "btnImport").PerformClick();
+        }
+        return nBoxes;
+    }
+
+    // The selection moves to a track while the import thread runs: the import's folder gets the new track when it ends.
+    [Fact]
+    public void ImportFillsItsOwnFolderWhenTheSelectionMoved()
+    {
+        string strInfo = MakeLibraryFile(Directory.CreateDirectory(Path.Combine(m_strRoot, "Source")).FullName, "New", true);
+        using (A.frmManageAudio form = DeluxeForm(1))
+        {
+            TreeView tv = Find<TreeView>(form, "tvAudio");
+            Assert.Equal(0, Import(form, strInfo));
+            tv.SelectedNode = tv.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Good");
+            Pump(() => Find<Button>(form, "btnClose").Enabled);
+            Assert.Contains(tv.Nodes[0].Nodes.Cast<TreeNode>(), n => n.Text == "New");
+        }
+    }
+
+    private void SavePlaylist(string strPath, string strTrack)
+    {
+        A.AudioPlayList pl = new A.AudioPlayList { strName = "List" };
+        pl.AudioList.Add(new A.AudioPlayListItem { ai = new A.PPTAudioInfo(Path.Combine(m_strRoot, "Media") + "\\Music", strTrack + ".123Audio", true) });
+        Assert.True(pl.SavePlayList(strPath));
+    }
+
+    // A playlist cut, then dragged, onto a folder holding a same-named file: an error each time, both files kept.
+    [Fact]
+    public void PlaylistMovedOntoASameNamedFileStays()
+    {
+        string strList = Path.Combine(m_strRoot, "Media", "Playlists", "List.123Playlist");
+        string strOther = Path.Combine(Directory.CreateDirectory(Path.Combine(m_strRoot, "Media", "Playlists", "Sub")).FullName, "List.123Playlist");
+        SavePlaylist(strList, "Good");
+        File.WriteAllText(strOther, "other");
+        Find<TabControl>(m_Form, "tabManage").SelectedIndex = 0;
+        TreeNode list = Node("List"), sub = Node("Sub");
+        m_tv.SelectedNode = list;
+        Find<Button>(m_Form, "btnCut").PerformClick();
+        m_tv.SelectedNode = sub;
+        WhileOpen(f => f.GetType().Name == "MessageBoxForm", f => f.Close(), () => Find<Button>(m_Form, "btnPaste").PerformClick());
+
+        Point pt = m_tv.PointToScreen(sub.Bounds.Location);
+        WhileOpen(f => f.GetType().Name == "MessageBoxForm", f => f.Close(), () =>
+        {
+            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_tv, new object[] { new MouseEventArgs(MouseButtons.Left, 1, list.Bounds.X + 1, list.Bounds.Y + 1, 0) });
+            typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_tv, new object[] { new DragEventArgs(null, 1, pt.X + 1, pt.Y + 1, DragDropEffects.Move, DragDropEffects.Move) });
+        });
+        Assert.Same(m_tv.Nodes[0], list.Parent);
+        Assert.True(File.Exists(strList));
+        Assert.Equal("other", File.ReadAllText(strOther));
+    }
+
+    // Importing a same-named playlist whose track is missing is refused after Yes to overwrite: the old one stays.
+    [Fact]
+    public void RefusedPlaylistImportKeepsTheSameNamedOne()
+    {
+        string strList = Path.Combine(m_strRoot, "Media", "Playlists", "List.123Playlist");
+        string strSource = Path.Combine(Directory.CreateDirectory(Path.Combine(m_strRoot, "Source")).FullName, "List.123Playlist");
+        SavePlaylist(strList, "Good");
+        string strGone = MakeLibraryFile(m_strMusic, "Gone", true);
+        SavePlaylist(strSource, "Gone");
+        File.Delete(strGone);
+        using (A.frmManageAudio form = DeluxeForm(0))
+            Assert.Equal(2, Import(form, strSource));
+        A.AudioPlayList pl = new A.AudioPlayList();
+        pl.ReadPlayList(strList);
+        Assert.Equal("Good", pl.AudioList.Single().ai.m_strName);
     }
 }

@@ -49,6 +49,12 @@ namespace PPAudio
         /// thread ends.
         /// </summary>
         private ThImportAudioData ThreadUserData;
+        /// <summary>
+        /// The folder node and tab an import was started in. The selection and the tab may change
+        /// while the thread runs, so the Tick refills and counts for these.
+        /// </summary>
+        private TreeNode m_tnImportNode;
+        private string m_strImportType;
 
         private GraphBuilderLib.AudioStreamCOMClass aStream;
         /// <summary>
@@ -224,11 +230,11 @@ namespace PPAudio
             m_timer.Dispose();
             m_timer = null;
 
-            // Rebuilds the selected folder's children from disk, so the nodes show whatever the
+            // Rebuilds the import folder's children from disk, so the nodes show whatever the
             // worker actually wrote.
-            tvAudio.SelectedNode.Nodes.Clear();
-            string strType = tabManage.SelectedTab.Text;
-            FillTree(tvAudio.SelectedNode, (string) tvAudio.SelectedNode.Tag, strType);
+            m_tnImportNode.Nodes.Clear();
+            string strType = m_strImportType;
+            FillTree(m_tnImportNode, (string) m_tnImportNode.Tag, strType);
             pnProgress.Visible = false;
             btnClose.Enabled = true;
 
@@ -366,7 +372,7 @@ namespace PPAudio
                     btnPaste.Enabled = m_tnCutNode == null ? false : true;
                     btnPlay.Enabled = false;
                     // The root folder can take subfolders and pasted files but can't be deleted.
-                    if (tvAudio.SelectedNode == tvAudio.TopNode)
+                    if (tvAudio.SelectedNode.Parent == null)
                         btnDelete.Enabled = false;
                 }
                 else if (tvAudio.SelectedNode.ImageIndex == 1 ||
@@ -464,8 +470,16 @@ namespace PPAudio
             // A playlist is a single file whose path is the Tag.
             if (m_tnCutNode.ImageIndex == 3)
             {
-                System.IO.File.Move((string)m_tnCutNode.Tag,
-                    (string)tn.Tag + "\\" + System.IO.Path.GetFileName((string)m_tnCutNode.Tag));
+                try
+                {
+                    System.IO.File.Move((string)m_tnCutNode.Tag,
+                        (string)tn.Tag + "\\" + System.IO.Path.GetFileName((string)m_tnCutNode.Tag));
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show("Can't move file!", Resources.strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 m_tnCutNode.Tag = (string)tn.Tag + "\\" + System.IO.Path.GetFileName((string)m_tnCutNode.Tag);
                 m_tnCutNode.Parent.Nodes.RemoveAt(m_tnCutNode.Index);
                 tn.Nodes.Add(m_tnCutNode);
@@ -475,6 +489,10 @@ namespace PPAudio
             }
 
             PPTAudioInfo aInfo = (PPTAudioInfo) m_tnCutNode.Tag;
+            // Pasted into the folder it already sits in, the same-named files below would be the
+            // track itself, so nothing is moved.
+            if (aInfo.m_strLocation == (string)tn.Tag)
+                return;
 
             try
             {
@@ -513,7 +531,7 @@ namespace PPAudio
                 return;
 
             //Delete root is not allowed
-            if (tvAudio.SelectedNode == tvAudio.TopNode)
+            if (tvAudio.SelectedNode.Parent == null)
                 return;
 
             // Index 4 counts as audio only on the Music and SoundFX tabs. These are tab indices 1
@@ -695,11 +713,10 @@ namespace PPAudio
                         DialogResult nAsk = MessageBox.Show("File  " + System.IO.Path.GetFileName(strFile) +
                             " already exist.\r\nDo you want to overwrite existing file?", Resources.strAppName,
                             MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
-                        // No ends the whole import, not just this file.
+                        // No ends the whole import, not just this file. Yes overwrites it only when the
+                        // playlist is copied below, so a skipped one leaves the existing file.
                         if (nAsk == DialogResult.No)
                             return;
-                        else
-                            System.IO.File.Delete(strNewPath);
                     }
 
                     AudioPlayList pl = new AudioPlayList();
@@ -720,7 +737,7 @@ namespace PPAudio
                         continue;
                     }
 
-                    System.IO.File.Copy(strFile, strNewPath);
+                    System.IO.File.Copy(strFile, strNewPath, true);
                     // Named by file name here. A later rebuild shows the playlist's stored name
                     // instead.
                     TreeNode newNode = tvAudio.SelectedNode.Nodes.Add(System.IO.Path.GetFileNameWithoutExtension(strFile));
@@ -819,6 +836,8 @@ namespace PPAudio
                 // results back from ThreadUserData.
                 m_Thread = new Thread(PPTAudioInfo.ImportAudioInThread);
                 ThreadUserData = new ThImportAudioData((string)tvAudio.SelectedNode.Tag, OFDialog.FileNames);
+                m_tnImportNode = tvAudio.SelectedNode;
+                m_strImportType = tabManage.SelectedTab.Text;
                 m_Thread.Start(ThreadUserData);
 
                 m_timer = new System.Windows.Forms.Timer();
@@ -904,6 +923,8 @@ namespace PPAudio
 
                 m_Thread = new Thread(PPTAudioInfo.ImportAudioInThread);
                 ThreadUserData = new ThImportAudioData((string)tvAudio.SelectedNode.Tag, OFDialog.FileNames);
+                m_tnImportNode = tvAudio.SelectedNode;
+                m_strImportType = tabManage.SelectedTab.Text;
                 m_Thread.Start(ThreadUserData);
 
                 m_timer = new System.Windows.Forms.Timer();
@@ -933,7 +954,7 @@ namespace PPAudio
                     tsmi.Click += new EventHandler(btnNewFolder_Click);
                     tsmi.ImageIndex = 0;
 
-                    if (tvAudio.SelectedNode != tvAudio.TopNode)
+                    if (tvAudio.SelectedNode.Parent != null)
                     {
                         tsmi = cms.Items.Add("Delete Folder") as ToolStripMenuItem;
                         tsmi.Click += new EventHandler(btnDelete_Click);
@@ -1028,8 +1049,16 @@ namespace PPAudio
             {
                 if (DragNode.ImageIndex == 3)
                 {
-                    System.IO.File.Move((string)DragNode.Tag,
-                                        (string)newSelected.Tag + "\\" + System.IO.Path.GetFileName((string)DragNode.Tag));
+                    try
+                    {
+                        System.IO.File.Move((string)DragNode.Tag,
+                                            (string)newSelected.Tag + "\\" + System.IO.Path.GetFileName((string)DragNode.Tag));
+                    }
+                    catch (Exception)
+                    {
+                        MessageBox.Show("Can't move file!", Resources.strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        return;
+                    }
                     DragNode.Tag = (string)newSelected.Tag + "\\" + System.IO.Path.GetFileName((string)DragNode.Tag);
                     DragNode.Parent.Nodes.RemoveAt(DragNode.Index);
                     newSelected.Nodes.Add(DragNode);
