@@ -89,4 +89,46 @@ public class PPAudioNarrationTests : IDisposable
         Assert.Equal("Say hi", ai.m_strName);
         Assert.Equal("Say hi.wav", ai.m_strAudioFile);
     }
+
+    // Closed after a second of recording: the device is let go, so the next form records anew.
+    [Fact]
+    public void CloseWhileRecordingLetsTheNextFormRecord()
+    {
+        using (A.frmNarration form = new A.frmNarration())
+        {
+            form.Show();
+            Find<TextBox>(form, "txtFileName").Text = "First";
+            Find<Button>(form, "btnRecord").PerformClick();
+            Pump(1000);
+            Find<Button>(form, "btnCancel").PerformClick();
+        }
+        using (A.frmNarration form = new A.frmNarration())
+        {
+            form.Show();
+            Find<TextBox>(form, "txtFileName").Text = "Second";
+            Button btnRecord = Find<Button>(form, "btnRecord");
+            PPAudioManageTests.WhileOpen(f => f.GetType().Name == "MessageBoxForm", f => f.Close(), () => btnRecord.PerformClick());
+            Assert.Equal("Stop", btnRecord.Text);
+            btnRecord.PerformClick();
+        }
+        Assert.True(File.Exists(Path.Combine(m_strMedia, "SoundFX", "Second.123Sound")));
+        Assert.InRange(new FileInfo(Path.Combine(m_strMedia, "SoundFX", "Second.wav")).Length, 44, 44 + 11025 / 2);
+    }
+
+    // The WAV can't be saved (its folder is gone): an error is shown, not an exception from making the info file.
+    [Fact]
+    public void UnsavedRecordingShowsAnError()
+    {
+        Directory.Delete(Path.Combine(m_strMedia, "SoundFX"), true);
+        bool bShown = false;
+        using (A.frmNarration form = new A.frmNarration())
+        {
+            form.Show();
+            Find<TextBox>(form, "txtFileName").Text = "Lost";
+            Button btnRecord = Find<Button>(form, "btnRecord");
+            btnRecord.PerformClick();
+            PPAudioManageTests.WhileOpen(f => f.GetType().Name == "MessageBoxForm", f => { bShown = true; f.Close(); }, () => btnRecord.PerformClick());
+        }
+        Assert.True(bShown);
+    }
 }

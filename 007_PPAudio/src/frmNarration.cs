@@ -113,29 +113,41 @@ namespace PPAudio
 				this.btnRecord.Text = "Stop";
 				try
 				{
-					File.Delete(this.txtAudioLocation.Text + "\\" + this.txtFileName.Text + ".wav");
+					str = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
+					File.Delete(str + "\\" + this.txtFileName.Text + ".wav");
 					File.Delete(string.Concat(new string[]
 					{
-						this.txtAudioLocation.Text,
+						str,
 						"\\",
 						this.txtFileName.Text,
 						".",
-						Properties.Resources.str123PPTAudioExt
+						Properties.Resources.str123PPTSoundExt
 					}));
 				}
 				catch (Exception)
 				{
 				}
-				frmNarration.mciSendString("open new Type waveaudio Alias recsound", "", 0, 0);
-				frmNarration.mciSendString("record recsound", "", 0, 0);
+				if (frmNarration.mciSendString("open new Type waveaudio Alias recsound", "", 0, 0) != 0 || frmNarration.mciSendString("record recsound", "", 0, 0) != 0)
+				{
+					frmNarration.mciSendString("close recsound", "", 0, 0);
+					this.gbStatus.Visible = false;
+					this.btnRecord.Text = "Record";
+					MessageBox.Show("Can't start recording!", Properties.Resources.strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 				return;
 			}
 			str = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
 			string strName = this.txtFileName.Text.Replace("\"", "");
 			this.gbStatus.Visible = false;
 			this.btnRecord.Text = "Record";
-			frmNarration.mciSendString("save recsound \"" + str + "\\" + strName + ".wav\"", "", 0, 0);
+			int nSaved = frmNarration.mciSendString("save recsound \"" + str + "\\" + strName + ".wav\"", "", 0, 0);
 			frmNarration.mciSendString("close recsound ", "", 0, 0);
+			// No info file and no Lite count for a recording that wasn't saved.
+			if (nSaved != 0)
+			{
+				MessageBox.Show("Can't save the recorded sound!", Properties.Resources.strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return;
+			}
 			pPTAudioInfo = new PPTAudioInfo(str, strName + "." + Properties.Resources.str123PPTSoundExt, false);
 			pPTAudioInfo.m_strAudioFile = strName + ".wav";
 			pPTAudioInfo.m_strName = strName;
@@ -152,6 +164,12 @@ namespace PPAudio
 			if (disposing && this.components != null)
 			{
 				this.components.Dispose();
+			}
+			// A recording still running when the form goes (Close while recording) is closed with it,
+			// so the next form can open the device again; with none open, the command just fails.
+			if (disposing)
+			{
+				frmNarration.mciSendString("close recsound", "", 0, 0);
 			}
 			base.Dispose(disposing);
 		}
