@@ -133,4 +133,24 @@ public class PPAudioSoundTests : IDisposable
             Assert.Equal("Beep", tvEffects.Nodes[0].Nodes[0].Text);
         }
     }
+
+    // Delete on one effect row of a shape with two sounds blanks just that effect.
+    [Fact]
+    public void PaneControlDeletesOnlyTheSelectedEffect()
+    {
+        A3.PPTAudioCustomData.SaveAnimationSoundData(m_Slide.SlideID, m_Second.Id, A3.PPTAudioCustomData.CreateAnimationListForShape(m_Slide, m_Second.Id, Beep));
+        using (Form host = new Form())
+        {
+            A3.ctrlEditSlideSoundEffects ctrl = new A3.ctrlEditSlideSoundEffects();
+            host.Controls.Add(ctrl);
+            host.Show();
+            ctrl.SlideSelectionChanged(m_Slide);
+            ctrl.ShapeSelectionChanged(m_Second);
+            TreeView tvEffects = PPAudioManageTests.Find<TreeView>(ctrl, "tvSoundEffects");
+            tvEffects.SelectedNode = Node(tvEffects, "3 Spin");
+            PPAudioManageTests.Find<Button>(ctrl, "btnDeleteEffect").PerformClick();
+        }
+        Assert.Equal(Beep, Prop("Animation_Shape_" + m_Second.Id + "_1_File"));
+        Assert.Equal("Sound effect not set", Prop("Animation_Shape_" + m_Second.Id + "_2_File"));
+    }
 }

@@ -89,7 +89,7 @@ namespace PPAudio
                 {
                     xmlDoc.Load(m_strLocation + "\\" + m_strInfoFile);
                 }
-                catch (XmlException)
+                catch (Exception)
                 {
                     throw new MediaClipException(INFO_TYPE + " information file not found or corrupted.");
                 }
@@ -178,6 +178,7 @@ namespace PPAudio
                 {
                     m_LengthInSeconds = 1;
                 }
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(md);
                 md = null;
 
                 xmlAttr = xmlRoot.Attributes["Length"];

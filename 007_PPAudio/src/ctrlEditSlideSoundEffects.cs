@@ -195,7 +195,7 @@ namespace PPAudio
 
             // A Windows Forms timer, so ticks run on the UI thread. It stays stopped until
             // SetVisible(true).
-            m_timerCheck = new Timer();
+            m_timerCheck = new Timer(components);
             m_timerCheck.Interval = 1000;
             m_timerCheck.Tick += new EventHandler(m_timerCheck_Tick);
 
@@ -572,11 +572,12 @@ namespace PPAudio
                 return;
             }
 
-            // A file row maps to its parent and a top-level row to itself. A transition row clears
-            // the slide's transition sound, any other top-level row clears all of the shape's
-            // sounds, and a row under an effect blanks just that effect.
+            // A file row maps to its parent, and a top-level row or an effect row under an expanded
+            // multi-effect row (image 4) to itself, as in Edit. A transition row clears the slide's
+            // transition sound, any other top-level row clears all of the shape's sounds, and an
+            // effect row or a row under an effect blanks just that effect.
             TreeNode tvNode = tvSoundEffects.SelectedNode.Parent;
-            if (tvNode == null)
+            if (tvNode == null || tvNode.ImageIndex == 4)
             {
                 tvNode = tvSoundEffects.SelectedNode;
             }

@@ -222,7 +222,7 @@ namespace PPAudio
             {
                 bool bAlreadyFile = false;
 
-                if (!PPTAudioInfo.isFormatSupported(Path.GetExtension(strFile).Substring(1)))
+                if (Path.GetExtension(strFile) == "" || !PPTAudioInfo.isFormatSupported(Path.GetExtension(strFile).Substring(1)))
                 {
                     MessageBox.Show("File format for \"" + Path.GetFileName(strFile) + "\" is not supported.",
                         Properties.Resources.strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
