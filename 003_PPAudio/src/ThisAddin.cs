@@ -246,7 +246,7 @@ namespace PPAudio
                 {
                     // unsubscribe from the PowerPoint events
                     m_oConnectionPoint.Unadvise(this.m_Cookie);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(Application);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_oConnectionPoint);
                     GC.Collect();
                 }
             }
