@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 using A = PPAudio2000::PPAudio;
+using static PPAudioManageTests;
 
 // PPAudio jobs 7 (import professional media) and 8 (import own music), started at the forms, behind the edition gates.
 public class PPAudioImportTests : IDisposable
@@ -66,7 +67,7 @@ public class PPAudioImportTests : IDisposable
     }
 
     // Runs the action while answering every message box (Yes where offered, else OK); returns their count.
-    private static int AnswerMessageBoxes(Action action)
+    internal static int AnswerMessageBoxes(Action action)
     {
         int nBoxes = 0;
         using (Timer timer = new Timer { Interval = 100 })
@@ -96,11 +97,6 @@ public class PPAudioImportTests : IDisposable
             System.Threading.Thread.Sleep(20);
         }
         Assert.False(form.Visible);
-    }
-
-    private static T Find<T>(Form form, string strName) where T : Control
-    {
-        return (T)form.Controls.Find(strName, true).Single();
     }
 
     [Fact]
@@ -158,12 +154,8 @@ public class PPAudioImportTests : IDisposable
             {
                 timer.Tick += (s, e) =>
                 {
-                    ComboBox cbName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ofd);
-                    if (cbName == null || !cbName.Visible)
-                        return;
-                    timer.Stop();
-                    cbName.Text = "\"" + strOwn + "\" \"" + strTagged + "\"";
-                    typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ofd, new object[] { null, EventArgs.Empty });
+                    if (AnswerFileDialog(ofd, "\"" + strOwn + "\" \"" + strTagged + "\""))
+                        timer.Stop();
                 };
                 timer.Start();
                 Assert.Equal(1, AnswerMessageBoxes(() => Find<Button>(form, "btnAddFile").PerformClick()));

@@ -106,12 +106,7 @@ public class PPAudioManageTests : IDisposable
         Assert.True(play.Enabled);
         play.Checked = true;
         // The engine raises FireStop when the 0.3 s file has played; the form unchecks the button.
-        DateTime end = DateTime.Now.AddSeconds(5);
-        while (play.Checked && DateTime.Now < end)
-        {
-            Application.DoEvents();
-            System.Threading.Thread.Sleep(20);
-        }
+        Pump(() => !play.Checked);
         Assert.False(play.Checked);
     }
 
@@ -185,31 +180,31 @@ public class PPAudioManageTests : IDisposable
         return form;
     }
 
+    // Once the file dialog shows, types strText into its name box and presses Open; false until then.
+    internal static bool AnswerFileDialog(FileDialog ofd, string strText)
+    {
+        ComboBox cbName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ofd);
+        if (cbName == null || !cbName.Visible || cbName.Text == strText)
+            return false;
+        cbName.Text = strText;
+        typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ofd, new object[] { null, EventArgs.Empty });
+        return true;
+    }
+
     // Clicks Import: types strFile into the file dialog and opens it, answers each message box Yes (or OK); returns their count.
     private static int Import(A.frmManageAudio form, string strFile)
     {
         OpenFileDialog ofd = (OpenFileDialog)typeof(A.frmManageAudio).GetField("OFDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        int nBoxes = 0;
         using (Timer timer = new Timer { Interval = 100 })
         {
             timer.Tick += (s, e) =>
             {
-                ComboBox cbName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ofd);
-                if (cbName != null && cbName.Visible && cbName.Text != strFile)
-                {
-                    cbName.Text = strFile;
-                    typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ofd, new object[] { null, EventArgs.Empty });
-                }
-                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
-                {
-                    nBoxes++;
-                    box.DialogResult = box.Controls.OfType<Button>().Any(b => b.Text.Replace("&", "") == "Yes") ? DialogResult.Yes : DialogResult.OK;
-                }
+                if (AnswerFileDialog(ofd, strFile))
+                    timer.Stop();
             };
             timer.Start();
-            Find<Button>(form, "btnImport").PerformClick();
+            return PPAudioImportTests.AnswerMessageBoxes(() => Find<Button>(form, "btnImport").PerformClick());
         }
-        return nBoxes;
     }
 
     // The selection moves to a track while the import thread runs: the import's folder gets the new track when it ends.
