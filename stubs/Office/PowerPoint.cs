@@ -163,7 +163,7 @@ namespace Microsoft.Office.Interop.PowerPoint
         float SlideHeight { get; }
     }
 
-    // Referenced by the 002 files only.
+    // Referenced by the files in Microsoft.Office.Interop.PowerPoint/src only.
     public interface PPControl
     {
     }
