@@ -468,7 +468,7 @@ namespace PPAudio
         }
 
 #if !PPAUDIO2003
-        // PowerPoint 2000 build; the 2003 build has its own in 005_PPAudio/src/PPTAudioCustomData.2003.cs.
+        // PowerPoint 2000 build; the 2003 build has its own in PPAudio2003/src/PPTAudioCustomData.2003.cs.
         //returns one sound entry for each mouse click that animates the shape
         public static List<CustomAnimationSound> CreateAnimationListForShape(Microsoft.Office.Interop.PowerPoint.Slide slide, int ShapeID, string strFileName)
         {
