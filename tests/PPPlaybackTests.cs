@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests
 {
-    // PPPlayback (006): start, toolbar enable rule, Play, Pack, Burn.
+    // PPPlayback: start, toolbar enable rule, Play, Pack, Burn.
     public class PPPlaybackTests : IDisposable
     {
         const string strRegKey = @"HKEY_LOCAL_MACHINE\SOFTWARE\Lornenor\PPPlayback";

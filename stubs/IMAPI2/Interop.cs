@@ -1,6 +1,6 @@
 // Stand-in for IMAPI2.Interop, the interop of Windows' imapi2.dll and imapi2fs.dll type libraries (CD/DVD burning):
 // the COM interfaces, tlbimp-style creatable *Class coclasses (real CLSIDs and IIDs) and event interfaces that
-// 006_PPPlayback/src/FormCDRecording.cs and IMAPI2/Interop/DFileSystemImage_EventProvider.cs use.
+// PPPlayback/src/FormCDRecording.cs and IMAPI2/Interop/DFileSystemImage_EventProvider.cs use.
 // The classes are served by the stand-ins in Recorder.cs through the COM runtime stand-in (stubs/ComRuntime).
 using System;
 using System.Collections;
