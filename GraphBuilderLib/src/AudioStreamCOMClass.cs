@@ -167,7 +167,7 @@ namespace GraphBuilderLib
 		public virtual extern bool GetPanWhole();
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(43)]
-		public virtual extern void SetPanWholeDirection([In] bool bPanWhole);
+		public virtual extern void SetPanWholeDirection([In] bool bPanWholeDir);
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(44)]
 		public virtual extern bool GetPanWholeDirection();
@@ -183,13 +183,9 @@ namespace GraphBuilderLib
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(47)]
 		public virtual extern int GetRepeat();
-		/// <summary>
-		/// The parameter name does not match the method's purpose; the value passed is the volume
-		/// percent.
-		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(48)]
-		public virtual extern void SetVolumeLevelPercent([In] int nRepeat);
+		public virtual extern void SetVolumeLevelPercent([In] int nVolumeLevelPercent);
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(49)]
 		public virtual extern int GetVolumeLevelPercent();
