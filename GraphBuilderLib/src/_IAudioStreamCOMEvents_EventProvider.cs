@@ -27,10 +27,10 @@ namespace GraphBuilderLib
         /// </summary>
         private void Init()
         {
-            IConnectionPoint tmp = null;;
+            IConnectionPoint ppCP = null;
             // These 16 bytes are the interface ID that the container uses to find the connection
             // point.
-            Guid tmp2 = new Guid(new byte[] {
+            Guid riid = new Guid(new byte[] {
                         110,
                         71,
                         177,
@@ -46,9 +46,9 @@ namespace GraphBuilderLib
                         203,
                         150,
                         16,
-                        134});;
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp2, out tmp);
-            m_ConnectionPoint = ((IConnectionPoint)(tmp));
+                        134});
+            m_ConnectionPointContainer.FindConnectionPoint(ref riid, out ppCP);
+            m_ConnectionPoint = ppCP;
             this.m_aEventSinkHelpers = new ArrayList();
         }
         
