@@ -29,10 +29,10 @@ namespace GraphBuilderLib
 		/// The value from the engine is passed through unchanged; without a handler the event is
 		/// ignored.
 		/// </summary>
-		public void FireNext(int a)
+		public void FireNext(int nID)
 		{
 			if (m_FireNextDelegate != null)
-				m_FireNextDelegate(a);
+				m_FireNextDelegate(nID);
 		}
 
 		internal _ICPlayListCOMEvents_SinkHelper()
