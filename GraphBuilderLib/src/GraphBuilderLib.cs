@@ -91,7 +91,7 @@ namespace GraphBuilderLib
     /// Dispatch-only playlist event source; DispId 1 is FireStop and DispId 2 is FireNext, and
     /// these numbers must not change.
     /// </summary>
-    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType((short) 0x1000), Guid("987A91E5-2016-4206-9D23-A1B7131DB7CB")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable), Guid("987A91E5-2016-4206-9D23-A1B7131DB7CB")]
     public interface _ICPlayListCOMEvents
     {
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime), DispId(1)]
