@@ -27,22 +27,14 @@ namespace PPAudio
 					{
 						Directory.CreateDirectory(this.m_strLogPath);
 					}
-					string text = string.Concat(new string[]
+					string strLogFile = this.m_strLogPath + "\\" + DateTime.Today.Day.ToString("00") + DateTime.Today.Month.ToString("00") + DateTime.Today.Year.ToString() + ".log";
+					if (File.Exists(strLogFile))
 					{
-						this.m_strLogPath,
-						"\\",
-						DateTime.Today.Day.ToString("00"),
-						DateTime.Today.Month.ToString("00"),
-						DateTime.Today.Year.ToString(),
-						".log"
-					});
-					if (File.Exists(text))
-					{
-						this.m_Log = File.AppendText(text);
+						this.m_Log = File.AppendText(strLogFile);
 					}
 					else
 					{
-						this.m_Log = File.CreateText(text);
+						this.m_Log = File.CreateText(strLogFile);
 					}
 					this.m_dtOpen = DateTime.Today;
 				}
@@ -57,12 +49,11 @@ namespace PPAudio
 		{
 			try
 			{
-				StreamWriter streamWriter = this.m_Log;
-				if (streamWriter != null)
+				if (this.m_Log != null)
 				{
-					streamWriter.Flush();
-					streamWriter.Close();
-					streamWriter.Dispose();
+					this.m_Log.Flush();
+					this.m_Log.Close();
+					this.m_Log.Dispose();
 				}
 				this.m_Log = null;
 			}
@@ -84,14 +75,7 @@ namespace PPAudio
 				{
 					return;
 				}
-				string[] timeParts = new string[6];
-				timeParts[0] = DateTime.Now.Hour.ToString("00");
-				timeParts[1] = ":";
-				timeParts[2] = DateTime.Now.Minute.ToString("00");
-				timeParts[3] = ":";
-				timeParts[4] = DateTime.Now.Second.ToString("00");
-				timeParts[5] = " ";
-				this.m_Log.WriteLine(string.Concat(timeParts));
+				this.m_Log.WriteLine(DateTime.Now.Hour.ToString("00") + ":" + DateTime.Now.Minute.ToString("00") + ":" + DateTime.Now.Second.ToString("00") + " ");
 				this.m_Log.WriteLine("Function: " + strFunction);
 				this.m_Log.Write(ex.ToString());
 				this.m_Log.WriteLine(" ");
@@ -115,14 +99,7 @@ namespace PPAudio
 				{
 					return;
 				}
-				string[] timeParts = new string[6];
-				timeParts[0] = DateTime.UtcNow.ToLocalTime().Hour.ToString("00");
-				timeParts[1] = ":";
-				timeParts[2] = DateTime.UtcNow.ToLocalTime().Minute.ToString("00");
-				timeParts[3] = ":";
-				timeParts[4] = DateTime.UtcNow.ToLocalTime().Second.ToString("00");
-				timeParts[5] = " ";
-				this.m_Log.WriteLine(string.Concat(timeParts));
+				this.m_Log.WriteLine(DateTime.UtcNow.ToLocalTime().Hour.ToString("00") + ":" + DateTime.UtcNow.ToLocalTime().Minute.ToString("00") + ":" + DateTime.UtcNow.ToLocalTime().Second.ToString("00") + " ");
 				this.m_Log.WriteLine(strEvent);
 				this.m_Log.WriteLine(" ");
 				this.m_Log.Flush();
