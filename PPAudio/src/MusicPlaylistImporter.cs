@@ -39,22 +39,22 @@ namespace PPAudio
 
                 //Create a folder
                 string musicFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Music\\";
-                string rootfile = musicFolder + oldPlayList.strName + " playlist music";
+                string rootFolder = musicFolder + oldPlayList.strName + " playlist music";
                 // Path.GetFullPath resolves ".." and separators in the playlist name, so a name
                 // like "..\x" is rejected before any folder is made outside Music.
-                if (!IsInsideFolder(rootfile, musicFolder))
+                if (!IsInsideFolder(rootFolder, musicFolder))
                     throw new Exception("Invalid playlist name.");
                 // Set before creation so the catch block can delete the folder; while it stays
                 // empty, nothing is removed.
-                strLocation = rootfile;
-                int nInt = 1;
+                strLocation = rootFolder;
+                int nSuffix = 1;
 
                 // Appends 1, 2, 3... until the name is free, e.g. "Rock playlist music", then
                 // "Rock playlist music1"; an existing folder is never reused or overwritten.
                 while (Directory.Exists(strLocation))
                 {
-                    strLocation = rootfile + nInt.ToString();
-                    nInt++;
+                    strLocation = rootFolder + nSuffix.ToString();
+                    nSuffix++;
                 }
 
                 Directory.CreateDirectory(strLocation);
