@@ -45,15 +45,12 @@ namespace PPAudio
         public string GetDurationString()
         {
             int nHours, nMinutes, nSeconds;
-            string strRes;
 
             nHours = m_LengthInSeconds / 3600;
             nMinutes = (m_LengthInSeconds % 3600) / 60;
             nSeconds = m_LengthInSeconds % 3600 % 60;
 
-            strRes = nHours.ToString("00") + ":" + nMinutes.ToString("00") + ":" + nSeconds.ToString("00");
-
-            return strRes;
+            return nHours.ToString("00") + ":" + nMinutes.ToString("00") + ":" + nSeconds.ToString("00");
         }
 
         public static bool isFormatSupported(string strFormat)
