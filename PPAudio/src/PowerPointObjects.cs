@@ -336,8 +336,8 @@ namespace PPAudio
                 try
                 {
                     string strSource;
-                    string strInfoFile = Path.GetExtension(strFileName);
-                    bool bAudio = (Path.GetExtension(strFileName) == ".123Audio");
+                    string strInfoFile;
+                    bool bAudio = (Path.GetExtension(strFileName) == "." + Properties.Resources.str123PPTAudioExt);
                     strInfoFile = Path.GetFileName(strFileName);
                     strSource = strFileName.Substring(0, strFileName.Length - strInfoFile.Length - 1);
                     PPTAudioInfo clsAi = new PPTAudioInfo(strSource, strInfoFile, bAudio);
