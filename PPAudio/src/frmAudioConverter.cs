@@ -368,33 +368,33 @@ namespace PPAudio
         /// </summary>
         private void btnBrowse_Click(object sender, EventArgs e)
         {
-            frmLocation dlgSettings = new frmLocation();
+            frmLocation dlgLocation = new frmLocation();
             if (rbAudio.Checked)
             {
-                dlgSettings.RootFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Music";
-                dlgSettings.RootNickName = "Music tracks";
-                dlgSettings.SelectedPath = txtAudioLocation.Text.Replace(Properties.Resources.strAudioPath, dlgSettings.RootFolder);
+                dlgLocation.RootFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Music";
+                dlgLocation.RootNickName = "Music tracks";
+                dlgLocation.SelectedPath = txtAudioLocation.Text.Replace(Properties.Resources.strAudioPath, dlgLocation.RootFolder);
             }
             else
             {
-                dlgSettings.RootFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX";
-                dlgSettings.RootNickName = "SoundFX";
-                dlgSettings.SelectedPath = txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, dlgSettings.RootFolder);
+                dlgLocation.RootFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX";
+                dlgLocation.RootNickName = "SoundFX";
+                dlgLocation.SelectedPath = txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, dlgLocation.RootFolder);
             }
             //make it up right on the button//
-            dlgSettings.ptLocation = new System.Drawing.Point(btnBrowse.Location.X - dlgSettings.Width + btnBrowse.Width,
+            dlgLocation.ptLocation = new System.Drawing.Point(btnBrowse.Location.X - dlgLocation.Width + btnBrowse.Width,
                 btnBrowse.Location.Y);
-            dlgSettings.ptLocation = btnBrowse.Parent.PointToScreen(dlgSettings.ptLocation);
+            dlgLocation.ptLocation = btnBrowse.Parent.PointToScreen(dlgLocation.ptLocation);
 
-            if (dlgSettings.ShowDialog(this) == DialogResult.OK)
+            if (dlgLocation.ShowDialog(this) == DialogResult.OK)
             {
                 if (rbAudio.Checked)
-                    txtAudioLocation.Text = dlgSettings.SelectedPath.Replace(Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Music", Properties.Resources.strAudioPath);
+                    txtAudioLocation.Text = dlgLocation.SelectedPath.Replace(Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\Music", Properties.Resources.strAudioPath);
                 else
-                    txtAudioLocation.Text = dlgSettings.SelectedPath.Replace(Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX", Properties.Resources.strSoundEffectsPath);
+                    txtAudioLocation.Text = dlgLocation.SelectedPath.Replace(Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX", Properties.Resources.strSoundEffectsPath);
             }
 
-            dlgSettings.Dispose();
+            dlgLocation.Dispose();
         }
 
         /// <summary>
