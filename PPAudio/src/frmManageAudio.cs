@@ -576,11 +576,11 @@ namespace PPAudio
                     // skipped.
                     if (aInfo.m_strAudioFile != "")
                     {
-                        System.IO.File.Delete((string)aInfo.m_strLocation + "\\" + aInfo.m_strAudioFile);
+                        System.IO.File.Delete(aInfo.m_strLocation + "\\" + aInfo.m_strAudioFile);
                     }
                     if (aInfo.m_strInfoFile != "")
                     {
-                        System.IO.File.Delete((string)aInfo.m_strLocation + "\\" + aInfo.m_strInfoFile);
+                        System.IO.File.Delete(aInfo.m_strLocation + "\\" + aInfo.m_strInfoFile);
                     }
                     tvAudio.SelectedNode.Remove();
                 }
