@@ -16,10 +16,10 @@ namespace PPAudio
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.GroupBox groupBox2;
 		/// <summary>
-		/// rbStandard is captioned "Advanced" and rbBeginner "Standard"; the settings flag is
+		/// rbAdvanced is captioned "Advanced" and rbBeginner "Standard"; the settings flag is
 		/// m_bUIAdvancedMode.
 		/// </summary>
-		private System.Windows.Forms.RadioButton rbStandard;
+		private System.Windows.Forms.RadioButton rbAdvanced;
 		private System.Windows.Forms.RadioButton rbBeginner;
 		private System.Windows.Forms.ListView lvProductInfo;
 		private System.Windows.Forms.ColumnHeader columnHeader1;
@@ -55,7 +55,7 @@ namespace PPAudio
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this.label1 = new System.Windows.Forms.Label();
 			this.groupBox2 = new System.Windows.Forms.GroupBox();
-			this.rbStandard = new System.Windows.Forms.RadioButton();
+			this.rbAdvanced = new System.Windows.Forms.RadioButton();
 			this.rbBeginner = new System.Windows.Forms.RadioButton();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
 			this.groupBox4.SuspendLayout();
@@ -170,7 +170,7 @@ namespace PPAudio
 			// 
 			// groupBox2
 			// 
-			this.groupBox2.Controls.Add(this.rbStandard);
+			this.groupBox2.Controls.Add(this.rbAdvanced);
 			this.groupBox2.Controls.Add(this.rbBeginner);
 			this.groupBox2.ForeColor = System.Drawing.Color.FromArgb(192, 0, 0);
 			this.groupBox2.Location = new System.Drawing.Point(12, 311);
@@ -180,17 +180,17 @@ namespace PPAudio
 			this.groupBox2.TabStop = false;
 			this.groupBox2.Text = "123PPT Music && SoundFX Wizard mode";
 			// 
-			// rbStandard
+			// rbAdvanced
 			// 
-			this.rbStandard.AutoSize = true;
-			this.rbStandard.ForeColor = System.Drawing.SystemColors.ControlText;
-			this.rbStandard.Location = new System.Drawing.Point(22, 51);
-			this.rbStandard.Name = "rbStandard";
-			this.rbStandard.Size = new System.Drawing.Size(74, 17);
-			this.rbStandard.TabIndex = 12;
-			this.rbStandard.TabStop = true;
-			this.rbStandard.Text = "Advanced";
-			this.rbStandard.UseVisualStyleBackColor = true;
+			this.rbAdvanced.AutoSize = true;
+			this.rbAdvanced.ForeColor = System.Drawing.SystemColors.ControlText;
+			this.rbAdvanced.Location = new System.Drawing.Point(22, 51);
+			this.rbAdvanced.Name = "rbAdvanced";
+			this.rbAdvanced.Size = new System.Drawing.Size(74, 17);
+			this.rbAdvanced.TabIndex = 12;
+			this.rbAdvanced.TabStop = true;
+			this.rbAdvanced.Text = "Advanced";
+			this.rbAdvanced.UseVisualStyleBackColor = true;
 			// 
 			// rbBeginner
 			// 
@@ -274,7 +274,7 @@ namespace PPAudio
 
 			chkErrorLogging.Checked = Globals.ThisAddIn.m_clsAddInSettings.m_bLogErrors;
 			rbBeginner.Checked = !Globals.ThisAddIn.m_clsAddInSettings.m_bUIAdvancedMode;
-			rbStandard.Checked = Globals.ThisAddIn.m_clsAddInSettings.m_bUIAdvancedMode;
+			rbAdvanced.Checked = Globals.ThisAddIn.m_clsAddInSettings.m_bUIAdvancedMode;
 
 			btnActivate.Enabled = Globals.ThisAddIn.m_clsEditionControl.m_strEdition != "Deluxe";
 			m_bStartUp = false;
@@ -369,7 +369,7 @@ namespace PPAudio
 		}
 
 		/// <summary>
-		/// This handler also covers rbStandard: both buttons sit in one group, so checking either
+		/// This handler also covers rbAdvanced: both buttons sit in one group, so checking either
 		/// one changes rbBeginner. It has no startup guard, so Load's assignment also fires it and
 		/// writes the loaded value back.
 		/// </summary>
