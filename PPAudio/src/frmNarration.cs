@@ -45,17 +45,17 @@ namespace PPAudio
 
 		private void btnBrowse_Click(object sender, EventArgs e)
 		{
-			frmLocation frmLocation = new frmLocation();
-			frmLocation.RootFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX";
-			frmLocation.RootNickName = "SoundFX";
-			frmLocation.SelectedPath = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, frmLocation.RootFolder);
-			frmLocation.ptLocation = new Point(this.btnBrowse.Location.X - frmLocation.Width + this.btnBrowse.Width, this.btnBrowse.Location.Y);
-			frmLocation.ptLocation = this.btnBrowse.Parent.PointToScreen(frmLocation.ptLocation);
-			if (frmLocation.ShowDialog(this) == DialogResult.OK)
+			frmLocation dlgLocation = new frmLocation();
+			dlgLocation.RootFolder = Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX";
+			dlgLocation.RootNickName = "SoundFX";
+			dlgLocation.SelectedPath = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, dlgLocation.RootFolder);
+			dlgLocation.ptLocation = new Point(this.btnBrowse.Location.X - dlgLocation.Width + this.btnBrowse.Width, this.btnBrowse.Location.Y);
+			dlgLocation.ptLocation = this.btnBrowse.Parent.PointToScreen(dlgLocation.ptLocation);
+			if (dlgLocation.ShowDialog(this) == DialogResult.OK)
 			{
-				this.txtAudioLocation.Text = frmLocation.SelectedPath.Replace(Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX", Properties.Resources.strSoundEffectsPath);
+				this.txtAudioLocation.Text = dlgLocation.SelectedPath.Replace(Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX", Properties.Resources.strSoundEffectsPath);
 			}
-			frmLocation.Dispose();
+			dlgLocation.Dispose();
 		}
 
 		private void btnCancel_Click(object sender, EventArgs e)
@@ -75,8 +75,8 @@ namespace PPAudio
 
 		private void btnRecord_Click(object sender, EventArgs e)
 		{
-			string str;
-			PPTAudioInfo pPTAudioInfo;
+			string strFolder;
+			PPTAudioInfo clsAudioInfo;
 			if (!this.gbStatus.Visible)
 			{
 				if (Globals.ThisAddIn.m_clsEditionControl.m_strEdition == "Lite")
@@ -113,11 +113,11 @@ namespace PPAudio
 				this.btnRecord.Text = "Stop";
 				try
 				{
-					str = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
-					File.Delete(str + "\\" + this.txtFileName.Text + ".wav");
+					strFolder = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
+					File.Delete(strFolder + "\\" + this.txtFileName.Text + ".wav");
 					File.Delete(string.Concat(new string[]
 					{
-						str,
+						strFolder,
 						"\\",
 						this.txtFileName.Text,
 						".",
@@ -136,11 +136,11 @@ namespace PPAudio
 				}
 				return;
 			}
-			str = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
+			strFolder = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
 			string strName = this.txtFileName.Text.Replace("\"", "");
 			this.gbStatus.Visible = false;
 			this.btnRecord.Text = "Record";
-			int nSaved = frmNarration.mciSendString("save recsound \"" + str + "\\" + strName + ".wav\"", "", 0, 0);
+			int nSaved = frmNarration.mciSendString("save recsound \"" + strFolder + "\\" + strName + ".wav\"", "", 0, 0);
 			frmNarration.mciSendString("close recsound ", "", 0, 0);
 			// No info file and no Lite count for a recording that wasn't saved.
 			if (nSaved != 0)
@@ -148,10 +148,10 @@ namespace PPAudio
 				MessageBox.Show("Can't save the recorded sound!", Properties.Resources.strAppName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return;
 			}
-			pPTAudioInfo = new PPTAudioInfo(str, strName + "." + Properties.Resources.str123PPTSoundExt, false);
-			pPTAudioInfo.m_strAudioFile = strName + ".wav";
-			pPTAudioInfo.m_strName = strName;
-			pPTAudioInfo.CreateAudioXML();
+			clsAudioInfo = new PPTAudioInfo(strFolder, strName + "." + Properties.Resources.str123PPTSoundExt, false);
+			clsAudioInfo.m_strAudioFile = strName + ".wav";
+			clsAudioInfo.m_strName = strName;
+			clsAudioInfo.CreateAudioXML();
 			if (Globals.ThisAddIn.m_clsEditionControl.m_strEdition == "Lite")
 			{
 				Globals.ThisAddIn.m_clsEditionControl.m_nLiteSoundFXCounter--;
