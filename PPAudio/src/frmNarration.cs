@@ -60,7 +60,7 @@ namespace PPAudio
 
 		private void btnCancel_Click(object sender, EventArgs e)
 		{
-			base.Hide();
+			this.Hide();
 		}
 
 		private void frmNarration_Load(object sender, EventArgs e)
@@ -115,14 +115,7 @@ namespace PPAudio
 				{
 					strFolder = this.txtAudioLocation.Text.Replace(Properties.Resources.strSoundEffectsPath, Globals.ThisAddIn.m_clsAddInSettings.m_strMediaLocation + "\\SoundFX");
 					File.Delete(strFolder + "\\" + this.txtFileName.Text + ".wav");
-					File.Delete(string.Concat(new string[]
-					{
-						strFolder,
-						"\\",
-						this.txtFileName.Text,
-						".",
-						Properties.Resources.str123PPTSoundExt
-					}));
+					File.Delete(strFolder + "\\" + this.txtFileName.Text + "." + Properties.Resources.str123PPTSoundExt);
 				}
 				catch (Exception)
 				{
