@@ -65,7 +65,7 @@ namespace PPPlayback
 
             // Read once at construction, so the label and the free-space check in DetectMediaType
             // use the folder size as it was when the form opened.
-            m_nPresentationSize = (long)ShowDirSize.DirSize(m_strPresentationPath);
+            m_nPresentationSize = ShowDirSize.DirSize(m_strPresentationPath);
 
             // Strict comparisons mean exactly 1024 bytes shows "1024 Bytes"; 5,242,880 bytes shows
             // "5.00 MB".
