@@ -131,7 +131,7 @@ namespace PPPlayback
             this.Cursor = Cursors.WaitCursor;
 
             // Assume there is no media in the current recorder.
-            int freeSectors = 0;
+            int freeMegabytes = 0;
 
             try
             {
@@ -193,7 +193,7 @@ namespace PPPlayback
                     }
 
                     // Convert the free 2048-byte blocks to megabytes.
-                    freeSectors = fsi.FreeMediaBlocks / 512;
+                    freeMegabytes = fsi.FreeMediaBlocks / 512;
                 }
                 else
                     lbMediaType.Text = "Not supported";
@@ -202,15 +202,14 @@ namespace PPPlayback
             {
                 lbMediaType.Text = "Not supported";
             }
-            // freeSectors is in megabytes: 1,000,000 free 2048-byte blocks / 512 = 1953 MB, shown
-            // as "1.91 GB".
-            if (freeSectors > 1024)
-                lbMediaSize.Text = String.Format("{0:F2} GB", (double)freeSectors / 1024);
+            // For example, 1,000,000 free 2048-byte blocks / 512 = 1953 MB, shown as "1.91 GB".
+            if (freeMegabytes > 1024)
+                lbMediaSize.Text = String.Format("{0:F2} GB", (double)freeMegabytes / 1024);
             else
-                lbMediaSize.Text = String.Format("{0} MB", freeSectors);
+                lbMediaSize.Text = String.Format("{0} MB", freeMegabytes);
             // Both sides are whole megabytes and the presentation size is rounded down, e.g.
             // 734,003,200 bytes counts as 700 MB.
-            btnBurn.Enabled = (freeSectors >= m_nPresentationSize / 1024 / 1024);
+            btnBurn.Enabled = (freeMegabytes >= m_nPresentationSize / 1024 / 1024);
 
             this.Cursor = this.DefaultCursor;
         }
