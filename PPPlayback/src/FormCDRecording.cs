@@ -511,20 +511,20 @@ namespace PPPlayback
         }
         private void bwFormat_DoWork(object sender, DoWorkEventArgs e)
         {
-            MsftDiscFormat2Erase dataWriter = null;
+            MsftDiscFormat2Erase discEraser = null;
             try
             {
                 BurnWorkerParams bwp = (BurnWorkerParams)e.Argument;
 
-                dataWriter = new MsftDiscFormat2EraseClass();
+                discEraser = new MsftDiscFormat2EraseClass();
 
-                dataWriter.Recorder = bwp.Recorder;
-                dataWriter.ClientName = "Drarirex";
+                discEraser.Recorder = bwp.Recorder;
+                discEraser.ClientName = "Drarirex";
                 // False selects a quick erase rather than a full one.
-                dataWriter.FullErase = false;
+                discEraser.FullErase = false;
 
                 bwFormat.ReportProgress(30, "Erasing media...");
-                dataWriter.EraseMedia();
+                discEraser.EraseMedia();
 
                 e.Result = "Format Complete.";
             }
@@ -534,7 +534,7 @@ namespace PPPlayback
             }
             finally
             {
-                if (dataWriter != null) Marshal.ReleaseComObject(dataWriter);
+                if (discEraser != null) Marshal.ReleaseComObject(discEraser);
             }
         }
         private void bwFormat_ProgressChanged(object sender, ProgressChangedEventArgs e)
