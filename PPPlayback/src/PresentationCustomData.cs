@@ -267,9 +267,9 @@ namespace PPPlayback
 			crc16 = CRC16Small.GetCRC16Small(crc16, strVideoFile);
 
 			// video playback speed custom value 
-			int nTemp = (int)(PlayBackSpeed * 100);
-			RGBD.SetAttribute("PlaybackSpeed", nTemp.ToString());
-			crc16 = CRC16Small.GetCRC16Small(crc16, nTemp.ToString());
+			int nPlaybackSpeed = (int)(PlayBackSpeed * 100);
+			RGBD.SetAttribute("PlaybackSpeed", nPlaybackSpeed.ToString());
+			crc16 = CRC16Small.GetCRC16Small(crc16, nPlaybackSpeed.ToString());
 
 			// keep proportions 
 			RGBD.SetAttribute("KeepProportions", KeepProportions.ToString());
