@@ -333,9 +333,9 @@ namespace PPPlayback
 			// example, 50 gives a factor of 128/256, so (189,183,107) becomes (94,91,53). 0 keeps
 			// the colour and 100 gives black.
 			float fStep = (float)((100 - Transparency)/ 100.0);
-			int B = (int)(256 * fStep);
+			int nFactor = (int)(256 * fStep);
 
-			Color c = Color.FromArgb(RGB.R * B/256, RGB.G * B/256, RGB.B * B/256);
+			Color c = Color.FromArgb(RGB.R * nFactor/256, RGB.G * nFactor/256, RGB.B * nFactor/256);
 
 			return c;
 		}
