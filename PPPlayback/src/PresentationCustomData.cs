@@ -335,9 +335,7 @@ namespace PPPlayback
 			float fStep = (float)((100 - Transparency)/ 100.0);
 			int nFactor = (int)(256 * fStep);
 
-			Color c = Color.FromArgb(RGB.R * nFactor/256, RGB.G * nFactor/256, RGB.B * nFactor/256);
-
-			return c;
+			return Color.FromArgb(RGB.R * nFactor/256, RGB.G * nFactor/256, RGB.B * nFactor/256);
 		}
 
 		public void FromXMLProperty(string strXML)
