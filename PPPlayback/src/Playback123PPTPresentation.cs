@@ -122,7 +122,7 @@ namespace PPPlayback
                 Directory.CreateDirectory(strPath + "\\" + pcd.m_strPresentationName);
 
 
-                XmlElement xmlDoc;
+                XmlElement xmlElement;
                 XmlElement xmlRoot = xmlPlayback.CreateElement("Document");
                 xmlRoot.SetAttribute("Version", "2.0");
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, "2.0");
@@ -131,44 +131,44 @@ namespace PPPlayback
 
 
                 //Background Video node - add info abot edition
-                xmlDoc = xmlPlayback.CreateElement("Videobackground_AddIn");
+                xmlElement = xmlPlayback.CreateElement("Videobackground_AddIn");
                 // The checksum assumes GetVideoEdition returns the same value on both calls. The
                 // same holds for the audio edition below.
-                xmlDoc.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetVideoEdition());
+                xmlElement.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetVideoEdition());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, Globals.ThisAddIn.m_clsEditionControl.GetVideoEdition());
-                xmlRoot.AppendChild(xmlDoc);
+                xmlRoot.AppendChild(xmlElement);
 
                 //Background Audio node - add info abot edition
-                xmlDoc = xmlPlayback.CreateElement("Audio_AddIn");
-                xmlDoc.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
+                xmlElement = xmlPlayback.CreateElement("Audio_AddIn");
+                xmlElement.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
-                xmlRoot.AppendChild(xmlDoc);
+                xmlRoot.AppendChild(xmlElement);
 
 
 
 
 
                 //presentation node
-                xmlDoc = xmlPlayback.CreateElement("Presentation");
-                xmlDoc.SetAttribute("Name", pcd.m_strPresentationName);
+                xmlElement = xmlPlayback.CreateElement("Presentation");
+                xmlElement.SetAttribute("Name", pcd.m_strPresentationName);
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_strPresentationName);
-                xmlDoc.SetAttribute("File", pcd.m_strPresentationName + ".ppt");
+                xmlElement.SetAttribute("File", pcd.m_strPresentationName + ".ppt");
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_strPresentationName + ".ppt");
-                xmlDoc.SetAttribute("SlidesCount", pcd.m_nSlideCount.ToString());
+                xmlElement.SetAttribute("SlidesCount", pcd.m_nSlideCount.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nSlideCount.ToString());
 
                 // For example, a page 720 by 540 gives "720:540".
-                xmlDoc.SetAttribute("AspectRatio", pcd.m_nPageWidth + ":" + pcd.m_nPageHeight);
+                xmlElement.SetAttribute("AspectRatio", pcd.m_nPageWidth + ":" + pcd.m_nPageHeight);
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nPageWidth + ":" + pcd.m_nPageHeight);
 
-                xmlDoc.SetAttribute("LoopPresentation", Globals.LoopPresentation.ToString());
+                xmlElement.SetAttribute("LoopPresentation", Globals.LoopPresentation.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, Globals.LoopPresentation.ToString());
 
-                xmlDoc.SetAttribute("FirstAnimationTime", pcd.m_nFirstAnimationTime.ToString());
+                xmlElement.SetAttribute("FirstAnimationTime", pcd.m_nFirstAnimationTime.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nFirstAnimationTime.ToString());
 
 
-                xmlDoc.SetAttribute("FirstSlideExitTime", pcd.m_nSlideExitTime.ToString());
+                xmlElement.SetAttribute("FirstSlideExitTime", pcd.m_nSlideExitTime.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nSlideExitTime.ToString());
 
                 // An empty string means the presentation has no playlist.
@@ -184,7 +184,7 @@ namespace PPPlayback
                         apl.CopyAudioFiles(strPath + "\\" + pcd.m_strPresentationName + "\\Music", "Music");
                     }
                     //save playlist
-                    apl.SavePlayList(xmlPlayback, xmlDoc, ref nChecksum, false);
+                    apl.SavePlayList(xmlPlayback, xmlElement, ref nChecksum, false);
 
                     bAddInData = true;
                 }
@@ -384,12 +384,12 @@ namespace PPPlayback
                         // Attributes are not child nodes, so a slide with nothing but Index,
                         // MouseClicks and CAOnStartSlide is left out. Its values are still in the
                         // checksum.
-                        xmlDoc.AppendChild(xmlSlide);
+                        xmlElement.AppendChild(xmlSlide);
                     }
                 }
 
                 //add presentation node to document
-                xmlRoot.AppendChild(xmlDoc);
+                xmlRoot.AppendChild(xmlElement);
 
 
                 // Written last so the value covers every attribute above. It is stored in decimal,
