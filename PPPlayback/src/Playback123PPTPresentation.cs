@@ -202,9 +202,9 @@ namespace PPPlayback
                     bool isCAOnStartSlide=false;
                     // GetSlideMouseClicks sets isCAOnStartSlide through the ref argument; it
                     // starts as false.
-                    int localMouseClicks=pcd.GetSlideMouseClicks(pcdSlide.m_SlideID,ref isCAOnStartSlide);
-                    xmlSlide.SetAttribute("MouseClicks", localMouseClicks.ToString());
-                    nChecksum = CRC16Small.GetCRC16Small(nChecksum, localMouseClicks.ToString());
+                    int nMouseClicks=pcd.GetSlideMouseClicks(pcdSlide.m_SlideID,ref isCAOnStartSlide);
+                    xmlSlide.SetAttribute("MouseClicks", nMouseClicks.ToString());
+                    nChecksum = CRC16Small.GetCRC16Small(nChecksum, nMouseClicks.ToString());
 
                     xmlSlide.SetAttribute("CAOnStartSlide", isCAOnStartSlide.ToString());                                            
                     nChecksum = CRC16Small.GetCRC16Small(nChecksum, isCAOnStartSlide.ToString());
