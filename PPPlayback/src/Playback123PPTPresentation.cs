@@ -104,7 +104,7 @@ namespace PPPlayback
         /// and paths become relative to the folder. Any exception deletes the whole
         /// &lt;strPath&gt;\&lt;name&gt; folder, unless it was there before, and is rethrown.
         /// </summary>
-        public void CreatePlaybackFile(PresentationCustomData pcd, string strPath, bool bCopyFiles, bool bZipWithPlayer)
+        public void CreatePlaybackFile(PresentationCustomData pcd, string strPath, bool bCopyFiles, bool bPackWithPlayer)
         {
             bool bNewFolder = !Directory.Exists(strPath + "\\" + pcd.m_strPresentationName);
             try
@@ -418,20 +418,20 @@ namespace PPPlayback
                 }
 
 
-                //add zip file if needed
-                if (bZipWithPlayer)
+                //add player setup if needed
+                if (bPackWithPlayer)
                 {
-                    string strZipFolder = strPath + "\\" + pcd.m_strPresentationName + "\\" + "123PPT Presentations Player";
-                    if (!Directory.Exists(strZipFolder))
+                    string strPlayerFolder = strPath + "\\" + pcd.m_strPresentationName + "\\" + "123PPT Presentations Player";
+                    if (!Directory.Exists(strPlayerFolder))
                     {
-                        Directory.CreateDirectory(strZipFolder);
+                        Directory.CreateDirectory(strPlayerFolder);
                     }
                     // The installer is copied only if present. A missing setup.exe leaves an empty
                     // player folder and raises no error.
-                    string strZip = Globals.ThisAddIn.m_clsAddInSettings.m_strAppFolder + @"\123PPT Presentations Player\" + "setup.exe";
-                    if (File.Exists(strZip))
+                    string strPlayerSetup = Globals.ThisAddIn.m_clsAddInSettings.m_strAppFolder + @"\123PPT Presentations Player\" + "setup.exe";
+                    if (File.Exists(strPlayerSetup))
                     {
-                        File.Copy(strZip, strZipFolder + @"\" + "setup.exe", true);
+                        File.Copy(strPlayerSetup, strPlayerFolder + @"\" + "setup.exe", true);
                     }
                 }
 
