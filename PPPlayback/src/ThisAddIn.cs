@@ -305,14 +305,14 @@ namespace PPPlayback
             for (int i = 0; i < m_baToolbar.Length; i++)
             {
                 // Null slots are skipped, so this can run before the controls exist.
-                if (m_baToolbar[i] != default(CommandBarButton))
+                if (m_baToolbar[i] != null)
                     m_baToolbar[i].Enabled = bEnabled;
-                if (m_menuCommands[i] != default(CommandBarButton))
+                if (m_menuCommands[i] != null)
                     m_menuCommands[i].Enabled = bEnabled;
             }
-            if (m_cmbtoolbarLoop != default(CommandBarComboBox))
+            if (m_cmbtoolbarLoop != null)
                 m_cmbtoolbarLoop.Enabled = bEnabled;
-            if (m_cmbtoolbarPackWithPlayer != default(CommandBarComboBox))
+            if (m_cmbtoolbarPackWithPlayer != null)
                 m_cmbtoolbarPackWithPlayer.Enabled = bEnabled;
         }
 
@@ -358,7 +358,7 @@ namespace PPPlayback
             }
             m_cmbtoolbarLoop = null;
             m_cmbtoolbarPackWithPlayer = null;
-            if (m_PPCommandBar != default(CommandBar))
+            if (m_PPCommandBar != null)
                 m_PPCommandBar.Delete();
             m_PPCommandBar = null;
             GC.Collect();
