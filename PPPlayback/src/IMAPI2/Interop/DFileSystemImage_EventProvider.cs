@@ -25,9 +25,9 @@ namespace IMAPI2.Interop
             {
                 // Holds the interface ID of DFileSystemImageEvents. If pointContainer is not an
                 // IConnectionPointContainer, icpc is null and the next call throws.
-                Guid IID_IDiscFormat2EventArgs = typeof(DFileSystemImageEvents).GUID;
+                Guid IID_DFileSystemImageEvents = typeof(DFileSystemImageEvents).GUID;
                 IConnectionPointContainer icpc = pointContainer as IConnectionPointContainer;
-                icpc.FindConnectionPoint(ref IID_IDiscFormat2EventArgs, out m_connectionPoint);
+                icpc.FindConnectionPoint(ref IID_DFileSystemImageEvents, out m_connectionPoint);
             }
         }
 
