@@ -65,7 +65,7 @@ namespace PPPlayback
 
             // Read once at construction, so the label and the free-space check in DetectMediaType
             // use the folder size as it was when the form opened.
-            m_nPresentationSize = (long)ShowDirSize.DirSize(m_strPresentationPath);
+            m_nPresentationSize = ShowDirSize.DirSize(m_strPresentationPath);
 
             // Strict comparisons mean exactly 1024 bytes shows "1024 Bytes"; 5,242,880 bytes shows
             // "5.00 MB".
@@ -131,7 +131,7 @@ namespace PPPlayback
             this.Cursor = Cursors.WaitCursor;
 
             // Assume there is no media in the current recorder.
-            int freeSectors = 0;
+            int freeMegabytes = 0;
 
             try
             {
@@ -193,7 +193,7 @@ namespace PPPlayback
                     }
 
                     // Convert the free 2048-byte blocks to megabytes.
-                    freeSectors = fsi.FreeMediaBlocks / 512;
+                    freeMegabytes = fsi.FreeMediaBlocks / 512;
                 }
                 else
                     lbMediaType.Text = "Not supported";
@@ -202,15 +202,14 @@ namespace PPPlayback
             {
                 lbMediaType.Text = "Not supported";
             }
-            // freeSectors is in megabytes: 1,000,000 free 2048-byte blocks / 512 = 1953 MB, shown
-            // as "1.91 GB".
-            if (freeSectors > 1024)
-                lbMediaSize.Text = String.Format("{0:F2} GB", (double)freeSectors / 1024);
+            // For example, 1,000,000 free 2048-byte blocks / 512 = 1953 MB, shown as "1.91 GB".
+            if (freeMegabytes > 1024)
+                lbMediaSize.Text = String.Format("{0:F2} GB", (double)freeMegabytes / 1024);
             else
-                lbMediaSize.Text = String.Format("{0} MB", freeSectors);
+                lbMediaSize.Text = String.Format("{0} MB", freeMegabytes);
             // Both sides are whole megabytes and the presentation size is rounded down, e.g.
             // 734,003,200 bytes counts as 700 MB.
-            btnBurn.Enabled = (freeSectors >= m_nPresentationSize / 1024 / 1024);
+            btnBurn.Enabled = (freeMegabytes >= m_nPresentationSize / 1024 / 1024);
 
             this.Cursor = this.DefaultCursor;
         }
@@ -512,20 +511,20 @@ namespace PPPlayback
         }
         private void bwFormat_DoWork(object sender, DoWorkEventArgs e)
         {
-            MsftDiscFormat2Erase dataWriter = null;
+            MsftDiscFormat2Erase discEraser = null;
             try
             {
                 BurnWorkerParams bwp = (BurnWorkerParams)e.Argument;
 
-                dataWriter = new MsftDiscFormat2EraseClass();
+                discEraser = new MsftDiscFormat2EraseClass();
 
-                dataWriter.Recorder = bwp.Recorder;
-                dataWriter.ClientName = "Drarirex";
+                discEraser.Recorder = bwp.Recorder;
+                discEraser.ClientName = "Drarirex";
                 // False selects a quick erase rather than a full one.
-                dataWriter.FullErase = false;
+                discEraser.FullErase = false;
 
                 bwFormat.ReportProgress(30, "Erasing media...");
-                dataWriter.EraseMedia();
+                discEraser.EraseMedia();
 
                 e.Result = "Format Complete.";
             }
@@ -535,7 +534,7 @@ namespace PPPlayback
             }
             finally
             {
-                if (dataWriter != null) Marshal.ReleaseComObject(dataWriter);
+                if (discEraser != null) Marshal.ReleaseComObject(discEraser);
             }
         }
         private void bwFormat_ProgressChanged(object sender, ProgressChangedEventArgs e)

@@ -104,7 +104,7 @@ namespace PPPlayback
         /// and paths become relative to the folder. Any exception deletes the whole
         /// &lt;strPath&gt;\&lt;name&gt; folder, unless it was there before, and is rethrown.
         /// </summary>
-        public void CreatePlaybackFile(PresentationCustomData pcd, string strPath, bool bCopyFiles, bool bZipWithPlayer)
+        public void CreatePlaybackFile(PresentationCustomData pcd, string strPath, bool bCopyFiles, bool bPackWithPlayer)
         {
             bool bNewFolder = !Directory.Exists(strPath + "\\" + pcd.m_strPresentationName);
             try
@@ -122,7 +122,7 @@ namespace PPPlayback
                 Directory.CreateDirectory(strPath + "\\" + pcd.m_strPresentationName);
 
 
-                XmlElement xmlDoc;
+                XmlElement xmlElement;
                 XmlElement xmlRoot = xmlPlayback.CreateElement("Document");
                 xmlRoot.SetAttribute("Version", "2.0");
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, "2.0");
@@ -131,44 +131,44 @@ namespace PPPlayback
 
 
                 //Background Video node - add info abot edition
-                xmlDoc = xmlPlayback.CreateElement("Videobackground_AddIn");
+                xmlElement = xmlPlayback.CreateElement("Videobackground_AddIn");
                 // The checksum assumes GetVideoEdition returns the same value on both calls. The
                 // same holds for the audio edition below.
-                xmlDoc.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetVideoEdition());
+                xmlElement.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetVideoEdition());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, Globals.ThisAddIn.m_clsEditionControl.GetVideoEdition());
-                xmlRoot.AppendChild(xmlDoc);
+                xmlRoot.AppendChild(xmlElement);
 
                 //Background Audio node - add info abot edition
-                xmlDoc = xmlPlayback.CreateElement("Audio_AddIn");
-                xmlDoc.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
+                xmlElement = xmlPlayback.CreateElement("Audio_AddIn");
+                xmlElement.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
-                xmlRoot.AppendChild(xmlDoc);
+                xmlRoot.AppendChild(xmlElement);
 
 
 
 
 
                 //presentation node
-                xmlDoc = xmlPlayback.CreateElement("Presentation");
-                xmlDoc.SetAttribute("Name", pcd.m_strPresentationName);
+                xmlElement = xmlPlayback.CreateElement("Presentation");
+                xmlElement.SetAttribute("Name", pcd.m_strPresentationName);
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_strPresentationName);
-                xmlDoc.SetAttribute("File", pcd.m_strPresentationName + ".ppt");
+                xmlElement.SetAttribute("File", pcd.m_strPresentationName + ".ppt");
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_strPresentationName + ".ppt");
-                xmlDoc.SetAttribute("SlidesCount", pcd.m_nSlideCount.ToString());
+                xmlElement.SetAttribute("SlidesCount", pcd.m_nSlideCount.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nSlideCount.ToString());
 
                 // For example, a page 720 by 540 gives "720:540".
-                xmlDoc.SetAttribute("AspectRatio", pcd.m_nPageWidth + ":" + pcd.m_nPageHeight);
+                xmlElement.SetAttribute("AspectRatio", pcd.m_nPageWidth + ":" + pcd.m_nPageHeight);
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nPageWidth + ":" + pcd.m_nPageHeight);
 
-                xmlDoc.SetAttribute("LoopPresentation", Globals.LoopPresentation.ToString());
+                xmlElement.SetAttribute("LoopPresentation", Globals.LoopPresentation.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, Globals.LoopPresentation.ToString());
 
-                xmlDoc.SetAttribute("FirstAnimationTime", pcd.m_nFirstAnimationTime.ToString());
+                xmlElement.SetAttribute("FirstAnimationTime", pcd.m_nFirstAnimationTime.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nFirstAnimationTime.ToString());
 
 
-                xmlDoc.SetAttribute("FirstSlideExitTime", pcd.m_nSlideExitTime.ToString());
+                xmlElement.SetAttribute("FirstSlideExitTime", pcd.m_nSlideExitTime.ToString());
                 nChecksum = CRC16Small.GetCRC16Small(nChecksum, pcd.m_nSlideExitTime.ToString());
 
                 // An empty string means the presentation has no playlist.
@@ -184,7 +184,7 @@ namespace PPPlayback
                         apl.CopyAudioFiles(strPath + "\\" + pcd.m_strPresentationName + "\\Music", "Music");
                     }
                     //save playlist
-                    apl.SavePlayList(xmlPlayback, xmlDoc, ref nChecksum, false);
+                    apl.SavePlayList(xmlPlayback, xmlElement, ref nChecksum, false);
 
                     bAddInData = true;
                 }
@@ -202,9 +202,9 @@ namespace PPPlayback
                     bool isCAOnStartSlide=false;
                     // GetSlideMouseClicks sets isCAOnStartSlide through the ref argument; it
                     // starts as false.
-                    int localMouseClicks=pcd.GetSlideMouseClicks(pcdSlide.m_SlideID,ref isCAOnStartSlide);
-                    xmlSlide.SetAttribute("MouseClicks", localMouseClicks.ToString());
-                    nChecksum = CRC16Small.GetCRC16Small(nChecksum, localMouseClicks.ToString());
+                    int nMouseClicks=pcd.GetSlideMouseClicks(pcdSlide.m_SlideID,ref isCAOnStartSlide);
+                    xmlSlide.SetAttribute("MouseClicks", nMouseClicks.ToString());
+                    nChecksum = CRC16Small.GetCRC16Small(nChecksum, nMouseClicks.ToString());
 
                     xmlSlide.SetAttribute("CAOnStartSlide", isCAOnStartSlide.ToString());                                            
                     nChecksum = CRC16Small.GetCRC16Small(nChecksum, isCAOnStartSlide.ToString());
@@ -384,12 +384,12 @@ namespace PPPlayback
                         // Attributes are not child nodes, so a slide with nothing but Index,
                         // MouseClicks and CAOnStartSlide is left out. Its values are still in the
                         // checksum.
-                        xmlDoc.AppendChild(xmlSlide);
+                        xmlElement.AppendChild(xmlSlide);
                     }
                 }
 
                 //add presentation node to document
-                xmlRoot.AppendChild(xmlDoc);
+                xmlRoot.AppendChild(xmlElement);
 
 
                 // Written last so the value covers every attribute above. It is stored in decimal,
@@ -418,20 +418,20 @@ namespace PPPlayback
                 }
 
 
-                //add zip file if needed
-                if (bZipWithPlayer)
+                //add player setup if needed
+                if (bPackWithPlayer)
                 {
-                    string strZipFolder = strPath + "\\" + pcd.m_strPresentationName + "\\" + "123PPT Presentations Player";
-                    if (!Directory.Exists(strZipFolder))
+                    string strPlayerFolder = strPath + "\\" + pcd.m_strPresentationName + "\\" + "123PPT Presentations Player";
+                    if (!Directory.Exists(strPlayerFolder))
                     {
-                        Directory.CreateDirectory(strZipFolder);
+                        Directory.CreateDirectory(strPlayerFolder);
                     }
                     // The installer is copied only if present. A missing setup.exe leaves an empty
                     // player folder and raises no error.
-                    string strZip = Globals.ThisAddIn.m_clsAddInSettings.m_strAppFolder + @"\123PPT Presentations Player\" + "setup.exe";
-                    if (File.Exists(strZip))
+                    string strPlayerSetup = Globals.ThisAddIn.m_clsAddInSettings.m_strAppFolder + @"\123PPT Presentations Player\" + "setup.exe";
+                    if (File.Exists(strPlayerSetup))
                     {
-                        File.Copy(strZip, strZipFolder + @"\" + "setup.exe", true);
+                        File.Copy(strPlayerSetup, strPlayerFolder + @"\" + "setup.exe", true);
                     }
                 }
 

@@ -267,9 +267,9 @@ namespace PPPlayback
 			crc16 = CRC16Small.GetCRC16Small(crc16, strVideoFile);
 
 			// video playback speed custom value 
-			int nTemp = (int)(PlayBackSpeed * 100);
-			RGBD.SetAttribute("PlaybackSpeed", nTemp.ToString());
-			crc16 = CRC16Small.GetCRC16Small(crc16, nTemp.ToString());
+			int nPlaybackSpeed = (int)(PlayBackSpeed * 100);
+			RGBD.SetAttribute("PlaybackSpeed", nPlaybackSpeed.ToString());
+			crc16 = CRC16Small.GetCRC16Small(crc16, nPlaybackSpeed.ToString());
 
 			// keep proportions 
 			RGBD.SetAttribute("KeepProportions", KeepProportions.ToString());
@@ -333,11 +333,9 @@ namespace PPPlayback
 			// example, 50 gives a factor of 128/256, so (189,183,107) becomes (94,91,53). 0 keeps
 			// the colour and 100 gives black.
 			float fStep = (float)((100 - Transparency)/ 100.0);
-			int B = (int)(256 * fStep);
+			int nFactor = (int)(256 * fStep);
 
-			Color c = Color.FromArgb(RGB.R * B/256, RGB.G * B/256, RGB.B * B/256);
-
-			return c;
+			return Color.FromArgb(RGB.R * nFactor/256, RGB.G * nFactor/256, RGB.B * nFactor/256);
 		}
 
 		public void FromXMLProperty(string strXML)
