@@ -32,7 +32,7 @@ namespace PPPlayback
         /// <param name="strFileName">FileName</param>
         public void ReadPlayList(string strFileName)
         {
-            ushort crc16Xml, crc16 = 0;
+            ushort iCode2, iCode1 = 0;
             bLoadingErrors = false;
             strErrDescriptions = "";
             XmlDocument xmlDoc = new XmlDocument();
@@ -62,14 +62,14 @@ namespace PPPlayback
             {
                 throw new Exception("Playlist file is corrupted.");
             }
-            crc16 = CRC16Small.GetCRC16Small(crc16, xmlAttr.Value);
+            iCode1 = CRC16Small.GetCRC16Small(iCode1, xmlAttr.Value);
             xmlAttr = xmlNode.Attributes["Code"];
             if (xmlAttr == null)
             {
                 throw new Exception("Playlist file is corrupted.");
             }
             
-            crc16Xml = ushort.Parse(xmlAttr.Value);
+            iCode2 = ushort.Parse(xmlAttr.Value);
             
             xmlList = xmlDoc.GetElementsByTagName("AddInInfo");
             if (xmlList.Count != 1)
@@ -84,22 +84,22 @@ namespace PPPlayback
                 throw new Exception("Playlist file is corrupted.");
             }
             strID = xmlAttr.Value;
-            crc16 = CRC16Small.GetCRC16Small(crc16, xmlAttr.Value);
+            iCode1 = CRC16Small.GetCRC16Small(iCode1, xmlAttr.Value);
             xmlAttr = xmlNode.Attributes["Edition"];
             if (xmlAttr == null)
             {
                 throw new Exception("Playlist file is corrupted.");
             }
-            crc16 = CRC16Small.GetCRC16Small(crc16, xmlAttr.Value);
+            iCode1 = CRC16Small.GetCRC16Small(iCode1, xmlAttr.Value);
 
             if (xmlAttr.Value != "Deluxe" && strID != Globals.ThisAddIn.m_clsEditionControl.m_strAudioInstallationID)
             {
                 throw new Exception("Playlist created by version other than Deluxe can not be used on another computer.");
             }
 
-            ReadPlayList(xmlDoc, ref crc16);
+            ReadPlayList(xmlDoc, ref iCode1);
 
-            if (crc16Xml != crc16)
+            if (iCode2 != iCode1)
             {
                 throw new Exception("Playlist file is corrupted.");
             }
@@ -355,24 +355,24 @@ namespace PPPlayback
             {
                 XmlDocument xmlDoc;
                 XmlElement xmlRoot;
-                ushort crc16 = 0;
+                ushort iCode1 = 0;
                 xmlDoc = new XmlDocument();
                 xmlRoot = xmlDoc.CreateElement("Document");
                 xmlRoot.SetAttribute("Version", "1.0");
-                crc16 = CRC16Small.GetCRC16Small(crc16, "1.0");
+                iCode1 = CRC16Small.GetCRC16Small(iCode1, "1.0");
 
                 XmlElement xmlAddIn;
 
                 xmlAddIn = xmlDoc.CreateElement("AddInInfo");
                 xmlAddIn.SetAttribute("InstallationID", Globals.ThisAddIn.m_clsEditionControl.m_strAudioInstallationID);
-                crc16 = CRC16Small.GetCRC16Small(crc16,  Globals.ThisAddIn.m_clsEditionControl.m_strAudioInstallationID);
+                iCode1 = CRC16Small.GetCRC16Small(iCode1,  Globals.ThisAddIn.m_clsEditionControl.m_strAudioInstallationID);
                 xmlAddIn.SetAttribute("Edition", Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
-                crc16 = CRC16Small.GetCRC16Small(crc16, Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
+                iCode1 = CRC16Small.GetCRC16Small(iCode1, Globals.ThisAddIn.m_clsEditionControl.GetAudioEdition());
                 xmlRoot.AppendChild(xmlAddIn);
 
-                SavePlayList(xmlDoc, xmlRoot, ref crc16, true);
+                SavePlayList(xmlDoc, xmlRoot, ref iCode1, true);
 
-                xmlRoot.SetAttribute("Code", crc16.ToString());
+                xmlRoot.SetAttribute("Code", iCode1.ToString());
 
                 xmlDoc.AppendChild(xmlRoot);
                 xmlDoc.InsertBefore(xmlDoc.CreateXmlDeclaration("1.0", null, null), xmlRoot);
