@@ -346,18 +346,18 @@ namespace PPAudio
 
         private void tvSound_DragDrop(object sender, DragEventArgs e)
         {
-            if (DragNode1 != null)
-                DragNode1.Parent.Nodes.Remove(DragNode1);
+            if (DragEffectNode != null)
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
         }
 
 
-        TreeNode DragNode;
+        TreeNode DragSoundNode;
         private void tvSound_MouseDown(object sender, MouseEventArgs e)
         {
             TreeNode Node = tvSound.GetNodeAt(e.X, e.Y);
             if (Node != null && (Node.ImageIndex == 5))
             {
-                DragNode = Node;
+                DragSoundNode = Node;
             }
         }
 
@@ -365,47 +365,47 @@ namespace PPAudio
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
             {
-                if (DragNode != null)
-                    tvSound.DoDragDrop(DragNode,DragDropEffects.Move);
-                if (DragNode1 != null)
-                    tvSound.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragSoundNode != null)
+                    tvSound.DoDragDrop(DragSoundNode,DragDropEffects.Move);
+                if (DragEffectNode != null)
+                    tvSound.DoDragDrop(DragEffectNode, DragDropEffects.Move);
             }
             else
             {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
 
         private void tvSound_DragOver(object sender, DragEventArgs e)
         {
-            if (DragNode != null || DragNode1 != null)
+            if (DragSoundNode != null || DragEffectNode != null)
                 e.Effect = DragDropEffects.Move;
         }
 
-        TreeNode DragNode1;
+        TreeNode DragEffectNode;
         private void tvSoundEffects_MouseDown(object sender, MouseEventArgs e)
         {
             TreeNode Node = tvSoundEffects.GetNodeAt(e.X, e.Y);
             if (Node != null && (Node.ImageIndex == 5))
             {
-                DragNode1 = Node;
+                DragEffectNode = Node;
             }
         }
         private void tvSoundEffects_MouseMove(object sender, MouseEventArgs e)
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
             {
-                if (DragNode != null)
-                    tvSoundEffects.DoDragDrop(DragNode, DragDropEffects.Move);
-                if (DragNode1 != null)
-                    tvSoundEffects.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragSoundNode != null)
+                    tvSoundEffects.DoDragDrop(DragSoundNode, DragDropEffects.Move);
+                if (DragEffectNode != null)
+                    tvSoundEffects.DoDragDrop(DragEffectNode, DragDropEffects.Move);
             }
             else
             {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
@@ -416,7 +416,7 @@ namespace PPAudio
 
             if (Node != null)
             {
-                if (DragNode != null || DragNode1 != null)
+                if (DragSoundNode != null || DragEffectNode != null)
                     if ((Node.ImageIndex > 0) && (Node.ImageIndex < 4) && (Node.Nodes.Count == 0))
                         e.Effect = DragDropEffects.Move;
             }
@@ -425,17 +425,17 @@ namespace PPAudio
         private void tvSoundEffects_DragDrop(object sender, DragEventArgs e)
         {
             TreeNode Node = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new Point(e.X, e.Y)));
-            if (Node != null && (DragNode1 != null))
+            if (Node != null && (DragEffectNode != null))
             {
-                DragNode1.Parent.Nodes.Remove(DragNode1);
-                Node.Nodes.Add(DragNode1);
-                tvSoundEffects.SelectedNode = DragNode1;
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
+                Node.Nodes.Add(DragEffectNode);
+                tvSoundEffects.SelectedNode = DragEffectNode;
             }
-            else if (Node != null && (DragNode != null))
+            else if (Node != null && (DragSoundNode != null))
             {
-                TreeNode Node1 = Node.Nodes.Add(DragNode.Text);
+                TreeNode Node1 = Node.Nodes.Add(DragSoundNode.Text);
                 Node1.ImageIndex = Node1.SelectedImageIndex = 5;
-                PPTAudioInfo info = (PPTAudioInfo)DragNode.Tag;
+                PPTAudioInfo info = (PPTAudioInfo)DragSoundNode.Tag;
                 Node1.Tag = info.m_strLocation + "\\" + info.m_strInfoFile;
                 tvSoundEffects.SelectedNode = Node1;
             }

@@ -323,26 +323,26 @@ namespace PPAudio {
         }
 
         /// <summary>
-        /// DragNode is a library sound being copied into a step. DragNode1 is an already assigned
+        /// DragSoundNode is a library sound being copied into a step. DragEffectNode is an already assigned
         /// sound being moved or removed.
         /// </summary>
-        private TreeNode DragNode;
-        private TreeNode DragNode1;
+        private TreeNode DragSoundNode;
+        private TreeNode DragEffectNode;
 
         /// <summary>
         /// Dropping an assigned sound back on the library unassigns it. Nothing is added to the
         /// library tree.
         /// </summary>
         private void tvSound_DragDrop(object sender, DragEventArgs e) {
-            if (DragNode1 != null) {
-                DragNode1.Parent.Nodes.Remove(DragNode1);
+            if (DragEffectNode != null) {
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
             }
         }
 
         private void tvSound_MouseDown(object sender, MouseEventArgs e) {
             TreeNode tresultnode = tvSound.GetNodeAt(e.X, e.Y);
             if (tresultnode != null && tresultnode.ImageIndex == 5)
-                DragNode = tresultnode;
+                DragSoundNode = tresultnode;
         }
 
         /// <summary>
@@ -351,21 +351,21 @@ namespace PPAudio {
         /// </summary>
         private void tvSound_MouseMove(object sender, MouseEventArgs e) {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left) {
-                if (DragNode != null) {
-                    tvSound.DoDragDrop(DragNode, DragDropEffects.Move);
+                if (DragSoundNode != null) {
+                    tvSound.DoDragDrop(DragSoundNode, DragDropEffects.Move);
                 }
-                if (DragNode1 != null) {
-                    tvSound.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragEffectNode != null) {
+                    tvSound.DoDragDrop(DragEffectNode, DragDropEffects.Move);
                 }
             }
             else {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
         private void tvSound_DragOver(object sender, DragEventArgs e) {
-            if (DragNode != null || DragNode1 != null) {
+            if (DragSoundNode != null || DragEffectNode != null) {
                 e.Effect = DragDropEffects.Move;
             }
         }
@@ -373,21 +373,21 @@ namespace PPAudio {
         private void tvSoundEffects_MouseDown(object sender, MouseEventArgs e) {
             TreeNode tresultnode = tvSoundEffects.GetNodeAt(e.X, e.Y);
             if (tresultnode != null && tresultnode.ImageIndex == 5)
-                DragNode1 = tresultnode;
+                DragEffectNode = tresultnode;
         }
 
         private void tvSoundEffects_MouseMove(object sender, MouseEventArgs e) {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left) {
-                if (DragNode != null) {
-                    tvSoundEffects.DoDragDrop(DragNode, DragDropEffects.Move);
+                if (DragSoundNode != null) {
+                    tvSoundEffects.DoDragDrop(DragSoundNode, DragDropEffects.Move);
                 }
-                if (DragNode1 != null) {
-                    tvSoundEffects.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragEffectNode != null) {
+                    tvSoundEffects.DoDragDrop(DragEffectNode, DragDropEffects.Move);
                 }
             }
             else {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
@@ -399,7 +399,7 @@ namespace PPAudio {
             if (tresultnode != null) {
                 // This uses the same target rule as btnAdd: a step or transition node that has no
                 // sound yet.
-                if ((DragNode != null || DragNode1 != null)
+                if ((DragSoundNode != null || DragEffectNode != null)
                     && tresultnode.ImageIndex > 0 && tresultnode.ImageIndex < 4
                     && tresultnode.Nodes.Count == 0)
                     e.Effect = DragDropEffects.Move;
@@ -410,17 +410,17 @@ namespace PPAudio {
             TreeNode tresultnode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
             // An assigned node is checked first. It is detached before being re-added, because a
             // TreeNode cannot belong to two parents.
-            if (tresultnode != null && DragNode1 != null) {
-                DragNode1.Parent.Nodes.Remove(DragNode1);
-                tresultnode.Nodes.Add(DragNode1);
-                tvSoundEffects.SelectedNode = DragNode1;
+            if (tresultnode != null && DragEffectNode != null) {
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
+                tresultnode.Nodes.Add(DragEffectNode);
+                tvSoundEffects.SelectedNode = DragEffectNode;
             }
-            else if (tresultnode != null && DragNode != null) {
+            else if (tresultnode != null && DragSoundNode != null) {
                 // A library drop creates the same kind of node as btnAdd_Click, with a path-string
                 // Tag.
-                TreeNode newNode = tresultnode.Nodes.Add(DragNode.Text);
+                TreeNode newNode = tresultnode.Nodes.Add(DragSoundNode.Text);
                 newNode.ImageIndex = newNode.SelectedImageIndex = 5;
-                PPTAudioInfo pptInfo = (PPTAudioInfo)DragNode.Tag;
+                PPTAudioInfo pptInfo = (PPTAudioInfo)DragSoundNode.Tag;
                 newNode.Tag = pptInfo.m_strLocation + "\\" + pptInfo.m_strInfoFile;
                 tvSoundEffects.SelectedNode = newNode;
             }
