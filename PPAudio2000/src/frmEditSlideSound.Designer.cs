@@ -302,37 +302,37 @@ namespace PPAudio
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            int num=0;
+            int nStep=0;
             PowerPoint.Shape prevShape=null;
             List<CustomAnimationSound> Animations = null;
 
-            foreach (TreeNode n1 in tvSoundEffects.Nodes[0].Nodes)
+            foreach (TreeNode node in tvSoundEffects.Nodes[0].Nodes)
             {
-                if (n1.ImageIndex == 1)
+                if (node.ImageIndex == 1)
                 {
-                    if (n1.Nodes.Count > 0)
-                        PPTAudioCustomData.SaveTransitionToSlideData(m_SelSlide.SlideID, (string)n1.Nodes[0].Tag);
+                    if (node.Nodes.Count > 0)
+                        PPTAudioCustomData.SaveTransitionToSlideData(m_SelSlide.SlideID, (string)node.Nodes[0].Tag);
                     else
                         PPTAudioCustomData.ClearTranstionToSlideData(m_SelSlide.SlideID);
                 }
-                else if (n1.ImageIndex > 1 && n1.ImageIndex<4)
+                else if (node.ImageIndex > 1 && node.ImageIndex<4)
                 {
-                    PowerPoint.Shape sd = (PowerPoint.Shape)n1.Tag;
-                    if (sd != prevShape)
+                    PowerPoint.Shape thisShape = (PowerPoint.Shape)node.Tag;
+                    if (thisShape != prevShape)
                     {
                         if (prevShape!= null)
                             if (Animations.Count > 0)
                                 PPTAudioCustomData.SaveAnimationSoundData(m_SelSlide.SlideID, prevShape.Id, Animations);
                             else
                                 PPTAudioCustomData.ClearAnimationSoundData(m_SelSlide.SlideID, prevShape.Id);
-                        Animations = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, sd.Id, "Sound effect not set");
-                        num = 0;
-                        prevShape = sd;
+                        Animations = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, thisShape.Id, "Sound effect not set");
+                        nStep = 0;
+                        prevShape = thisShape;
                     }
 
-                    if (n1.Nodes.Count > 0)
-                        Animations[num].m_strFile = (string)n1.Nodes[0].Tag;
-                    num++;
+                    if (node.Nodes.Count > 0)
+                        Animations[nStep].m_strFile = (string)node.Nodes[0].Tag;
+                    nStep++;
                 }
             }
             if (prevShape != null)
@@ -433,11 +433,11 @@ namespace PPAudio
             }
             else if (Node != null && (DragSoundNode != null))
             {
-                TreeNode Node1 = Node.Nodes.Add(DragSoundNode.Text);
-                Node1.ImageIndex = Node1.SelectedImageIndex = 5;
+                TreeNode newNode = Node.Nodes.Add(DragSoundNode.Text);
+                newNode.ImageIndex = newNode.SelectedImageIndex = 5;
                 PPTAudioInfo info = (PPTAudioInfo)DragSoundNode.Tag;
-                Node1.Tag = info.m_strLocation + "\\" + info.m_strInfoFile;
-                tvSoundEffects.SelectedNode = Node1;
+                newNode.Tag = info.m_strLocation + "\\" + info.m_strInfoFile;
+                tvSoundEffects.SelectedNode = newNode;
             }
             Node.Expand();
         }

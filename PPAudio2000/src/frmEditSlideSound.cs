@@ -102,27 +102,27 @@ namespace PPAudio
             int intShpNum = 0;
             int nLevel = 0;
             int nObjID=0;
-            foreach (Shape loopShape1 in curSlide.Shapes)
+            foreach (Shape loopShape in curSlide.Shapes)
             {
                 // nLevel counts click steps within one shape and restarts at each new shape. The
                 // shape Id plus that level keys the stored sound, and btnOK fills the list of
                 // PPTAudioCustomData.CreateAnimationListForShape by the same node order, so the
                 // steps follow that list: one per paragraph unless the text is not animated by level.
-                if (loopShape1.Id != nObjID)
+                if (loopShape.Id != nObjID)
                 {
                     nLevel = 0;
-                    nObjID = loopShape1.Id;
+                    nObjID = loopShape.Id;
                 }
                 // Only click-triggered shapes get nodes. Other shapes still reset the level count
                 // above.
-                if (loopShape1.AnimationSettings.AdvanceMode == PpAdvanceMode.ppAdvanceOnClick)
+                if (loopShape.AnimationSettings.AdvanceMode == PpAdvanceMode.ppAdvanceOnClick)
                 {
-                    String strObjectName=loopShape1.Name;
-                    if (loopShape1.AlternativeText != null)
+                    String strObjectName=loopShape.Name;
+                    if (loopShape.AlternativeText != null)
                     {
-                        strObjectName = loopShape1.AlternativeText;
+                        strObjectName = loopShape.AlternativeText;
 
-                        if (loopShape1.AnimationSettings.TextLevelEffect == PpTextLevelEffect.ppAnimateByNone)
+                        if (loopShape.AnimationSettings.TextLevelEffect == PpTextLevelEffect.ppAnimateByNone)
                         {
                             nLevel++;
                             intShpNum++;
@@ -131,7 +131,7 @@ namespace PPAudio
                             strObjectName = strObjectName.Replace("\r","\\r");
                             nd = Root.Nodes.Add(intShpNum.ToString() + " " + strObjectName);
                             nd.SelectedImageIndex = nd.ImageIndex = 2;
-                            nd.Tag = loopShape1;
+                            nd.Tag = loopShape;
 
                             CustomAnimationSound data = PPTAudioCustomData.GetAnimationSoundData(curSlide.SlideID, nObjID, nLevel);
                             // This placeholder is what btnOK stores for steps with no sound, so it
@@ -174,7 +174,7 @@ namespace PPAudio
                                 }
                                 nd = Root.Nodes.Add(intShpNum.ToString() + " " + strHeader + strName);
                                 nd.SelectedImageIndex = nd.ImageIndex = 2;
-                                nd.Tag = loopShape1;
+                                nd.Tag = loopShape;
 
                                 CustomAnimationSound data = PPTAudioCustomData.GetAnimationSoundData(curSlide.SlideID, nObjID, nLevel);
                                 if ((data != null) && (data.m_strFile != "Sound effect not set"))
@@ -193,7 +193,7 @@ namespace PPAudio
                         intShpNum++;
                         nd = Root.Nodes.Add(intShpNum.ToString() + " " + strObjectName);
                         nd.SelectedImageIndex = nd.ImageIndex = 2;
-                        nd.Tag = loopShape1;
+                        nd.Tag = loopShape;
 
                         CustomAnimationSound data = PPTAudioCustomData.GetAnimationSoundData(curSlide.SlideID, nObjID, nLevel);
                         if ((data != null) && (data.m_strFile != "Sound effect not set"))
