@@ -340,9 +340,9 @@ namespace PPAudio {
         }
 
         private void tvSound_MouseDown(object sender, MouseEventArgs e) {
-            TreeNode tresultnode = tvSound.GetNodeAt(e.X, e.Y);
-            if (tresultnode != null && tresultnode.ImageIndex == 5)
-                DragSoundNode = tresultnode;
+            TreeNode hitNode = tvSound.GetNodeAt(e.X, e.Y);
+            if (hitNode != null && hitNode.ImageIndex == 5)
+                DragSoundNode = hitNode;
         }
 
         /// <summary>
@@ -371,9 +371,9 @@ namespace PPAudio {
         }
 
         private void tvSoundEffects_MouseDown(object sender, MouseEventArgs e) {
-            TreeNode tresultnode = tvSoundEffects.GetNodeAt(e.X, e.Y);
-            if (tresultnode != null && tresultnode.ImageIndex == 5)
-                DragEffectNode = tresultnode;
+            TreeNode hitNode = tvSoundEffects.GetNodeAt(e.X, e.Y);
+            if (hitNode != null && hitNode.ImageIndex == 5)
+                DragEffectNode = hitNode;
         }
 
         private void tvSoundEffects_MouseMove(object sender, MouseEventArgs e) {
@@ -393,39 +393,39 @@ namespace PPAudio {
 
         private void tvSoundEffects_DragOver(object sender, DragEventArgs e) {
             // Drag coordinates are in screen space and must be converted before hit-testing.
-            TreeNode tresultnode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
+            TreeNode hitNode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
             e.Effect = DragDropEffects.None;
 
-            if (tresultnode != null) {
+            if (hitNode != null) {
                 // This uses the same target rule as btnAdd: a step or transition node that has no
                 // sound yet.
                 if ((DragSoundNode != null || DragEffectNode != null)
-                    && tresultnode.ImageIndex > 0 && tresultnode.ImageIndex < 4
-                    && tresultnode.Nodes.Count == 0)
+                    && hitNode.ImageIndex > 0 && hitNode.ImageIndex < 4
+                    && hitNode.Nodes.Count == 0)
                     e.Effect = DragDropEffects.Move;
             }
         }
 
         private void tvSoundEffects_DragDrop(object sender, DragEventArgs e) {
-            TreeNode tresultnode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
+            TreeNode hitNode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
             // An assigned node is checked first. It is detached before being re-added, because a
             // TreeNode cannot belong to two parents.
-            if (tresultnode != null && DragEffectNode != null) {
+            if (hitNode != null && DragEffectNode != null) {
                 DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
-                tresultnode.Nodes.Add(DragEffectNode);
+                hitNode.Nodes.Add(DragEffectNode);
                 tvSoundEffects.SelectedNode = DragEffectNode;
             }
-            else if (tresultnode != null && DragSoundNode != null) {
+            else if (hitNode != null && DragSoundNode != null) {
                 // A library drop creates the same kind of node as btnAdd_Click, with a path-string
                 // Tag.
-                TreeNode newNode = tresultnode.Nodes.Add(DragSoundNode.Text);
+                TreeNode newNode = hitNode.Nodes.Add(DragSoundNode.Text);
                 newNode.ImageIndex = newNode.SelectedImageIndex = 5;
                 PPTAudioInfo pptInfo = (PPTAudioInfo)DragSoundNode.Tag;
                 newNode.Tag = pptInfo.m_strLocation + "\\" + pptInfo.m_strInfoFile;
                 tvSoundEffects.SelectedNode = newNode;
             }
 
-            tresultnode.Expand();
+            hitNode.Expand();
         }
     }
 }
