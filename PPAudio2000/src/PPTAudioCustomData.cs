@@ -657,8 +657,8 @@ namespace PPAudio
                         // "..._Shape_42_1_File" gives "42". Names that don't parse are removed as
                         // corrupt.
                         strPropName = clsProp.Name.Substring(strPreFix.Length, clsProp.Name.IndexOf('_',strPreFix.Length) - strPreFix.Length);
-                        int k;
-                        if (!int.TryParse(strPropName, out k))
+                        int nShapeID;
+                        if (!int.TryParse(strPropName, out nShapeID))
                         {
                             fDataCorrect = false;
                             clsProp.Delete();
@@ -671,7 +671,7 @@ namespace PPAudio
                             bool fFound = false;
                             foreach (int ShapeID in ShapeIDList)
                             {
-                                if (ShapeID == k)
+                                if (ShapeID == nShapeID)
                                 {
                                     fFound = true;
                                     break;
@@ -683,7 +683,7 @@ namespace PPAudio
                                 // Result 2 means the shape's data was cleared or rewritten during
                                 // the enumeration, so the scan stops at once. Result 1 deletes
                                 // only the current property.
-                                int nCheck = CheckShapeAnumationData(slide,k);
+                                int nCheck = CheckShapeAnumationData(slide,nShapeID);
                                 if (nCheck == 1)
                                 {
                                     fDataCorrect = false;
@@ -692,7 +692,7 @@ namespace PPAudio
                                 else if (nCheck == 2)
                                     return false;
                                 else
-                                    ShapeIDList.Add(k);
+                                    ShapeIDList.Add(nShapeID);
                             }
                         }
                         
@@ -858,8 +858,8 @@ namespace PPAudio
                         // deleted when its ID doesn't parse, when FindBySlideID throws because the
                         // slide is gone, or when its playlist can't be read.
                         strPropName = clsProp.Name.Substring(strPreFix.Length, clsProp.Name.IndexOf('_',strPreFix.Length) - strPreFix.Length);
-                        int k;
-                        if (!int.TryParse(strPropName, out k))
+                        int nSlideID;
+                        if (!int.TryParse(strPropName, out nSlideID))
                         {
                             fDataCorrect = false;
                             clsProp.Delete();
@@ -868,7 +868,7 @@ namespace PPAudio
                         {
                             try
                             {
-                                Globals.ThisAddIn.Application.ActivePresentation.Slides.FindBySlideID(k);
+                                Globals.ThisAddIn.Application.ActivePresentation.Slides.FindBySlideID(nSlideID);
                             }
                             catch (Exception)
                             {
@@ -919,8 +919,8 @@ namespace PPAudio
                     if (strPropName == strPreFix)
                     {
                         strPropName = clsProp.Name.Substring(strPreFix.Length, clsProp.Name.IndexOf('_', strPreFix.Length) - strPreFix.Length);
-                        int k;
-                        if (!int.TryParse(strPropName, out k))
+                        int nSlideID;
+                        if (!int.TryParse(strPropName, out nSlideID))
                         {
                             fDataCorrect = false;
                             clsProp.Delete();
@@ -931,7 +931,7 @@ namespace PPAudio
                             {
                                 // Only the slide's existence is checked here. The validity of
                                 // sound files is checked per slide by CheckSlideAnumationData.
-                                Globals.ThisAddIn.Application.ActivePresentation.Slides.FindBySlideID(k);
+                                Globals.ThisAddIn.Application.ActivePresentation.Slides.FindBySlideID(nSlideID);
                             }
                             catch (Exception)
                             {
