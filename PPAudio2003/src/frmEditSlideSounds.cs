@@ -213,7 +213,7 @@ namespace PPAudio {
             else {
                 // Unchecking from any source, the user or the stop callback, restores the play
                 // image and stops the stream.
-                btnPlay.Image = Properties.Resources.PlayButton; ;
+                btnPlay.Image = Properties.Resources.PlayButton;
                 toolTip1.SetToolTip(this.btnPlay, "Play selected file");
 
                 if (aStream.IsPrepared()) {
