@@ -852,7 +852,7 @@ namespace PPAudio
 				{
                     // The CommandBars indexer throws ArgumentException when no bar by that name
                     // exists. That exception just means there is nothing to delete.
-                    objCommandBar = (CommandBar)Application.CommandBars["Test"];
+                    objCommandBar = Application.CommandBars["Test"];
                 }
 				catch(ArgumentException) {}
                 if (objCommandBar != null)
@@ -861,7 +861,7 @@ namespace PPAudio
                 }
 
 			// Create a new command bar
-            objCommandBar = (CommandBar)Application.CommandBars.Add("Test", MsoBarPosition.msoBarTop, false, true);
+            objCommandBar = Application.CommandBars.Add("Test", MsoBarPosition.msoBarTop, false, true);
 			objCommandBar.Visible = true;
 
 			for(int i = 0; i < 1000; i++)
