@@ -302,37 +302,37 @@ namespace PPAudio
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            int num=0;
+            int nStep=0;
             PowerPoint.Shape prevShape=null;
             List<CustomAnimationSound> Animations = null;
 
-            foreach (TreeNode n1 in tvSoundEffects.Nodes[0].Nodes)
+            foreach (TreeNode node in tvSoundEffects.Nodes[0].Nodes)
             {
-                if (n1.ImageIndex == 1)
+                if (node.ImageIndex == 1)
                 {
-                    if (n1.Nodes.Count > 0)
-                        PPTAudioCustomData.SaveTransitionToSlideData(m_SelSlide.SlideID, (string)n1.Nodes[0].Tag);
+                    if (node.Nodes.Count > 0)
+                        PPTAudioCustomData.SaveTransitionToSlideData(m_SelSlide.SlideID, (string)node.Nodes[0].Tag);
                     else
                         PPTAudioCustomData.ClearTranstionToSlideData(m_SelSlide.SlideID);
                 }
-                else if (n1.ImageIndex > 1 && n1.ImageIndex<4)
+                else if (node.ImageIndex > 1 && node.ImageIndex<4)
                 {
-                    PowerPoint.Shape sd = (PowerPoint.Shape)n1.Tag;
-                    if (sd != prevShape)
+                    PowerPoint.Shape thisShape = (PowerPoint.Shape)node.Tag;
+                    if (thisShape != prevShape)
                     {
                         if (prevShape!= null)
                             if (Animations.Count > 0)
                                 PPTAudioCustomData.SaveAnimationSoundData(m_SelSlide.SlideID, prevShape.Id, Animations);
                             else
                                 PPTAudioCustomData.ClearAnimationSoundData(m_SelSlide.SlideID, prevShape.Id);
-                        Animations = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, sd.Id, "Sound effect not set");
-                        num = 0;
-                        prevShape = sd;
+                        Animations = PPTAudioCustomData.CreateAnimationListForShape(m_SelSlide, thisShape.Id, "Sound effect not set");
+                        nStep = 0;
+                        prevShape = thisShape;
                     }
 
-                    if (n1.Nodes.Count > 0)
-                        Animations[num].m_strFile = (string)n1.Nodes[0].Tag;
-                    num++;
+                    if (node.Nodes.Count > 0)
+                        Animations[nStep].m_strFile = (string)node.Nodes[0].Tag;
+                    nStep++;
                 }
             }
             if (prevShape != null)
@@ -346,18 +346,18 @@ namespace PPAudio
 
         private void tvSound_DragDrop(object sender, DragEventArgs e)
         {
-            if (DragNode1 != null)
-                DragNode1.Parent.Nodes.Remove(DragNode1);
+            if (DragEffectNode != null)
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
         }
 
 
-        TreeNode DragNode;
+        TreeNode DragSoundNode;
         private void tvSound_MouseDown(object sender, MouseEventArgs e)
         {
             TreeNode Node = tvSound.GetNodeAt(e.X, e.Y);
             if (Node != null && (Node.ImageIndex == 5))
             {
-                DragNode = Node;
+                DragSoundNode = Node;
             }
         }
 
@@ -365,47 +365,47 @@ namespace PPAudio
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
             {
-                if (DragNode != null)
-                    tvSound.DoDragDrop(DragNode,DragDropEffects.Move);
-                if (DragNode1 != null)
-                    tvSound.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragSoundNode != null)
+                    tvSound.DoDragDrop(DragSoundNode,DragDropEffects.Move);
+                if (DragEffectNode != null)
+                    tvSound.DoDragDrop(DragEffectNode, DragDropEffects.Move);
             }
             else
             {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
 
         private void tvSound_DragOver(object sender, DragEventArgs e)
         {
-            if (DragNode != null || DragNode1 != null)
+            if (DragSoundNode != null || DragEffectNode != null)
                 e.Effect = DragDropEffects.Move;
         }
 
-        TreeNode DragNode1;
+        TreeNode DragEffectNode;
         private void tvSoundEffects_MouseDown(object sender, MouseEventArgs e)
         {
             TreeNode Node = tvSoundEffects.GetNodeAt(e.X, e.Y);
             if (Node != null && (Node.ImageIndex == 5))
             {
-                DragNode1 = Node;
+                DragEffectNode = Node;
             }
         }
         private void tvSoundEffects_MouseMove(object sender, MouseEventArgs e)
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
             {
-                if (DragNode != null)
-                    tvSoundEffects.DoDragDrop(DragNode, DragDropEffects.Move);
-                if (DragNode1 != null)
-                    tvSoundEffects.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragSoundNode != null)
+                    tvSoundEffects.DoDragDrop(DragSoundNode, DragDropEffects.Move);
+                if (DragEffectNode != null)
+                    tvSoundEffects.DoDragDrop(DragEffectNode, DragDropEffects.Move);
             }
             else
             {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
@@ -416,7 +416,7 @@ namespace PPAudio
 
             if (Node != null)
             {
-                if (DragNode != null || DragNode1 != null)
+                if (DragSoundNode != null || DragEffectNode != null)
                     if ((Node.ImageIndex > 0) && (Node.ImageIndex < 4) && (Node.Nodes.Count == 0))
                         e.Effect = DragDropEffects.Move;
             }
@@ -425,19 +425,19 @@ namespace PPAudio
         private void tvSoundEffects_DragDrop(object sender, DragEventArgs e)
         {
             TreeNode Node = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new Point(e.X, e.Y)));
-            if (Node != null && (DragNode1 != null))
+            if (Node != null && (DragEffectNode != null))
             {
-                DragNode1.Parent.Nodes.Remove(DragNode1);
-                Node.Nodes.Add(DragNode1);
-                tvSoundEffects.SelectedNode = DragNode1;
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
+                Node.Nodes.Add(DragEffectNode);
+                tvSoundEffects.SelectedNode = DragEffectNode;
             }
-            else if (Node != null && (DragNode != null))
+            else if (Node != null && (DragSoundNode != null))
             {
-                TreeNode Node1 = Node.Nodes.Add(DragNode.Text);
-                Node1.ImageIndex = Node1.SelectedImageIndex = 5;
-                PPTAudioInfo info = (PPTAudioInfo)DragNode.Tag;
-                Node1.Tag = info.m_strLocation + "\\" + info.m_strInfoFile;
-                tvSoundEffects.SelectedNode = Node1;
+                TreeNode newNode = Node.Nodes.Add(DragSoundNode.Text);
+                newNode.ImageIndex = newNode.SelectedImageIndex = 5;
+                PPTAudioInfo info = (PPTAudioInfo)DragSoundNode.Tag;
+                newNode.Tag = info.m_strLocation + "\\" + info.m_strInfoFile;
+                tvSoundEffects.SelectedNode = newNode;
             }
             Node.Expand();
         }

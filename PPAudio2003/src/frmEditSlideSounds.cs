@@ -213,7 +213,7 @@ namespace PPAudio {
             else {
                 // Unchecking from any source, the user or the stop callback, restores the play
                 // image and stops the stream.
-                btnPlay.Image = Properties.Resources.PlayButton; ;
+                btnPlay.Image = Properties.Resources.PlayButton;
                 toolTip1.SetToolTip(this.btnPlay, "Play selected file");
 
                 if (aStream.IsPrepared()) {
@@ -323,26 +323,26 @@ namespace PPAudio {
         }
 
         /// <summary>
-        /// DragNode is a library sound being copied into a step. DragNode1 is an already assigned
+        /// DragSoundNode is a library sound being copied into a step. DragEffectNode is an already assigned
         /// sound being moved or removed.
         /// </summary>
-        private TreeNode DragNode;
-        private TreeNode DragNode1;
+        private TreeNode DragSoundNode;
+        private TreeNode DragEffectNode;
 
         /// <summary>
         /// Dropping an assigned sound back on the library unassigns it. Nothing is added to the
         /// library tree.
         /// </summary>
         private void tvSound_DragDrop(object sender, DragEventArgs e) {
-            if (DragNode1 != null) {
-                DragNode1.Parent.Nodes.Remove(DragNode1);
+            if (DragEffectNode != null) {
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
             }
         }
 
         private void tvSound_MouseDown(object sender, MouseEventArgs e) {
-            TreeNode tresultnode = tvSound.GetNodeAt(e.X, e.Y);
-            if (tresultnode != null && tresultnode.ImageIndex == 5)
-                DragNode = tresultnode;
+            TreeNode hitNode = tvSound.GetNodeAt(e.X, e.Y);
+            if (hitNode != null && hitNode.ImageIndex == 5)
+                DragSoundNode = hitNode;
         }
 
         /// <summary>
@@ -351,81 +351,81 @@ namespace PPAudio {
         /// </summary>
         private void tvSound_MouseMove(object sender, MouseEventArgs e) {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left) {
-                if (DragNode != null) {
-                    tvSound.DoDragDrop(DragNode, DragDropEffects.Move);
+                if (DragSoundNode != null) {
+                    tvSound.DoDragDrop(DragSoundNode, DragDropEffects.Move);
                 }
-                if (DragNode1 != null) {
-                    tvSound.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragEffectNode != null) {
+                    tvSound.DoDragDrop(DragEffectNode, DragDropEffects.Move);
                 }
             }
             else {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
         private void tvSound_DragOver(object sender, DragEventArgs e) {
-            if (DragNode != null || DragNode1 != null) {
+            if (DragSoundNode != null || DragEffectNode != null) {
                 e.Effect = DragDropEffects.Move;
             }
         }
 
         private void tvSoundEffects_MouseDown(object sender, MouseEventArgs e) {
-            TreeNode tresultnode = tvSoundEffects.GetNodeAt(e.X, e.Y);
-            if (tresultnode != null && tresultnode.ImageIndex == 5)
-                DragNode1 = tresultnode;
+            TreeNode hitNode = tvSoundEffects.GetNodeAt(e.X, e.Y);
+            if (hitNode != null && hitNode.ImageIndex == 5)
+                DragEffectNode = hitNode;
         }
 
         private void tvSoundEffects_MouseMove(object sender, MouseEventArgs e) {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left) {
-                if (DragNode != null) {
-                    tvSoundEffects.DoDragDrop(DragNode, DragDropEffects.Move);
+                if (DragSoundNode != null) {
+                    tvSoundEffects.DoDragDrop(DragSoundNode, DragDropEffects.Move);
                 }
-                if (DragNode1 != null) {
-                    tvSoundEffects.DoDragDrop(DragNode1, DragDropEffects.Move);
+                if (DragEffectNode != null) {
+                    tvSoundEffects.DoDragDrop(DragEffectNode, DragDropEffects.Move);
                 }
             }
             else {
-                DragNode = null;
-                DragNode1 = null;
+                DragSoundNode = null;
+                DragEffectNode = null;
             }
         }
 
         private void tvSoundEffects_DragOver(object sender, DragEventArgs e) {
             // Drag coordinates are in screen space and must be converted before hit-testing.
-            TreeNode tresultnode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
+            TreeNode hitNode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
             e.Effect = DragDropEffects.None;
 
-            if (tresultnode != null) {
+            if (hitNode != null) {
                 // This uses the same target rule as btnAdd: a step or transition node that has no
                 // sound yet.
-                if ((DragNode != null || DragNode1 != null)
-                    && tresultnode.ImageIndex > 0 && tresultnode.ImageIndex < 4
-                    && tresultnode.Nodes.Count == 0)
+                if ((DragSoundNode != null || DragEffectNode != null)
+                    && hitNode.ImageIndex > 0 && hitNode.ImageIndex < 4
+                    && hitNode.Nodes.Count == 0)
                     e.Effect = DragDropEffects.Move;
             }
         }
 
         private void tvSoundEffects_DragDrop(object sender, DragEventArgs e) {
-            TreeNode tresultnode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
+            TreeNode hitNode = tvSoundEffects.GetNodeAt(tvSoundEffects.PointToClient(new System.Drawing.Point(e.X, e.Y)));
             // An assigned node is checked first. It is detached before being re-added, because a
             // TreeNode cannot belong to two parents.
-            if (tresultnode != null && DragNode1 != null) {
-                DragNode1.Parent.Nodes.Remove(DragNode1);
-                tresultnode.Nodes.Add(DragNode1);
-                tvSoundEffects.SelectedNode = DragNode1;
+            if (hitNode != null && DragEffectNode != null) {
+                DragEffectNode.Parent.Nodes.Remove(DragEffectNode);
+                hitNode.Nodes.Add(DragEffectNode);
+                tvSoundEffects.SelectedNode = DragEffectNode;
             }
-            else if (tresultnode != null && DragNode != null) {
+            else if (hitNode != null && DragSoundNode != null) {
                 // A library drop creates the same kind of node as btnAdd_Click, with a path-string
                 // Tag.
-                TreeNode newNode = tresultnode.Nodes.Add(DragNode.Text);
+                TreeNode newNode = hitNode.Nodes.Add(DragSoundNode.Text);
                 newNode.ImageIndex = newNode.SelectedImageIndex = 5;
-                PPTAudioInfo pptInfo = (PPTAudioInfo)DragNode.Tag;
+                PPTAudioInfo pptInfo = (PPTAudioInfo)DragSoundNode.Tag;
                 newNode.Tag = pptInfo.m_strLocation + "\\" + pptInfo.m_strInfoFile;
                 tvSoundEffects.SelectedNode = newNode;
             }
 
-            tresultnode.Expand();
+            hitNode.Expand();
         }
     }
 }
