@@ -150,6 +150,7 @@ public class PPAudioImportTests : IDisposable
 
             // Answers the file dialog the way a user types both names into it.
             OpenFileDialog ofd = (OpenFileDialog)typeof(A.frmAudioConverter).GetField("OFDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            ofd.InitialDirectory = Path.Combine(m_strRoot, "Source");
             using (Timer timer = new Timer { Interval = 200 })
             {
                 timer.Tick += (s, e) =>

@@ -195,6 +195,8 @@ public class PPAudioManageTests : IDisposable
     private static int Import(A.frmManageAudio form, string strFile)
     {
         OpenFileDialog ofd = (OpenFileDialog)typeof(A.frmManageAudio).GetField("OFDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        // Opens in the file's folder, not in the last folder of an earlier run, which may be gone.
+        ofd.InitialDirectory = Path.GetDirectoryName(strFile);
         using (Timer timer = new Timer { Interval = 100 })
         {
             timer.Tick += (s, e) =>
