@@ -150,17 +150,8 @@ public class PPAudioImportTests : IDisposable
 
             // Answers the file dialog the way a user types both names into it.
             OpenFileDialog ofd = (OpenFileDialog)typeof(A.frmAudioConverter).GetField("OFDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-            ofd.InitialDirectory = Path.Combine(m_strRoot, "Source");
-            using (Timer timer = new Timer { Interval = 200 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    if (AnswerFileDialog(ofd, "\"" + strOwn + "\" \"" + strTagged + "\""))
-                        timer.Stop();
-                };
-                timer.Start();
-                Assert.Equal(1, AnswerMessageBoxes(() => Find<Button>(form, "btnAddFile").PerformClick()));
-            }
+            Assert.Equal(1, AnswerFileDialog(ofd, Path.Combine(m_strRoot, "Source"), "\"" + strOwn + "\" \"" + strTagged + "\"",
+                () => Find<Button>(form, "btnAddFile").PerformClick()));
             Assert.Equal(new[] { "My song.wav" }, Find<ListView>(form, "lstAudio").Items.Cast<ListViewItem>().Select(li => li.Text));
 
             Assert.Equal(1, AnswerMessageBoxes(() =>

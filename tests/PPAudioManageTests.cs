@@ -180,33 +180,33 @@ public class PPAudioManageTests : IDisposable
         return form;
     }
 
-    // Once the file dialog shows, types strText into its name box and presses Open; false until then.
-    internal static bool AnswerFileDialog(FileDialog ofd, string strText)
+    // Runs click, which opens ofd, and answers the dialog: it starts in strFolder (not in Mono's remembered last folder, which
+    // may be gone), strText is typed into its name box and Open pressed; then each message box is answered Yes (or OK).
+    // Returns the count of message boxes.
+    internal static int AnswerFileDialog(FileDialog ofd, string strFolder, string strText, Action click)
     {
-        ComboBox cbName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ofd);
-        if (cbName == null || !cbName.Visible || cbName.Text == strText)
-            return false;
-        cbName.Text = strText;
-        typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ofd, new object[] { null, EventArgs.Empty });
-        return true;
+        ofd.InitialDirectory = strFolder;
+        using (Timer timer = new Timer { Interval = 100 })
+        {
+            timer.Tick += (s, e) =>
+            {
+                ComboBox cbName = (ComboBox)typeof(FileDialog).GetField("fileNameComboBox", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ofd);
+                if (cbName == null || !cbName.Visible || cbName.Text == strText)
+                    return;
+                cbName.Text = strText;
+                typeof(FileDialog).GetMethod("OnClickOpenSaveButton", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ofd, new object[] { null, EventArgs.Empty });
+                timer.Stop();
+            };
+            timer.Start();
+            return PPAudioImportTests.AnswerMessageBoxes(click);
+        }
     }
 
     // Clicks Import: types strFile into the file dialog and opens it, answers each message box Yes (or OK); returns their count.
     private static int Import(A.frmManageAudio form, string strFile)
     {
         OpenFileDialog ofd = (OpenFileDialog)typeof(A.frmManageAudio).GetField("OFDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        // Opens in the file's folder, not in the last folder of an earlier run, which may be gone.
-        ofd.InitialDirectory = Path.GetDirectoryName(strFile);
-        using (Timer timer = new Timer { Interval = 100 })
-        {
-            timer.Tick += (s, e) =>
-            {
-                if (AnswerFileDialog(ofd, strFile))
-                    timer.Stop();
-            };
-            timer.Start();
-            return PPAudioImportTests.AnswerMessageBoxes(() => Find<Button>(form, "btnImport").PerformClick());
-        }
+        return AnswerFileDialog(ofd, Path.GetDirectoryName(strFile), strFile, () => Find<Button>(form, "btnImport").PerformClick());
     }
 
     // The selection moves to a track while the import thread runs: the import's folder gets the new track when it ends.
